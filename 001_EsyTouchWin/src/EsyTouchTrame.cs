@@ -1,0 +1,46 @@
+using System;
+
+namespace EsyTouchWin
+{
+	/// <summary>
+	/// Key selects the frame kind. Message holds the key bits, which EsyTouchKeyPress reads
+	/// big-endian.
+	/// </summary>
+	public class EsyTouchTrame
+    {
+        #region var
+        public char Key;
+        public char SubKey;
+        public int Length;
+        public byte[] Message;
+        #endregion
+
+        #region constructor
+        public EsyTouchTrame()
+        {
+        }
+        public EsyTouchTrame(Char p_Key, Char p_SubKey)
+		{
+			Key = p_Key;
+			SubKey = p_SubKey;
+		}
+        #endregion
+        #region cast
+        public override string ToString()
+        {
+            string toReturn = "";
+            toReturn += base.ToString() + Environment.NewLine;
+            toReturn += "Key : " + Key + " " + Environment.NewLine;
+            toReturn += "SubKey : " + SubKey + " " + Environment.NewLine;
+            // Message must be set first; the parameterless constructor leaves it null, and this
+            // line then throws.
+            toReturn += "Message.Length : " + Message.Length + Environment.NewLine;
+            for (int i = 0; i < Message.Length; i++)
+            {
+                toReturn += "Message[" + i + "] = " + Message[i].ToString() + Environment.NewLine;
+            }
+            return toReturn;
+        }
+        #endregion
+    }
+}

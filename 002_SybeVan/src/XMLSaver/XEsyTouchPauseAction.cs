@@ -1,0 +1,137 @@
+namespace SybeVan.XMLSaver
+{
+    using System;
+    using System.Xml;
+
+    /// <summary>
+    /// Writes and reads pause actions. The delay is stored as TimeSpan ticks of 100 ns each, so 1.5
+    /// seconds is written as 15000000.
+    /// </summary>
+    class XEsyTouchPauseAction : XEsyTouchAction
+    {
+        #region Xml Baliase name
+
+        /// <summary>
+        ///Main Attrib for all the PauseAction.
+        /// </summary>
+        public static string xmlPauseAction_Timeout = "Timeout";
+        #endregion
+        #region Constructor
+
+        public XEsyTouchPauseAction(XAccess p_XmlDocument)
+            : base(p_XmlDocument)
+        {
+        }
+
+        #endregion
+
+        public bool Add(
+            EsyTouchProfile esyTouchProfile,
+            EsyTouchPauseAction esyTouchPauseAction,
+            bool SaeveAfterAction = true)
+        {
+
+            // Refuses an action whose key and long-press flag already exist in the profile.
+            if (IsActionExist(esyTouchProfile, esyTouchPauseAction))
+            {
+
+                Console.WriteLine("Error esyTouchPauseAction.Add : Action ever exist (ProcessName => {0}, KeyPress => {1}, IsLongPress => {2}"
+                          , esyTouchProfile.ProcessName
+                          , esyTouchPauseAction.esyTouchKey
+                          , esyTouchPauseAction.esyTouchKey.IsLongPress
+                          );
+
+                return false;
+            }
+            // make the xmlNode
+            XmlElement xmlAction = this.makePauseAction(esyTouchPauseAction);
+
+
+            // Add node to the selected profile
+            XmlNode xmlParentProf = XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile);
+            xmlParentProf.AppendChild(xmlAction);
+            //if we save after this action
+            if (SaeveAfterAction)
+            {
+                this.m_XAccess.Save();
+            }
+            return true;
+        }
+
+        internal XmlElement makePauseAction(EsyTouchPauseAction esyTouchPauseAction)
+        {
+            XmlElement returnValue = this.makeActionElement(esyTouchPauseAction);
+
+            XmlElement xmlDelay = m_XAccess.CreateElement(XEsyTouchPauseAction.xmlPauseAction_Timeout);
+            XmlText xmlDelay_Value = m_XAccess.CreateTextNode(esyTouchPauseAction.Timeout.Ticks.ToString());
+            xmlDelay.AppendChild(xmlDelay_Value);
+
+            // Timeout is appended after the common children written by makeActionElement.
+            returnValue.AppendChild(xmlDelay);
+            return returnValue;
+
+
+        }
+        internal EsyTouchPauseAction readPauseAction(XmlNode xActionNode, EsyTouchPauseAction newEyTouchPauseAction)
+        {
+            //Delay
+            XmlNode xPauseAcctionNode_Timeout = xActionNode.NextSibling;
+            // Timeout must be the sibling immediately after the node passed in.
+            if (xPauseAcctionNode_Timeout.NodeType != XmlNodeType.Element)
+            {
+                Console.WriteLine("Error XEsyTouchLoadFileAction.readPauseAction : xPauseAcctionNode_Timeout.NodeType => {0}",
+                                  xPauseAcctionNode_Timeout.NodeType);
+                newEyTouchPauseAction = null;
+                return newEyTouchPauseAction;
+            }
+            if (xPauseAcctionNode_Timeout.Name != XEsyTouchPauseAction.xmlPauseAction_Timeout)
+            {
+                Console.WriteLine("Error XEsyTouchLoadFileAction.readPauseAction : xPauseAcctionNode_Timeout.Name => {0}",
+                                  xPauseAcctionNode_Timeout.Name);
+                newEyTouchPauseAction = null;
+                return newEyTouchPauseAction;
+            }
+            // An empty value only warns here; long.Parse then rejects it below.
+            if (xPauseAcctionNode_Timeout.InnerText == string.Empty)
+            {
+                Console.WriteLine("Warning XEsyTouchLoadFileAction.readPauseAction : xPauseAcctionNode_Timeout.InnerText => {0}",
+                                  xPauseAcctionNode_Timeout.InnerText);
+
+            }
+            string strTimout = xPauseAcctionNode_Timeout.InnerText;
+            long doubleTimeout = 0;
+            try
+            {
+                doubleTimeout = long.Parse(strTimout);
+                // A negative tick count is sent to the same error path as unparsable text.
+                if (doubleTimeout < 0)
+                {
+                    throw new Exception();
+                }
+            }
+
+            catch (Exception)
+            {
+                Console.WriteLine("Error XEsyTouchPauseAction.readPauseAction : doubleTimeout => {0}",
+                                  doubleTimeout);
+                // This only changes the returned value; the caller's object keeps its previous
+                // Timeout.
+                newEyTouchPauseAction = null;
+                return newEyTouchPauseAction;
+            }
+
+            newEyTouchPauseAction.Timeout = TimeSpan.FromTicks(doubleTimeout);
+            return newEyTouchPauseAction;
+        }
+        internal EsyTouchActionList readAndConvertPauseAction(XmlNode xActionNode, EsyTouchActionList newEsyTouchActionList)
+        {
+
+            // new action
+            EsyTouchPauseAction newEsyTouchPauseAction = new EsyTouchPauseAction(newEsyTouchActionList.Name);
+            this.readPauseAction(xActionNode, newEsyTouchPauseAction);
+            newEsyTouchActionList.Add(newEsyTouchPauseAction);
+            return newEsyTouchActionList;
+        }
+
+    }
+}
