@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using HID_Testing;
 
 namespace EsyTouchWin
 {

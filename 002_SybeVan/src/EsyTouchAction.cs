@@ -1,7 +1,6 @@
 using System.Diagnostics;
 
 using SybeVan.XMLSaver;
-using BuzzIO;
 
 namespace SybeVan
 {

@@ -27,9 +27,10 @@ namespace SybeVan
             InitializeProperties();
             AccessibilityComponent();
             this.txtBoxSequenceAccessibleDescription = this.TranslateString("txtBoxSequenceAccessibleDescription");
-            // Both fields refer to the same instance, so changing IsLongPress before OK also
-            // changes the value seen through newSequence, if EsyTouchKeyPress is a reference type.
-            this.sequence = this.curranteSequence = new EsyTouchWin.EsyTouchKeyPress();
+            // The working value is a copy, so ticking long press and then Cancel leaves
+            // newSequence as it was.
+            this.sequence = new EsyTouchWin.EsyTouchKeyPress();
+            this.curranteSequence = new EsyTouchWin.EsyTouchKeyPress(this.sequence);
 
             // Set after InitializeProperties, so it replaces the name that was set from the
             // description there.
@@ -44,7 +45,8 @@ namespace SybeVan
             InitializeProperties();
             AccessibilityComponent();
             this.txtBoxSequenceAccessibleDescription = this.TranslateString("txtBoxSequenceAccessibleDescription");
-            this.sequence = this.curranteSequence = esyTouchKeyPress;
+            this.sequence = esyTouchKeyPress;
+            this.curranteSequence = new EsyTouchWin.EsyTouchKeyPress(esyTouchKeyPress);
             
             this.txtBoxSequence.AccessibleName = this.lblSequence.Text;
         }

@@ -603,7 +603,7 @@ namespace SybeVan
             profiles.Clear();
             if (!xUserProfile.readProfiles(profiles))
             {
-                string infomationText = BaseForm.TranslateString(this, "messageUserProfileFile" + xUserProfile.XAccess.ComplitePath);
+                string infomationText = String.Format(BaseForm.TranslateString(this, "messageUserProfileFile"), xUserProfile.XAccess.ComplitePath);
                 MessageBox.Show(infomationText, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }

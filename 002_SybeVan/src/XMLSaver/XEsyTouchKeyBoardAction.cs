@@ -10,7 +10,7 @@ namespace SybeVan.XMLSaver
     /// KeysSequence entries, each with a press duration and its keys, followed by a sequenceTime
     /// value.
     /// </summary>
-    class XObdavoTouchKeyBoardAction : XObdavoTouchAction
+    class XEsyTouchKeyBoardAction : XEsyTouchAction
     {
         #region Attributes
 
@@ -46,48 +46,48 @@ namespace SybeVan.XMLSaver
         /// <param name="p_XmlDocument">
         ///  XDocument de l'XML
         /// </param>
-        public XObdavoTouchKeyBoardAction(XAccess p_XmlDocument) : base(p_XmlDocument) { }
+        public XEsyTouchKeyBoardAction(XAccess p_XmlDocument) : base(p_XmlDocument) { }
 
         #endregion #Constructors
 
         #region Create
 
         /// <summary>
-        /// Ajout de l'action d'un ObdavoTouchProfile à l'XAccess
+        /// Ajout de l'action d'un EsyTouchProfile à l'XAccess
         /// </summary>
-        /// <param name="obdavoTouchProfile">
+        /// <param name="esyTouchProfile">
         ///  Le profil
         /// </param>
-        /// <param name="obdavoTouchKeyBoardAction">
-        ///  L'ObdavoTouchKeyBoardAction à ajouter
+        /// <param name="esyTouchKeyBoardAction">
+        ///  L'EsyTouchKeyBoardAction à ajouter
         /// </param>
         /// <param name="SaeveAfterAction">
-        ///  Indique si le nouveau ObdavoTouchKeyBoardAction doit être sauvegarder
+        ///  Indique si le nouveau EsyTouchKeyBoardAction doit être sauvegarder
         ///  immédiatement
         /// </param>
         /// <returns>Succès de l'opération</returns>
-        public Boolean Add(ObdavoTouchProfile obdavoTouchProfile,
-                           ObdavoTouchKeyBoardAction obdavoTouchKeyBoardAction,
+        public Boolean Add(EsyTouchProfile esyTouchProfile,
+                           EsyTouchKeyBoardAction esyTouchKeyBoardAction,
                            Boolean SaeveAfterAction = true)
         {
             // Duplicates are refused before anything is built, so the document is left untouched
             // when false is returned.
-            if (IsActionExist(obdavoTouchProfile, obdavoTouchKeyBoardAction))
+            if (IsActionExist(esyTouchProfile, esyTouchKeyBoardAction))
             {
                 Console.WriteLine(
-                    "Error XObdavoTouchKeyBoardAction.Add : Action ever exist (ProcessName " +
+                    "Error XEsyTouchKeyBoardAction.Add : Action ever exist (ProcessName " +
                     "=> {0}, KeyPress => {1}, IsLongPress => {2}",
-                    obdavoTouchProfile.ProcessName,
-                    obdavoTouchKeyBoardAction.obdavoTouchKey,
-                    obdavoTouchKeyBoardAction.obdavoTouchKey.IsLongPress);
+                    esyTouchProfile.ProcessName,
+                    esyTouchKeyBoardAction.esyTouchKey,
+                    esyTouchKeyBoardAction.esyTouchKey.IsLongPress);
                 return false;
             }
 
             XmlElement xKeyBoardActionElement;
-            xKeyBoardActionElement = makeKeyBoardAction(obdavoTouchKeyBoardAction);
+            xKeyBoardActionElement = makeKeyBoardAction(esyTouchKeyBoardAction);
             // The new action is appended as the last child of the profile's node. Order within the
             // profile follows the order of Add calls.
-            XmlNode xActionNode = XObdavoTouchProfile.GetXmlNode(m_XAccess, obdavoTouchProfile);
+            XmlNode xActionNode = XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile);
             xActionNode.AppendChild(xKeyBoardActionElement);
 
             // Pass false when adding several actions in a row, then save once. Until Save is
@@ -103,18 +103,18 @@ namespace SybeVan.XMLSaver
         /// <summary>
         /// Génération d'un noeud d'action clavier
         /// </summary>
-        /// <param name="obdavoTouchKeyBoardAction">
-        ///  ObdavoTouchKeyBoardAction à implémenter
+        /// <param name="esyTouchKeyBoardAction">
+        ///  EsyTouchKeyBoardAction à implémenter
         /// </param>
         /// <returns>Un noeud d'action clavier</returns>
-        internal XmlElement makeKeyBoardAction(ObdavoTouchKeyBoardAction obdavoTouchKeyBoardAction)
+        internal XmlElement makeKeyBoardAction(EsyTouchKeyBoardAction esyTouchKeyBoardAction)
         {
             // makeActionElement writes the common action fields first. lstEvent and sequenceTime
             // are appended after them, and the readers expect this order.
-            XmlElement xKeyBoardAction = makeActionElement(obdavoTouchKeyBoardAction);
+            XmlElement xKeyBoardAction = makeActionElement(esyTouchKeyBoardAction);
             XmlElement xKeyBoardActionNode_lstEvent = m_XAccess.CreateElement("lstEvent");
             KeysConverter keysConvertor = new KeysConverter();
-            foreach (KeysSequence keysSequence in obdavoTouchKeyBoardAction.lstEvent)
+            foreach (KeysSequence keysSequence in esyTouchKeyBoardAction.lstEvent)
             {
                 XmlElement xKeyBoardActionNode_xKeysSequence = m_XAccess.CreateElement("KeysSequence");
                 // PressKeysDuring is appended before any Keys node. The readers take the first
@@ -140,7 +140,7 @@ namespace SybeVan.XMLSaver
             // sequenceTime is written after lstEvent, as the last child of the action element.
             XmlElement xKeyBoardActionNode_sequenceTime = m_XAccess.CreateElement("sequenceTime");
             {
-                XmlText xKeyBoardActionNode_sequenceTimeValue = m_XAccess.CreateTextNode(obdavoTouchKeyBoardAction.sequenceTime.ToString());
+                XmlText xKeyBoardActionNode_sequenceTimeValue = m_XAccess.CreateTextNode(esyTouchKeyBoardAction.sequenceTime.ToString());
                 xKeyBoardActionNode_sequenceTime.AppendChild(xKeyBoardActionNode_sequenceTimeValue);
                 xKeyBoardAction.AppendChild(xKeyBoardActionNode_sequenceTime);
                 return xKeyBoardAction;
@@ -148,16 +148,16 @@ namespace SybeVan.XMLSaver
         }
 
         /// <summary>
-        /// Implémentation d'un ObdavoTouchKeyBoardAction avec un XmlNode d'action
+        /// Implémentation d'un EsyTouchKeyBoardAction avec un XmlNode d'action
         /// </summary>
         /// <param name="xActionNode">
         ///  Implémentation à partir d'un noeud d'action de l'XAccess
         /// </param>
         /// <param name="newEyTouchKeyBoardAction">
-        ///  récupération d'un ObdavoTouchKeyBoardAction dejà instancié
+        ///  récupération d'un EsyTouchKeyBoardAction dejà instancié
         /// </param>
-        /// <returns>L'etata de l'ObdavoTouchKeyBoardAction après implémentation</returns>
-        internal ObdavoTouchKeyBoardAction readKeyBoardAction(XmlNode xActionNode,ObdavoTouchKeyBoardAction newEyTouchKeyBoardAction)
+        /// <returns>L'etata de l'EsyTouchKeyBoardAction après implémentation</returns>
+        internal EsyTouchKeyBoardAction readKeyBoardAction(XmlNode xActionNode,EsyTouchKeyBoardAction newEyTouchKeyBoardAction)
         {
             // The lstEvent element is looked for as the sibling right after the given node, so
             // that node must be the one that directly precedes lstEvent inside the action element.
@@ -166,7 +166,7 @@ namespace SybeVan.XMLSaver
             if (xKeyBoardActionNode_lstEvent.NodeType != XmlNodeType.Element)
             {
                 Console.WriteLine(
-                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.NodeType => {0}",
+                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.NodeType => {0}",
                     xKeyBoardActionNode_lstEvent.NodeType);
                 // Returning null tells the caller the action node did not have the expected
                 // layout. Any sequences already held by the passed-in instance are not returned.
@@ -176,7 +176,7 @@ namespace SybeVan.XMLSaver
             if (xKeyBoardActionNode_lstEvent.Name != xmlKeyBoardAction_lstEvent)
             {
                 Console.WriteLine(
-                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.Name => {0}",
+                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.Name => {0}",
                     xKeyBoardActionNode_lstEvent.Name);
                 newEyTouchKeyBoardAction = null;  
                 return newEyTouchKeyBoardAction;
@@ -197,28 +197,28 @@ namespace SybeVan.XMLSaver
                     if (xKeyBoardActionNode_xPressKeysDuring.NodeType != XmlNodeType.Element)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.NodeType => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.NodeType => {0}",
                             xKeyBoardActionNode_xPressKeysDuring.NodeType);
                         continue;
                     }
                     if (xKeyBoardActionNode_xPressKeysDuring.Name != xmlKeyBoardAction_PressKeysDuring)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.Name => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.Name => {0}",
                             xKeyBoardActionNode_xPressKeysDuring.Name);
                         continue;
                     }
                     String strPressKeysDuring = xKeyBoardActionNode_xPressKeysDuring.InnerText;
+                    int pressKeysDuring;
                     try
                     {
-                        // This parse only checks the text. A sequence whose duration is not a
-                        // valid integer, for example "1.5" or empty, is skipped whole with its
-                        // keys, and the value itself is not kept.
-                        int.Parse(strPressKeysDuring);
+                        // A sequence whose duration is not a valid integer, for example "1.5" or
+                        // empty, is skipped whole with its keys.
+                        pressKeysDuring = int.Parse(strPressKeysDuring);
                     }
                     catch (Exception ex)
                     {
-                        Console.WriteLine("Error XObdavoTouchKeyBoardAction.readKeyBoardAction : strPressKeysDuring => {0}, ex.Message = {1}",
+                        Console.WriteLine("Error XEsyTouchKeyBoardAction.readKeyBoardAction : strPressKeysDuring => {0}, ex.Message = {1}",
                                           strPressKeysDuring,
                                           ex.Message);
                         continue;
@@ -228,14 +228,14 @@ namespace SybeVan.XMLSaver
                     if (xKeyBoardActionNode_KeysSequence.NodeType != XmlNodeType.Element)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.NodeType => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.NodeType => {0}",
                             xKeyBoardActionNode_KeysSequence.NodeType);
                         keysKeysSequence = null;
                     }
                     else if (xKeyBoardActionNode_KeysSequence.Name != xmlKeyBoardAction_KeysSequence)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.Name => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.Name => {0}",
                             xKeyBoardActionNode_KeysSequence.Name);
                         keysKeysSequence = null;
                     }
@@ -255,13 +255,13 @@ namespace SybeVan.XMLSaver
                             if (xKeyBoardActionNode_Keys.NodeType != XmlNodeType.Element)
                             {
                                 Console.WriteLine(
-                                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.NodeType => {0}",
+                                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.NodeType => {0}",
                                     xKeyBoardActionNode_Keys.NodeType);
                             }
                             else if (xKeyBoardActionNode_Keys.Name != xmlKeyBoardAction_Keys)
                             {
                                 Console.WriteLine(
-                                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.Name => {0}",
+                                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.Name => {0}",
                                     xKeyBoardActionNode_Keys.Name);
                             }
                             else
@@ -278,7 +278,7 @@ namespace SybeVan.XMLSaver
                                 catch (Exception ex)
                                 {
                                     Console.WriteLine(
-                                        "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : strKeys => {0}, ex.Message = {1}",
+                                        "Error XEsyTouchKeyBoardAction.readKeyBoardAction : strKeys => {0}, ex.Message = {1}",
                                         strKeys,
                                         ex.Message);
                                     // A key that cannot be parsed is dropped alone. The rest of
@@ -292,7 +292,7 @@ namespace SybeVan.XMLSaver
                         {
                             // Every KeysSequence that is an element with children adds one entry,
                             // even if none of its keys parsed, which gives an empty key list.
-                            KeysSequence newKeySequence = new KeysSequence(keysKeysSequence);
+                            KeysSequence newKeySequence = new KeysSequence(keysKeysSequence, pressKeysDuring);
                             newEyTouchKeyBoardAction.lstEvent.Add(newKeySequence);
                         }
                     }
@@ -305,15 +305,15 @@ namespace SybeVan.XMLSaver
 
 
         /// <summary>
-        /// Implémentation d'une ObdavoTouchActionList (en mode 'Action Associé')
+        /// Implémentation d'une EsyTouchActionList (en mode 'Action Associé')
         ///  avec un XmlNode d'action
         /// </summary>
         /// <param name="xActionNode">
         ///  Implémentation à partir d'un noeud d'action de l'XAccess
         /// </param>
-        /// <returns>La nouvelle origine de l'ObdavoTouchActionList</returns>
-        internal ObdavoTouchActionList readAndConvertKeyBoardAction(XmlNode xActionNode,
-            ObdavoTouchActionList newObdavoTouchActionList)
+        /// <returns>La nouvelle origine de l'EsyTouchActionList</returns>
+        internal EsyTouchActionList readAndConvertKeyBoardAction(XmlNode xActionNode,
+            EsyTouchActionList newEsyTouchActionList)
         {
             // Same layout rule as in readKeyBoardAction: lstEvent must be the sibling right after
             // the given node.
@@ -321,18 +321,18 @@ namespace SybeVan.XMLSaver
             if (xKeyBoardActionNode_lstEvent.NodeType != XmlNodeType.Element)
             {
                 Console.WriteLine(
-                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.NodeType => {0}",
+                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.NodeType => {0}",
                     xKeyBoardActionNode_lstEvent.NodeType);
                 // On a layout error the list comes back as it was given, with nothing added,
                 // unlike readKeyBoardAction, which returns null.
-                return newObdavoTouchActionList;
+                return newEsyTouchActionList;
             }
             if (xKeyBoardActionNode_lstEvent.Name != xmlKeyBoardAction_lstEvent)
             {
                 Console.WriteLine(
-                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.Name => {0}",
+                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.Name => {0}",
                     xKeyBoardActionNode_lstEvent.Name);
-                return newObdavoTouchActionList;
+                return newEsyTouchActionList;
             }
             if (xKeyBoardActionNode_lstEvent.HasChildNodes)
             {
@@ -347,27 +347,27 @@ namespace SybeVan.XMLSaver
                     if (xKeyBoardActionNode_xPressKeysDuring.NodeType != XmlNodeType.Element)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.NodeType => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.NodeType => {0}",
                             xKeyBoardActionNode_xPressKeysDuring.NodeType);
                         continue;
                     }
                     if (xKeyBoardActionNode_xPressKeysDuring.Name != xmlKeyBoardAction_PressKeysDuring)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.Name => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_xPressKeysDuring.Name => {0}",
                             xKeyBoardActionNode_xPressKeysDuring.Name);
                         continue;
                     }
                     String strPressKeysDuring = xKeyBoardActionNode_xPressKeysDuring.InnerText;
+                    int pressKeysDuring;
                     try
                     {
-                        // This parse only checks the text. A bad duration drops the whole
-                        // sequence, and the value is not carried into the new action.
-                        int.Parse(strPressKeysDuring);
+                        // A bad duration drops the whole sequence.
+                        pressKeysDuring = int.Parse(strPressKeysDuring);
                     }
                     catch (Exception ex)
                     {
-                        Console.WriteLine("Error XObdavoTouchKeyBoardAction.readKeyBoardAction : strPressKeysDuring => {0}, ex.Message = {1}",
+                        Console.WriteLine("Error XEsyTouchKeyBoardAction.readKeyBoardAction : strPressKeysDuring => {0}, ex.Message = {1}",
                                           strPressKeysDuring,
                                           ex.Message);
                         continue;
@@ -377,14 +377,14 @@ namespace SybeVan.XMLSaver
                     if (xKeyBoardActionNode_KeysSequence.NodeType != XmlNodeType.Element)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.NodeType => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.NodeType => {0}",
                             xKeyBoardActionNode_KeysSequence.NodeType);
                         keysKeysSequence = null;
                     }
                     else if (xKeyBoardActionNode_KeysSequence.Name != xmlKeyBoardAction_KeysSequence)
                     {
                         Console.WriteLine(
-                            "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.Name => {0}",
+                            "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_KeySequence.Name => {0}",
                             xKeyBoardActionNode_KeysSequence.Name);
                         keysKeysSequence = null;
                     }
@@ -402,13 +402,13 @@ namespace SybeVan.XMLSaver
                             if (xKeyBoardActionNode_Keys.NodeType != XmlNodeType.Element)
                             {
                                 Console.WriteLine(
-                                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.NodeType => {0}",
+                                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.NodeType => {0}",
                                     xKeyBoardActionNode_Keys.NodeType);
                             }
                             else if (xKeyBoardActionNode_Keys.Name != xmlKeyBoardAction_Keys)
                             {
                                 Console.WriteLine(
-                                    "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.Name => {0}",
+                                    "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_Keys.Name => {0}",
                                     xKeyBoardActionNode_Keys.Name);
                             }
                             else
@@ -424,7 +424,7 @@ namespace SybeVan.XMLSaver
                                 catch (Exception ex)
                                 {
                                     Console.WriteLine(
-                                        "Error XObdavoTouchKeyBoardAction.readKeyBoardAction : strKeys => {0}, ex.Message = {1}",
+                                        "Error XEsyTouchKeyBoardAction.readKeyBoardAction : strKeys => {0}, ex.Message = {1}",
                                         strKeys,
                                         ex.Message);
                                     continue;
@@ -436,23 +436,23 @@ namespace SybeVan.XMLSaver
                             // In grouped mode each KeysSequence becomes its own action, holding
                             // that one sequence. Three sequences in the file give three actions
                             // added to the list.
-                            KeysSequence newKeySequence = new KeysSequence(keysKeysSequence);
-                            ObdavoTouchKeyBoardAction newEyTouchKeyBoardAction =
-                                new ObdavoTouchKeyBoardAction(String.Empty);
+                            KeysSequence newKeySequence = new KeysSequence(keysKeysSequence, pressKeysDuring);
+                            EsyTouchKeyBoardAction newEyTouchKeyBoardAction =
+                                new EsyTouchKeyBoardAction(String.Empty);
                             newEyTouchKeyBoardAction.lstEvent.Add(newKeySequence);
                             newEyTouchKeyBoardAction.Name =
                                 newEyTouchKeyBoardAction.AssignmentToString();
-                            newObdavoTouchActionList.Add(newEyTouchKeyBoardAction);
+                            newEsyTouchActionList.Add(newEyTouchKeyBoardAction);
                         }
                     }
                 }
                 // The list name is rebuilt after all sequences are added, so it reflects every
                 // generated action. If lstEvent has no children, the list keeps its name
                 // unchanged.
-                newObdavoTouchActionList.Name =
-                    newObdavoTouchActionList.AssignmentToString();
+                newEsyTouchActionList.Name =
+                    newEsyTouchActionList.AssignmentToString();
             }
-            return newObdavoTouchActionList;
+            return newEsyTouchActionList;
         }
     #endregion #Create
     }

@@ -1,11 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using WinHook;
 
 namespace SybeVan
 {
-	public class FrmListEsyTouchAction : BaseForm
+	public class FrmEsyTouchAction : BaseForm
 	{
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.TextBox txtBoxAxtionDescription;
@@ -45,7 +46,7 @@ namespace SybeVan
 	    }
 		
 		void InitializeComponent() {
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmListEsyTouchAction));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmEsyTouchAction));
 			this.txtBoxAxtionDescription = new System.Windows.Forms.TextBox();
 			this.lblActionDescription = new System.Windows.Forms.Label();
 			this.btnOk = new System.Windows.Forms.Button();
@@ -97,15 +98,19 @@ namespace SybeVan
 			resources.ApplyResources(this.btnDeleteEsyTouchAction, "btnDeleteEsyTouchAction");
 			this.btnDeleteEsyTouchAction.Name = "btnDeleteEsyTouchAction";
 			this.btnDeleteEsyTouchAction.UseVisualStyleBackColor = true;
+			this.btnDeleteEsyTouchAction.Click += new System.EventHandler(this.btnDeleteEsyTouchKeyBoardAction_Click);
 			resources.ApplyResources(this.btnModifyEsyTouchAction, "btnModifyEsyTouchAction");
 			this.btnModifyEsyTouchAction.Name = "btnModifyEsyTouchAction";
 			this.btnModifyEsyTouchAction.UseVisualStyleBackColor = true;
+			this.btnModifyEsyTouchAction.Click += new System.EventHandler(this.btnModifyEsyTouchKeyBoardAction_Click);
 			resources.ApplyResources(this.btnAddNewEsyTouchAction, "btnAddNewEsyTouchAction");
 			this.btnAddNewEsyTouchAction.Name = "btnAddNewEsyTouchAction";
 			this.btnAddNewEsyTouchAction.UseVisualStyleBackColor = true;
+			this.btnAddNewEsyTouchAction.Click += new System.EventHandler(this.btnAddNewEsyTouchKeyBoardAction_Click);
 			resources.ApplyResources(this.lstBoxEsyTouchListAction, "lstBoxEsyTouchListAction");
 			this.lstBoxEsyTouchListAction.FormattingEnabled = true;
 			this.lstBoxEsyTouchListAction.Name = "lstBoxEsyTouchListAction";
+			this.lstBoxEsyTouchListAction.KeyUp += new System.Windows.Forms.KeyEventHandler(this.lstBoxEsyTouchKeyBoardAction_KeyUp);
 			resources.ApplyResources(this.lblEsyTouchListAction, "lblEsyTouchListAction");
 			this.lblEsyTouchListAction.Name = "lblEsyTouchListAction";
 			resources.ApplyResources(this.btnCopyEsyTouchAction, "btnCopyEsyTouchAction");
@@ -138,7 +143,7 @@ namespace SybeVan
 			this.Controls.Add(this.lblActionDescription);
 			this.Controls.Add(this.txtBoxAxtionDescription);
 			this.MaximizeBox = false;
-			this.Name = "FrmListEsyTouchAction";
+			this.Name = "FrmEsyTouchAction";
 			this.Load += new System.EventHandler(this.FrmEsyTouchAction_Load);
 			this.Shown += new System.EventHandler(this.FrmEsyTouchAction_Shown);
 			this.ResumeLayout(false);
@@ -156,14 +161,39 @@ namespace SybeVan
 			}
 			txtBoxAxtionDescription.Text = esyTouchAction.Name;
 			txtBoxAxtionEsyTouchKey.Text = (string)esyTouchAction.esyTouchKey;
+			// A keyboard action lists its recorded sequences; empty ones are not shown.
+			keyBoardAction = esyTouchAction as EsyTouchKeyBoardAction;
+			if (keyBoardAction != null) {
+				this.lstBoxEsyTouchListAction.DisplayMember = "DisplayMember";
+				foreach (KeysSequence seq in keyBoardAction.lstEvent) {
+					if (seq.Count > 0) this.lstBoxEsyTouchListAction.Items.Add(seq);
+				}
+			}
         }
 
 		
+		/// <summary>
+		/// A keyboard action is built anew from the listed sequences; an action of another type
+		/// keeps its type. Both take the description as name and keep the chosen key.
+		/// </summary>
 		bool upDateEsyTouchActionFromForm() {
-            return false;
+			int type = esyTouchAction.getEsyTouchActionType();
+			if (type == EsyTouchAction.esyTouchMouseAction || type == EsyTouchAction.esyTouchLoadFileAction
+				|| type == EsyTouchAction.esyTouchPauseAction) {
+				esyTouchAction.Name = txtBoxAxtionDescription.Text;
+				return true;
+			}
+			List<KeysSequence> sequences = new List<KeysSequence>();
+			foreach (KeysSequence seq in this.lstBoxEsyTouchListAction.Items) {
+				sequences.Add(seq);
+			}
+			EsyTouchKeyBoardAction newAction = new EsyTouchKeyBoardAction(txtBoxAxtionDescription.Text, sequences);
+			newAction.esyTouchKey = esyTouchAction.esyTouchKey;
+			esyTouchAction = newAction;
+            return true;
         }
 
-		public FrmListEsyTouchAction()
+		public FrmEsyTouchAction()
 		{
             // No action is shown here yet, so esyTouchAction stays null until the wizard or the
             // key picker creates one.
@@ -187,7 +217,7 @@ namespace SybeVan
 			txtBoxAxtionEsyTouchKey.AccessibleName = lblInfoEsyTouchKeySequence.Text;
 		}
 
-        public FrmListEsyTouchAction(EsyTouchProfile parentProfile)
+        public FrmEsyTouchAction(EsyTouchProfile parentProfile)
         {
             this.esyTouchAction = null;
             this.parentProfile = parentProfile;
@@ -206,7 +236,7 @@ namespace SybeVan
             txtBoxAxtionEsyTouchKey.AccessibleName = lblInfoEsyTouchKeySequence.Text;
         }
 
-		public FrmListEsyTouchAction(EsyTouchAction esyTouchAction, EsyTouchProfile lstProfile_FrmMain)
+		public FrmEsyTouchAction(EsyTouchAction esyTouchAction, EsyTouchProfile lstProfile_FrmMain = null)
 		{
 			this.esyTouchAction = esyTouchAction;
 		    this.parentProfile = lstProfile_FrmMain;

@@ -1,0 +1,14 @@
+namespace SybeVan
+{
+    /// <summary>
+    /// The click a mouse action makes.
+    /// </summary>
+    public enum MouseButtons
+    {
+        None,
+        Left,
+        Right,
+        DoubleLeft,
+        DoubleRight
+    }
+}
