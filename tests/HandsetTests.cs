@@ -14,8 +14,20 @@ public class HandsetTests
         ManualResetEventSlim removed = new ManualResetEventSlim();
         using (HandsetFile handset = new HandsetFile())
         {
-            EsyTouchHandsetDeviceManager manager = handset.Connect(keys);
-            Assert.True(manager.setConnectionToOnDeviceRemoved((s, e) => removed.Set()));
+            // As the main window does, the found handler itself starts reading.
+            EsyTouchHandsetDeviceManager manager = EsyTouchHandsetDeviceManager.Instance;
+            ManualResetEventSlim found = new ManualResetEventSlim();
+            EsyTouchFoundEventHandler onFound = (s, e) =>
+            {
+                manager.setConnectionToOnDeviceRemoved((s2, e2) => removed.Set());
+                manager.setCollectiveConnectionToOnKeyChangeEvent((s2, e2) => keys.Add(e2.esyTouchKeyPress.ToString()));
+                manager.StartReceiveData();
+                found.Set();
+            };
+            manager.OnEsyTouchFound += onFound;
+            manager.FindEsyTouchHandset();
+            Assert.True(found.Wait(8000), "handset not found");
+            manager.OnEsyTouchFound -= onFound;
 
             handset.Append("00 02 00 08 4B 00 00 00 00 11 03");
             Assert.Equal("A1 . B2", HandsetFile.Next(keys));

@@ -164,7 +164,9 @@ namespace EsyTouchWin
             {
                 return;
             }
-            if (thrFindEsyTouch.IsAlive) thrFindEsyTouch.Abort();
+            // A found-handler may start reading on the search thread itself, which then ends
+            // on its own once the handset is stored.
+            if (thrFindEsyTouch.IsAlive && thrFindEsyTouch != Thread.CurrentThread) thrFindEsyTouch.Abort();
             thrFindEsyTouch = null;
         }
         
