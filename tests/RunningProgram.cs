@@ -35,7 +35,7 @@ public sealed class RunningProgram : IDisposable
     /// With no user profiles the program starts as on its first start, with the template list
     /// when asked; with the handset unplugged it starts looking for it.
     /// </summary>
-    public RunningProgram(string userProfiles, bool template = false, bool plugged = true)
+    public RunningProgram(string userProfiles, bool template = false, bool plugged = true, string arguments = "-Test")
     {
         string language = Path.Combine(Config, "Elmevia", "SybeVan", "data", "language");
         Directory.CreateDirectory(language);
@@ -47,7 +47,7 @@ public sealed class RunningProgram : IDisposable
         if (!plugged)
             File.Delete(Handset.Path);
 
-        ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SybeVan.exe") + "\" -Test");
+        ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SybeVan.exe") + "\" " + arguments);
         start.UseShellExecute = false;
         start.RedirectStandardOutput = true;
         start.EnvironmentVariables["XDG_CONFIG_HOME"] = Config;
