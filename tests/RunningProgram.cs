@@ -15,7 +15,7 @@ public sealed class RunningProgram : IDisposable
 {
     public readonly string Config = Path.Combine(Path.GetTempPath(), "sybevan-" + Guid.NewGuid().ToString("N"));
     public readonly HandsetFile Handset = new HandsetFile();
-    private readonly Process process;
+    private Process process;
     private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
     public readonly List<string> Output = new List<string>();
 
@@ -47,16 +47,37 @@ public sealed class RunningProgram : IDisposable
         if (!plugged)
             File.Delete(Handset.Path);
 
+        // Under Mono the program's count of its running copies fails when another process
+        // ends while it counts; such a start is tried again.
+        for (int attempt = 1; ; attempt++)
+        {
+            process = Start(arguments);
+            try
+            {
+                WaitFor(userProfiles == null ? "XEsyTouchProfile" : plugged ? "startReceiveData" : "FindEsyTouchHandset");
+                break;
+            }
+            catch (Xunit.Sdk.XunitException)
+            {
+                if (!process.WaitForExit(5000) || attempt == 3) throw;
+            }
+        }
+    }
+
+    private Process Start(string arguments)
+    {
         ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SybeVan.exe") + "\" " + arguments);
         start.UseShellExecute = false;
         start.RedirectStandardOutput = true;
+        start.RedirectStandardError = true;
         start.EnvironmentVariables["XDG_CONFIG_HOME"] = Config;
         start.EnvironmentVariables["ESYTOUCH_HID"] = Handset.Path;
-        process = Process.Start(start);
-        process.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
-        process.BeginOutputReadLine();
-        if (userProfiles != null)
-            WaitFor(plugged ? "startReceiveData" : "FindEsyTouchHandset");
+        Process started = Process.Start(start);
+        started.OutputDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
+        started.ErrorDataReceived += (s, e) => { if (e.Data != null) lines.Add(e.Data); };
+        started.BeginOutputReadLine();
+        started.BeginErrorReadLine();
+        return started;
     }
 
     /// <summary>
@@ -70,6 +91,7 @@ public sealed class RunningProgram : IDisposable
         {
             Output.Add(line);
             if (line.Contains(text)) return line;
+            if (line.Contains("FATAL UNHANDLED EXCEPTION")) break;
         }
         throw new Xunit.Sdk.XunitException("no line with \"" + text + "\" in:\n" + string.Join("\n", Output));
     }

@@ -33,7 +33,12 @@ public class StartTests
     {
         using (RunningProgram program = new RunningProgram(null))
         {
-            RunningProgram.Click("^OK$");
+            // The warning takes the chooser's title; it is the last window made with it.
+            RunningProgram.Window("SybeVan - Default profile");
+            System.Threading.Thread.Sleep(1000);
+            string[] windows = RunningProgram.XDo("search --onlyvisible --name \"SybeVan - Default profile\"").Split('\n');
+            RunningProgram.XDo("windowfocus " + System.Linq.Enumerable.Max(windows, w => long.Parse(w)));
+            RunningProgram.XDo("key Return");
             program.WaitFor("startReceiveData");
             string file = File.ReadAllText(program.UserProfiles);
             Assert.Contains("<DefaultProfile>DEFAULT</DefaultProfile>", file);
@@ -50,7 +55,11 @@ public class StartTests
         {
             program.Handset.Press(EsyTouchKey.B2, 2);
             program.WaitFor("WinHook.simulate : ControlKey + S");
-            Assert.Equal(string.Empty, RunningProgram.XDo("search --onlyvisible --name \"^SybeVan\""));
+            // The main window is not shown; the tray balloon may be.
+            string visible = "?";
+            for (int i = 0; i < 30 && visible.Length > 0; i++, System.Threading.Thread.Sleep(100))
+                visible = RunningProgram.XDo("search --onlyvisible --name \"SybeVan 1.0.0\"");
+            Assert.Equal(string.Empty, visible);
         }
     }
 }

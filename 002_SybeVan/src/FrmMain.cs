@@ -738,9 +738,6 @@ namespace SybeVan
             if (Program.Testing) IsHidden = false;
 
             notifyIconEsyTouch.BalloonTipTitle = Application.ProductName;
-
-            CheckIfEsyTouchIsPresent();
-            ConnectToEsytouchPipe();
         }
 
         private void ConnectToEsytouchPipe()
@@ -1090,6 +1087,10 @@ namespace SybeVan
         /// </summary>
         private void FrmMain_Shown(object sender, EventArgs e)
         {
+            // The handset is looked for once the window is shown: under Mono, InvokeRequired
+            // answers false to other threads while the window loads.
+            CheckIfEsyTouchIsPresent();
+            ConnectToEsytouchPipe();
             comboProfile.Focus();
             if (IsHidden)
                 Hide();
