@@ -11,4 +11,8 @@ cp "$here/data/language/"*.lang "$data/language/"
 exe="$here/bin/Debug/net48/SybeVan.exe"
 [ -f "$exe" ] || dotnet build "$here/SybeVan.csproj" -v q -nologo
 export ESYTOUCH_HID="${ESYTOUCH_HID:-/tmp/esytouch-handset}"
-exec mono "$exe" "$@"
+# Under Mono a process is named after its executable: the program runs in a copy of the runtime
+# named SybeVan, so that a second copy finds the first by its name and refuses to start.
+runtime="$here/bin/SybeVan"
+[ -x "$runtime" ] || { mkdir -p "$here/bin"; cp "$(readlink -f "$(command -v mono)")" "$runtime"; }
+exec "$runtime" "$exe" "$@"

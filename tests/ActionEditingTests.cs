@@ -235,4 +235,85 @@ public class ActionEditingTests
             Assert.DoesNotContain("EsyTouchActionList EsyTouchKey=\"128\"", FormDriver.Text(driver.UserProfiles));
         }
     }
+
+    [Fact]
+    public void NoToKeepingABindingWithNoActionLeavesTheDialogOpen()
+    {
+        using (FormDriver driver = new FormDriver())
+        {
+            // As the main window's Add opens it; no key is chosen, then No to keeping it empty.
+            FrmEsyTouchActionList dialog = new FrmEsyTouchActionList();
+            driver.Answers(DialogResult.No, DialogResult.No);
+            FormDriver.Click(dialog, "btnOk_Click");
+            Assert.Equal(2, driver.Messages.Count);
+            Assert.Equal(DialogResult.None, dialog.DialogResult);
+        }
+    }
+
+    [Fact]
+    public void CancelInTheRecorderAfterARefusedDurationReturnsNoRecording()
+    {
+        using (FormDriver driver = new FormDriver())
+        {
+            FrmKeyBoardSequence recorder = new FrmKeyBoardSequence();
+            FormDriver.Call(recorder, "OnHookKeyboardSequenceComplete", null, new WinHook.HookKeyboardEventArgs(new List<Keys> { Keys.ControlKey, Keys.Q }));
+            FormDriver.Get<TextBox>(recorder, "txtSequenceTime").Text = "zz";
+            FormDriver.Click(recorder, "btnOk_Click");
+            Assert.Single(driver.Messages);
+            FormDriver.Click(recorder, "btnCancel_Click");
+            Assert.Equal(0, recorder.getSequence().Count);
+        }
+    }
+
+    [Fact]
+    public void DurationEditedInACopiedBindingLeavesTheOriginal()
+    {
+        using (new FormDriver())
+        {
+            // As Modify and From model edit a copy of the binding in the recorder.
+            EsyTouchKeyBoardAction stored = Keyboard("Copy", EsyTouchKey.A1, Keys.ControlKey, Keys.C);
+            stored.lstEvent[0].PressKeysDuring = 150;
+            EsyTouchActionList copy = EsyTouchActionList.makeNewFromModel(List("Copy", EsyTouchKey.A1, stored));
+            FrmKeyBoardSequence recorder = new FrmKeyBoardSequence(((EsyTouchKeyBoardAction)copy[0]).lstEvent[0]);
+            FormDriver.Get<TextBox>(recorder, "txtSequenceTime").Text = "999";
+            FormDriver.Click(recorder, "btnOk_Click");
+            Assert.Equal(999, ((EsyTouchKeyBoardAction)copy[0]).lstEvent[0].PressKeysDuring);
+            Assert.Equal(150, stored.lstEvent[0].PressKeysDuring);
+        }
+    }
+
+    [Fact]
+    public void ActionDialogMovesAndCopiesItsSequencesAndOkKeepsTheirOrder()
+    {
+        using (new FormDriver())
+        {
+            EsyTouchKeyBoardAction action = Keyboard("Keys", EsyTouchKey.A2, Keys.F1);
+            action.lstEvent.Add(new KeysSequence(new List<Keys> { Keys.F2 }, 30));
+            FrmEsyTouchAction dialog = new FrmEsyTouchAction(action);
+            ListBox sequences = FormDriver.Get<ListBox>(dialog, "lstBoxEsyTouchListAction");
+            System.Action<string> click = button => FormDriver.Call(FormDriver.Get<Button>(dialog, button), "OnClick", EventArgs.Empty);
+
+            foreach (string button in new[] { "btnCopyEsyTouchAction", "btnMoveUpEsyTouchAction", "btnMoveDownEsyTouchAction" })
+                click(button);
+            Assert.Equal(new[] { "F1", "F2" }, ItemsText(sequences));
+            sequences.SelectedIndex = 1;
+            click("btnMoveUpEsyTouchAction");
+            click("btnMoveUpEsyTouchAction");
+            Assert.Equal(new[] { "F2", "F1" }, ItemsText(sequences));
+            click("btnMoveDownEsyTouchAction");
+            click("btnMoveDownEsyTouchAction");
+            Assert.Equal(new[] { "F1", "F2" }, ItemsText(sequences));
+            click("btnCopyEsyTouchAction");
+            Assert.Equal(1, sequences.SelectedIndex);
+            click("btnOk");
+
+            EsyTouchKeyBoardAction result = Assert.IsType<EsyTouchKeyBoardAction>(dialog.esyTouchAction);
+            Assert.NotSame(result.lstEvent[1], result.lstEvent[2]);
+            StringWriter console = new StringWriter();
+            TextWriter output = Console.Out;
+            Console.SetOut(console);
+            try { result.execut(); } finally { Console.SetOut(output); }
+            Assert.Equal("WinHook.simulate : F1 (during 0 ms)\nWinHook.simulate : F2 (during 30 ms)\nWinHook.simulate : F2 (during 30 ms)\n", console.ToString().Replace("\r", string.Empty));
+        }
+    }
 }

@@ -8,14 +8,16 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// SybeVan.exe started under Mono as a user starts it (-Test), with its data folder in a temporary
-/// XDG_CONFIG_HOME, the handset stand-in's file and its console output read line by line.
+/// SybeVan.exe started under Mono as a user starts it (-Test), or with the README's start command,
+/// with its data folder in a temporary XDG_CONFIG_HOME, the handset stand-in's file and its console
+/// output read line by line.
 /// </summary>
 public sealed class RunningProgram : IDisposable
 {
     public readonly string Config = Path.Combine(Path.GetTempPath(), "sybevan-" + Guid.NewGuid().ToString("N"));
     public readonly HandsetFile Handset = new HandsetFile();
     private Process process;
+    private readonly bool script;
     private readonly BlockingCollection<string> lines = new BlockingCollection<string>();
     public readonly List<string> Output = new List<string>();
 
@@ -35,8 +37,9 @@ public sealed class RunningProgram : IDisposable
     /// With no user profiles the program starts as on its first start, with the template list
     /// when asked; with the handset unplugged it starts looking for it.
     /// </summary>
-    public RunningProgram(string userProfiles, bool template = false, bool plugged = true, string arguments = "-Test")
+    public RunningProgram(string userProfiles, bool template = false, bool plugged = true, string arguments = "-Test", bool script = false)
     {
+        this.script = script;
         string language = Path.Combine(Config, "Elmevia", "SybeVan", "data", "language");
         Directory.CreateDirectory(language);
         File.Copy(RepoFile("002_SybeVan/data/language/SybeVan.lang"), Path.Combine(language, "SybeVan.lang"));
@@ -47,26 +50,18 @@ public sealed class RunningProgram : IDisposable
         if (!plugged)
             File.Delete(Handset.Path);
 
-        // Under Mono the program's count of its running copies fails when another process
-        // ends while it counts; such a start is tried again.
-        for (int attempt = 1; ; attempt++)
-        {
-            process = Start(arguments);
-            try
-            {
-                WaitFor(userProfiles == null ? "XEsyTouchProfile" : plugged ? "startReceiveData" : "FindEsyTouchHandset");
-                break;
-            }
-            catch (Xunit.Sdk.XunitException)
-            {
-                if (!process.WaitForExit(5000) || attempt == 3) throw;
-            }
-        }
+        process = Start(arguments);
+        WaitFor(userProfiles == null ? "XEsyTouchProfile" : plugged ? "startReceiveData" : "FindEsyTouchHandset");
     }
 
-    private Process Start(string arguments)
+    /// <summary>
+    /// Starts a copy of the program with this data folder and handset; its output joins the others'.
+    /// </summary>
+    public Process Start(string arguments)
     {
-        ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SybeVan.exe") + "\" " + arguments);
+        ProcessStartInfo start = script
+            ? new ProcessStartInfo("bash", "\"" + RepoFile("002_SybeVan/start.sh") + "\" " + arguments)
+            : new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SybeVan.exe") + "\" " + arguments);
         start.UseShellExecute = false;
         start.RedirectStandardOutput = true;
         start.RedirectStandardError = true;

@@ -495,9 +495,8 @@ namespace SybeVan
         public EsyTouchKeyBoardAction(EsyTouchKeyBoardAction model)
             : base(model.Name, model.getEsyTouchActionType(), model.esyTouchKey)
         {
-            // Copies the list but not the sequences in it, so both actions share the same
-            // KeysSequence objects.
-            this.lstEvent = new List<KeysSequence>(model.lstEvent);
+            // Copies the sequences too, so editing the copy leaves the model unchanged.
+            this.lstEvent = model.lstEvent.ConvertAll(seq => new KeysSequence(seq.lstKeys, seq.PressKeysDuring));
             this.sequenceTime = model.sequenceTime;
         }
 		/// <summary>

@@ -116,12 +116,15 @@ namespace SybeVan
 			resources.ApplyResources(this.btnCopyEsyTouchAction, "btnCopyEsyTouchAction");
 			this.btnCopyEsyTouchAction.Name = "btnCopyEsyTouchAction";
 			this.btnCopyEsyTouchAction.UseVisualStyleBackColor = true;
+			this.btnCopyEsyTouchAction.Click += new System.EventHandler(this.btnCopyEsyTouchAction_Click);
 			resources.ApplyResources(this.btnMoveDownEsyTouchAction, "btnMoveDownEsyTouchAction");
 			this.btnMoveDownEsyTouchAction.Name = "btnMoveDownEsyTouchAction";
 			this.btnMoveDownEsyTouchAction.UseVisualStyleBackColor = true;
+			this.btnMoveDownEsyTouchAction.Click += new System.EventHandler(this.btnMoveDownEsyTouchAction_Click);
 			resources.ApplyResources(this.btnMoveUpEsyTouchAction, "btnMoveUpEsyTouchAction");
 			this.btnMoveUpEsyTouchAction.Name = "btnMoveUpEsyTouchAction";
 			this.btnMoveUpEsyTouchAction.UseVisualStyleBackColor = true;
+			this.btnMoveUpEsyTouchAction.Click += new System.EventHandler(this.btnMoveUpEsyTouchAction_Click);
 			this.AcceptButton = this.btnOk;
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -331,6 +334,44 @@ namespace SybeVan
 			}
 			this.lstBoxEsyTouchListAction.Items.Add(seq);
 			this.lstBoxEsyTouchListAction.SelectedItem = seq;
+		}
+
+		/// <summary>
+		/// Index 0 cannot move up, and -1 means nothing is selected. The selection follows the
+		/// moved sequence.
+		/// </summary>
+		void btnMoveUpEsyTouchAction_Click(object sender, EventArgs e)
+		{
+			int index = this.lstBoxEsyTouchListAction.SelectedIndex;
+			if (index < 1) return;
+			object seq = this.lstBoxEsyTouchListAction.SelectedItem;
+			this.lstBoxEsyTouchListAction.Items.RemoveAt(index);
+			this.lstBoxEsyTouchListAction.Items.Insert(index - 1, seq);
+			this.lstBoxEsyTouchListAction.SelectedIndex = index - 1;
+		}
+
+		void btnMoveDownEsyTouchAction_Click(object sender, EventArgs e)
+		{
+			int index = this.lstBoxEsyTouchListAction.SelectedIndex;
+			// The last sequence cannot move down, and an empty selection is ignored.
+			if (index < 0 || index + 1 >= this.lstBoxEsyTouchListAction.Items.Count) return;
+			object seq = this.lstBoxEsyTouchListAction.SelectedItem;
+			this.lstBoxEsyTouchListAction.Items.RemoveAt(index);
+			this.lstBoxEsyTouchListAction.Items.Insert(index + 1, seq);
+			this.lstBoxEsyTouchListAction.SelectedIndex = index + 1;
+		}
+
+		/// <summary>
+		/// A new sequence with the selected one's keys and duration goes right after it; the
+		/// selection stays on the source.
+		/// </summary>
+		void btnCopyEsyTouchAction_Click(object sender, EventArgs e)
+		{
+			int index = this.lstBoxEsyTouchListAction.SelectedIndex;
+			if (index < 0) return;
+			KeysSequence seq = this.lstBoxEsyTouchListAction.SelectedItem as KeysSequence;
+			this.lstBoxEsyTouchListAction.Items.Insert(index + 1, new KeysSequence(seq.lstKeys, seq.PressKeysDuring));
+			this.lstBoxEsyTouchListAction.SelectedIndex = index;
 		}
 
 		void btnDetailEsyTouchKeySequence_Click(object sender, EventArgs e)

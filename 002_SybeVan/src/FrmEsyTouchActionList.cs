@@ -162,7 +162,6 @@ namespace SybeVan {
         }
 
         private void btnOk_Click(object sender, EventArgs e) {
-            this.DialogResult = DialogResult.OK;
             // With no trigger assigned, the user is offered the key dialog before the description
             // is checked and the list is saved.
             if (this.esyTouchActionList.esyTouchKey == EsyTouchWin.EsyTouchKey.NO_KEY) {
@@ -173,7 +172,9 @@ namespace SybeVan {
                     btnDetailEsyTouchKeySequence_Click(sender, e);
             }
             chechkAndSetActionDescription(this.txtBoxAxtionDescription, ref this.IsActionListMofied);
-            upDateEsyTouchActionListFromForm();
+            // An aborted update keeps the dialog open.
+            if (upDateEsyTouchActionListFromForm())
+                this.DialogResult = DialogResult.OK;
         }
 
         /// <summary>

@@ -253,15 +253,13 @@ namespace SybeVan
 
 		private void btnOk_Click(object sender, System.EventArgs e)
 		{
-            // currantSequence holds the last displayed recording, or the initial sequence if
-            // nothing was captured.
-            sequence = currantSequence;
-
+            int pressKeysDuring;
             try
             {
                 // int.Parse throws on empty, non-numeric or out-of-range text. The dialog then
-                // stays open with focus back on the duration box.
-                sequence.PressKeysDuring = int.Parse(txtSequenceTime.Text);
+                // stays open with focus back on the duration box, and Cancel still returns the
+                // sequence as it was.
+                pressKeysDuring = int.Parse(txtSequenceTime.Text);
             }
             catch (Exception)
             {
@@ -270,6 +268,10 @@ namespace SybeVan
 				txtSequenceTime.Focus();
                 return;
             }
+            // currantSequence holds the last displayed recording, or the initial sequence if
+            // nothing was captured.
+            sequence = currantSequence;
+            sequence.PressKeysDuring = pressKeysDuring;
             Close();
 		}
 

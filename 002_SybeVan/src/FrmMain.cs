@@ -788,6 +788,9 @@ namespace SybeVan
         }
         private void toolStripMenuItemQuit_Click(object sender, EventArgs e)
         {
+            // A tray icon still shown at exit is finalized on the finalizer thread, which can
+            // hang the exit under Mono.
+            notifyIconEsyTouch.Visible = false;
             Application.Exit();
         }
 
@@ -1032,6 +1035,7 @@ namespace SybeVan
 
         private void btnQuitt_Click(object sender, EventArgs e)
         {
+            notifyIconEsyTouch.Visible = false;
             Application.Exit();
         }
 

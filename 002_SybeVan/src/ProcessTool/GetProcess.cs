@@ -100,16 +100,9 @@ namespace SybeVan.ProcessTool
         /// </summary>
         public static int GetNbInstence(string ProcessToCheck)
         {
-            Process[] tabProc = Process.GetProcesses();
-            int i = 0;
-
-            foreach (Process process in tabProc)
-            {
-                if (process.ProcessName.ToLower() == ProcessToCheck.ToLower())
-                    i++;
-            }
-
-            return i;
+            // Under Mono a process that ends while they are listed is passed over here, where
+            // reading ProcessName from GetProcesses() would throw.
+            return Process.GetProcessesByName(ProcessToCheck).Length;
         }
 
         public static bool IsExecuted(string ProcessToCheck)
