@@ -138,6 +138,58 @@ public class ActionEditingTests
             FormDriver.Get<CheckBox>(accepted, "chkBoxLongPress").Checked = true;
             FormDriver.Click(accepted, "btnOk_Click");
             Assert.Equal("Long . B1", accepted.newSequence.ToString());
+
+            FrmEsyTouchKeySequence tickedFirst = new FrmEsyTouchKeySequence(key);
+            FormDriver.Get<CheckBox>(tickedFirst, "chkBoxLongPress").Checked = true;
+            FormDriver.Call(tickedFirst, "OnCompleteEsyTouchKeyChange", null, new CompleteEsyTouchKeySequenceEventArgs(new EsyTouchKeyPress(EsyTouchKey.C1)));
+            FormDriver.Click(tickedFirst, "btnOk_Click");
+            Assert.Equal("Long . C1", tickedFirst.newSequence.ToString());
+        }
+    }
+
+    [Fact]
+    public void KeyChangedInAModifiedActionThenCancelledLeavesTheAction()
+    {
+        using (new FormDriver())
+        {
+            EsyTouchKeyBoardAction help = Keyboard("Help", EsyTouchKey.A3, Keys.F1);
+            FrmEsyTouchActionList dialog = new FrmEsyTouchActionList(List("Help", EsyTouchKey.A3, help), EsyTouchProfile.GetDefault());
+            FormDriver.Get<ListBox>(dialog, "lstBoxEsyTouchListAction").SelectedIndex = 0;
+            // In the action dialog that Modify opens: the key dialog takes B3, then Cancel.
+            bool keyAsked = false;
+            string keyShown = null;
+            Timer steps = new Timer();
+            steps.Interval = 100;
+            steps.Tick += (s, e) =>
+            {
+                foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
+                {
+                    if (form is FrmEsyTouchKeySequence && form.Visible)
+                    {
+                        FormDriver.Call(form, "OnCompleteEsyTouchKeyChange", null, new CompleteEsyTouchKeySequenceEventArgs(new EsyTouchKeyPress(EsyTouchKey.B3)));
+                        FormDriver.Click(form, "btnOk_Click");
+                    }
+                    else if (form is FrmEsyTouchAction && form.Visible && !keyAsked)
+                    {
+                        keyAsked = true;
+                        Form action = form;
+                        // Posted, so that the steps go on while the key dialog is open.
+                        action.BeginInvoke((MethodInvoker)(() =>
+                        {
+                            FormDriver.Click(action, "btnDetailEsyTouchKeySequence_Click");
+                            keyShown = FormDriver.Get<TextBox>(action, "txtBoxAxtionEsyTouchKey").Text;
+                            FormDriver.Click(action, "btnCancel_Click");
+                            action.DialogResult = DialogResult.Cancel;
+                        }));
+                    }
+                }
+            };
+            steps.Start();
+            FormDriver.Click(dialog, "btnModifyEsyTouchAction_Click");
+            steps.Dispose();
+            Assert.Equal("B3", keyShown);
+            Assert.Equal("A3", help.esyTouchKey.ToString());
+            Assert.Same(help, dialog.esyTouchActionList[0]);
         }
     }
 

@@ -14,6 +14,14 @@ public sealed class FormDriver : IDisposable
     private const BindingFlags Members = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
     public readonly List<string> Messages = new List<string>();
     private readonly Queue<DialogResult> answers = new Queue<DialogResult>();
+    /// <summary>
+    /// The text typed into the next input dialogs, in order.
+    /// </summary>
+    public readonly Queue<string> Typed = new Queue<string>();
+    /// <summary>
+    /// What answers the next file and folder dialogs, in order.
+    /// </summary>
+    public readonly Queue<Action<Form>> CommonDialogs = new Queue<Action<Form>>();
     private readonly Timer timer = new Timer();
     public readonly string Config = Path.Combine(Path.GetTempPath(), "sybevan-" + Guid.NewGuid().ToString("N"));
 
@@ -43,9 +51,12 @@ public sealed class FormDriver : IDisposable
     {
         foreach (Form form in new ArrayList(Application.OpenForms))
         {
+            if (form.GetType().Name == "DialogForm" && form.Visible && CommonDialogs.Count > 0) CommonDialogs.Dequeue()(form);
             bool messageBox = form.GetType().Name == "MessageBoxForm";
             if (!messageBox && form.GetType() != typeof(Form)) continue;
             if (messageBox) Messages.Add((string)form.GetType().GetField("msgbox_text", Members).GetValue(form));
+            foreach (Control control in form.Controls)
+                if (!messageBox && control is TextBox && Typed.Count > 0) control.Text = Typed.Dequeue();
             form.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
         }
     }
@@ -78,6 +89,18 @@ public sealed class FormDriver : IDisposable
     public static void Click(object form, string handler)
     {
         Call(form, handler, null, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// Opens a file through a file dialog as its Open button does.
+    /// </summary>
+    public void OpenFile(FileDialog dialog, string file)
+    {
+        CommonDialogs.Enqueue(form =>
+        {
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Members).GetValue(dialog)).Text = file;
+            typeof(FileDialog).GetMethod("OnClickOpenSaveButton", Members).Invoke(dialog, new object[] { null, EventArgs.Empty });
+        });
     }
 
     public void Dispose()

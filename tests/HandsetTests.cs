@@ -77,6 +77,9 @@ public class HandsetTests
             hook.OnEsyTouchKeyChange += (s, e) => reports.Add(e.EsyTouchKeyPress.ToString());
             hook.OnCompleteEsyTouchKeyChange += (s, e) => presses.Add(e.EsyTouchKeyPress);
             hook.install();
+            // A listener that comes while the hook holds the keys waits for them too.
+            BlockingCollection<string> late = new BlockingCollection<string>();
+            Assert.True(EsyTouchHandsetDeviceManager.Instance.setCollectiveConnectionToOnKeyChangeEvent((s, e) => late.Add(e.esyTouchKeyPress.ToString())));
 
             handset.Press(EsyTouchKey.A1, 3);
             EsyTouchKeyPress press = HandsetFile.Next(presses);
@@ -84,10 +87,32 @@ public class HandsetTests
             Assert.Equal(3u, press.SuccessivePress);
             Assert.Equal(new[] { "A1", "A1", "A1", "NO_KEY" }, new[] { HandsetFile.Next(reports), HandsetFile.Next(reports), HandsetFile.Next(reports), HandsetFile.Next(reports) });
 
+            Assert.Empty(late);
+
             hook.unInstall();
             handset.Append(HandsetFile.Report(EsyTouchKey.B1));
             Assert.Equal("B1", HandsetFile.Next(shared));
+            Assert.Equal("B1", HandsetFile.Next(late));
             Assert.Empty(reports);
+            Assert.Empty(late);
+        }
+    }
+
+    [Fact]
+    public void HookUninstalledAfterTheManagerIsDisposedLetsAHandsetBeReadAgain()
+    {
+        BlockingCollection<string> keys = new BlockingCollection<string>();
+        using (HandsetFile handset = new HandsetFile())
+        {
+            EsyTouchHandsetDeviceManager manager = handset.Connect(new BlockingCollection<string>());
+            WinEsyTouchHook hook = new WinEsyTouchHook();
+            hook.install();
+            manager.Dispose();
+            hook.unInstall();
+
+            handset.Connect(keys);
+            handset.Append(HandsetFile.Report(EsyTouchKey.C2));
+            Assert.Equal("C2", HandsetFile.Next(keys));
         }
     }
 }

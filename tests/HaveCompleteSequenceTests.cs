@@ -65,4 +65,15 @@ public class HaveCompleteSequenceTests
         tracker.giveNewPressedKeys(EsyTouchKey.NO_KEY);
         Assert.Single(completed);
     }
+
+    [Fact]
+    public void KeyPressComparedWithNullIsNotEqual()
+    {
+        EsyTouchKeyPress none = null;
+        EsyTouchKeyPress a1 = new EsyTouchKeyPress(EsyTouchKey.A1);
+        Assert.True(none == null);
+        Assert.False(a1 == null || null == a1 || a1 == none);
+        Assert.True(a1 != null && none != a1);
+        Assert.False(a1.Equals(null));
+    }
 }

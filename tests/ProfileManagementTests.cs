@@ -103,6 +103,51 @@ public class ProfileManagementTests
     }
 
     [Fact]
+    public void BrowsedExecutableNamesTheProcessAndClosingTheWindowSavesNothing()
+    {
+        using (FormDriver driver = new FormDriver())
+        {
+            // A file with no version resource is named after its file.
+            string tool = Path.Combine(driver.Config, "mytool.sh");
+            Directory.CreateDirectory(driver.Config);
+            File.WriteAllText(tool, "#!/bin/sh\n");
+            Assert.Equal("mytool", SybeVan.ProcessTool.CurrentProcess.GetProcessNameFromEXE(tool));
+            FrmEsyTouchProfile dialog = new FrmEsyTouchProfile();
+            dialog.Profiles = new Dictionary<string, EsyTouchProfile>();
+            dialog.Show();
+            driver.OpenFile(FormDriver.Get<OpenFileDialog>(dialog, "openFileDialogEXE"), tool);
+            FormDriver.Click(dialog, "btnFindApplication_Click");
+            Assert.Equal("mytool", FormDriver.Get<ComboBox>(dialog, "comboBoxProcessName").Text);
+            dialog.Close();
+            Assert.Null(dialog.EsyTouchProfile);
+        }
+    }
+
+    [Fact]
+    public void ImportReplacingTheCurrentDefaultProfileMakesTheImportedOneBoth()
+    {
+        using (FormDriver driver = new FormDriver())
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(driver.UserProfiles));
+            File.WriteAllText(driver.UserProfiles, ProfileXml.File(ProfileXml.Profile("DEFAULT", 1)));
+            string imported = Path.Combine(driver.Config, "DEFAULT.aml2");
+            File.WriteAllText(imported, ProfileXml.File(ProfileXml.Profile("DEFAULT", 3)));
+            Dictionary<string, EsyTouchProfile> profiles = new Dictionary<string, EsyTouchProfile>();
+            new XEsyTouchProfile(XAccessManager.GetUserProfilesXAccess()).readProfiles(profiles);
+            FrmMain main = (FrmMain)FormatterServices.GetUninitializedObject(typeof(FrmMain));
+            main.defaultProfile = main.currentProfile = profiles["DEFAULT"];
+            FrmManageProfile manager = new FrmManageProfile(profiles, main);
+
+            driver.OpenFile(FormDriver.Get<OpenFileDialog>(manager, "openFileDialog"), imported);
+            driver.Answers(DialogResult.Yes);
+            FormDriver.Click(manager, "btnImport_Click");
+            Assert.Equal(3, profiles["DEFAULT"].RotorSensiblity);
+            Assert.Same(profiles["DEFAULT"], main.defaultProfile);
+            Assert.Same(profiles["DEFAULT"], main.currentProfile);
+        }
+    }
+
+    [Fact]
     public void DeletingAsksKeepsTheDefaultAndMovesTheCurrentProfileToIt()
     {
         using (FormDriver driver = new FormDriver())
@@ -170,6 +215,38 @@ public class ProfileManagementTests
             FrmExportEsyTouchAssignment export = new FrmExportEsyTouchAssignment(ref profiles);
             Assert.Equal("notepad", FormDriver.Call(export, "GetValidFileName", "notepad"));
             Assert.Equal("my_app", FormDriver.Call(export, "GetValidFileName", "my/app"));
+        }
+    }
+
+    [Fact]
+    public void ExportAsksAgainForEachTakenNameAndKeepsTypedNamesInItsFolder()
+    {
+        using (FormDriver driver = new FormDriver())
+        {
+            string folder = Path.Combine(driver.Config, "export");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "xclock.aml2"), "old");
+            File.WriteAllText(Path.Combine(folder, "taken.aml2"), "old");
+            Dictionary<string, EsyTouchProfile> profiles = new Dictionary<string, EsyTouchProfile>();
+            profiles.Add("xclock", new EsyTouchProfile("xclock", "xclock"));
+            FrmExportEsyTouchAssignment export = new FrmExportEsyTouchAssignment(ref profiles);
+            FormDriver.Get<CheckBox>(export, "chkBoxSelectAll").Checked = true;
+            FormDriver.Get<RadioButton>(export, "rbtnExportProfile").Checked = true;
+            driver.CommonDialogs.Enqueue(form =>
+            {
+                FormDriver.Get<FolderBrowserDialog>(export, "folderBrowserDialog").SelectedPath = folder;
+                form.DialogResult = DialogResult.OK;
+            });
+            // No to replacing xclock, then "taken", No again, then a name holding a path.
+            driver.Answers(DialogResult.No, DialogResult.OK, DialogResult.No, DialogResult.OK, DialogResult.OK, DialogResult.No);
+            driver.Typed.Enqueue("taken");
+            driver.Typed.Enqueue("../escaped");
+            FormDriver.Click(export, "btnExport_Click");
+
+            Assert.Equal("old", File.ReadAllText(Path.Combine(folder, "xclock.aml2")));
+            Assert.Equal("old", File.ReadAllText(Path.Combine(folder, "taken.aml2")));
+            Assert.Contains("<Profile ProcessName=\"xclock\">", File.ReadAllText(Path.Combine(folder, ".._escaped.aml2")));
+            Assert.False(File.Exists(Path.Combine(driver.Config, "escaped.aml2")));
         }
     }
 

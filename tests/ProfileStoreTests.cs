@@ -84,6 +84,20 @@ public class ProfileStoreTests
         Assert.Equal(SybeVan.MouseButtons.DoubleRight, mouse.MouseButton);
         Assert.Equal("/tmp/file.txt", ((EsyTouchLoadFileAction)readList[2]).ComplitePathFile);
         Assert.Equal(TimeSpan.FromMilliseconds(1500), ((EsyTouchPauseAction)readList[3]).Timeout);
+        Assert.Equal(TimeSpan.FromMilliseconds(1500), ((EsyTouchPauseAction)EsyTouchAction.createFromModel(readList[3])).Timeout);
+    }
+
+    [Fact]
+    public void FileWithTheDefaultNameAndNoProfileIsNotRead()
+    {
+        string file = TempFile();
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, ProfileXml.File());
+        XEsyTouchProfile reader = new XEsyTouchProfile(XAccessManager.GetXAccess(file));
+        Assert.False(reader.readProfiles(new Dictionary<string, EsyTouchProfile>()));
+        EsyTouchProfile profile = new EsyTouchProfile();
+        Assert.False(reader.readProfile(ref profile));
+        reader.CloseXAccess(false);
     }
 
     [Fact]

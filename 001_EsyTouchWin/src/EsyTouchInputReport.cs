@@ -38,7 +38,7 @@ namespace EsyTouchWin
                 }
             }
             // process STX
-            if (Buffer.Length == 0 || Buffer[0] + Buffer[1] != STX)
+            if (Buffer.Length < 2 || Buffer[0] + Buffer[1] != STX)
             {
                 if (dataSwitch.Enabled)
                 {
@@ -48,18 +48,19 @@ namespace EsyTouchWin
                 return;
             }
             //verification of Buffer's length
-            if(Buffer.Length<3)
+            if(Buffer.Length<4)
             {
                 // Unlike the other traces, this line prints whether or not the switch is on.
-                Console.WriteLine("length of trame < 3");
+                Console.WriteLine("length of trame < 4");
                 return;
             }
             //process ETX
             int positionETX = Buffer[2] + Buffer[3] + 2;
             // The ETX index is the sum of bytes 2 and 3 plus 2; for example, bytes 0 and 8 put ETX
             // at index 10. The length is tested first so that a too-short report is rejected
-            // instead of being read past its end.
-            if (Buffer.Length <= positionETX || Buffer[positionETX] != ETX)
+            // instead of being read past its end; ETX before index 6 leaves no room for the
+            // message.
+            if (Buffer.Length <= positionETX || positionETX < 6 || Buffer[positionETX] != ETX)
             {
                 if (dataSwitch.Enabled)
                 {

@@ -150,9 +150,9 @@ namespace EsyTouchWin
         /// <returns></returns>
         public override bool Equals(object toCompare)
         {
-            // A null argument throws from GetType. Counts are compared only through the long-press
+            // A null argument is not equal. Counts are compared only through the long-press
             // threshold: 3 and 9 are equal, while 9 and 10 are not.
-            return (toCompare.GetType() == GetType() && this == (toCompare as EsyTouchKeyPress));
+            return (toCompare != null && toCompare.GetType() == GetType() && this == (toCompare as EsyTouchKeyPress));
         }
         public override int GetHashCode()
         {
@@ -163,14 +163,16 @@ namespace EsyTouchWin
             return hashcode;
         }
         /// <summary>
-        /// Both operands are dereferenced, so a null on either side throws.
+        /// A null is equal only to another null.
         /// </summary>
         public static bool operator ==(EsyTouchKeyPress toCompare1, EsyTouchKeyPress toCompare2)
         {
+            if (ReferenceEquals(toCompare1, null) || ReferenceEquals(toCompare2, null)) return ReferenceEquals(toCompare1, toCompare2);
             return (toCompare1.EsyTouchkey == toCompare2.EsyTouchkey && (toCompare1.IsLongPress == toCompare2.IsLongPress));
         }
         public static bool operator !=(EsyTouchKeyPress toCompare1, EsyTouchKeyPress toCompare2)
         {
+            if (ReferenceEquals(toCompare1, null) || ReferenceEquals(toCompare2, null)) return !ReferenceEquals(toCompare1, toCompare2);
             return (!(toCompare1.EsyTouchkey == toCompare2.EsyTouchkey) || (!(toCompare1.IsLongPress == toCompare2.IsLongPress)));
         }
         #endregion

@@ -32,8 +32,8 @@ namespace EsyTouchWin
             toReturn += base.ToString() + Environment.NewLine;
             toReturn += "Key : " + Key + " " + Environment.NewLine;
             toReturn += "SubKey : " + SubKey + " " + Environment.NewLine;
-            // Message must be set first; the parameterless constructor leaves it null, and this
-            // line then throws.
+            // Both constructors leave Message null until a report sets it.
+            if (Message == null) return toReturn;
             toReturn += "Message.Length : " + Message.Length + Environment.NewLine;
             for (int i = 0; i < Message.Length; i++)
             {

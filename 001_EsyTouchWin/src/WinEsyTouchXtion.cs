@@ -118,7 +118,7 @@ namespace EsyTouchWin
         private void thrFindEsyTouchHandset()
         {
             // The loop ends once a handset is found and retries every 5000 ms until then. A
-            // HIDDeviceException clears the device and ends the thread by rethrowing.
+            // HIDDeviceException clears the device and the search goes on.
             while (esyTouchHandsetDevice == null)
             {
                 try
@@ -135,7 +135,7 @@ namespace EsyTouchWin
                         esyTouchHandsetDevice.Dispose();
                     }
                     esyTouchHandsetDevice = null;
-                    throw ex;
+                    Console.WriteLine("EsyTouchHandsetDeviceManager.thrFindEsyTouchHandset : " + ex.Message);
                 }
                 if (esyTouchHandsetDevice != null)// EsyTouch is find
                 {
@@ -282,7 +282,9 @@ namespace EsyTouchWin
                 if (esyTouchHandsetDevice != null)
                 {
                     collectiveAccess += funcToAdd;
-                    esyTouchHandsetDevice.OnKeyChanged += funcToAdd;
+                    // While an exclusive listener is set, the shared one waits in collectiveAccess
+                    // until the unset method attaches them all.
+                    if (singleAccess == null) esyTouchHandsetDevice.OnKeyChanged += funcToAdd;
                     return true;
                 }
             }
@@ -301,7 +303,7 @@ namespace EsyTouchWin
                     return true;
                 }
             }
-            return true;
+            return false;
         }
 
         /// <summary>
@@ -343,10 +345,11 @@ namespace EsyTouchWin
                 // target also matches.
                 if (funcToAdd == singleAccess)
                 {
-                    esyTouchHandsetDevice.OnKeyChanged -= funcToAdd;
+                    if (esyTouchHandsetDevice != null) esyTouchHandsetDevice.OnKeyChanged -= funcToAdd;
                     singleAccess = null;
-                    // The shared handlers are restored once the exclusive listener is gone.
-                    connectionCollectiveAccess();
+                    // The shared handlers are restored once the exclusive listener is gone, on
+                    // the handset still held.
+                    if (esyTouchHandsetDevice != null) connectionCollectiveAccess();
                     return true;
                 }
             }
@@ -356,8 +359,8 @@ namespace EsyTouchWin
 
         public void Dispose()
 		{
-            // This stops the search and disposes the device. The listener slots are left as they
-            // are.
+            // This stops the search and disposes the device, so a handset found later is read
+            // again. The listener slots are left as they are.
             if (thrFindEsyTouch != null)
             {
                 if (thrFindEsyTouch.IsAlive) thrFindEsyTouch.Abort();
@@ -371,6 +374,7 @@ namespace EsyTouchWin
                     esyTouchHandsetDevice = null;
                 }
             }
+            receivingData = false;
 		}
 
         #endregion

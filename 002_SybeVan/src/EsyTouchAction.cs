@@ -181,6 +181,11 @@ namespace SybeVan
                 // Creer une instance d el'action en castant le parametre en loadfileaction
                 return new EsyTouchLoadFileAction(model as EsyTouchLoadFileAction);
             }
+            // Sinon si c'est une action de type Pause
+            else if (model.getEsyTouchActionType() == EsyTouchAction.esyTouchPauseAction)
+            {
+                return new EsyTouchPauseAction(model as EsyTouchPauseAction);
+            }
             return new EsyTouchAction(model);
         }
 
@@ -219,10 +224,10 @@ namespace SybeVan
 
         public DisplayAction ToDisplayAction()
         {
-            // While the field is null, each call returns a new DisplayAction.
+            // The first call makes the DisplayAction that the setters keep in step.
             if(this.displayAction == null)
             {
-                return new DisplayAction(this);
+                this.displayAction = new DisplayAction(this);
             }
             return displayAction;
         }

@@ -157,9 +157,9 @@ namespace SybeVan
         private void btnOk_Click(object sender, EventArgs e)
         {
             DisplayProfile dp = comboBoxDefaultProfile.SelectedItem as DisplayProfile;
-            // SelectedItem is null when there were no profiles, so pressing Ok (or Enter, since Ok
-            // is the AcceptButton) would dereference null here.
-            m_defaultProfile = m_profiles[dp.ValueMember];
+            // SelectedItem is null when there were no profiles; Ok (or Enter, since Ok is the
+            // AcceptButton) then closes with no choice made.
+            if (dp != null) m_defaultProfile = m_profiles[dp.ValueMember];
             this.Close();
         }
 

@@ -111,6 +111,7 @@ namespace SybeVan
 			this.lstBoxEsyTouchListAction.FormattingEnabled = true;
 			this.lstBoxEsyTouchListAction.Name = "lstBoxEsyTouchListAction";
 			this.lstBoxEsyTouchListAction.KeyUp += new System.Windows.Forms.KeyEventHandler(this.lstBoxEsyTouchKeyBoardAction_KeyUp);
+			this.lstBoxEsyTouchListAction.SelectedIndexChanged += new System.EventHandler(this.lstBoxEsyTouchKeyBoardAction_SelectedIndexChanged);
 			resources.ApplyResources(this.lblEsyTouchListAction, "lblEsyTouchListAction");
 			this.lblEsyTouchListAction.Name = "lblEsyTouchListAction";
 			resources.ApplyResources(this.btnCopyEsyTouchAction, "btnCopyEsyTouchAction");

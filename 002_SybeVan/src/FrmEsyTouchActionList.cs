@@ -363,7 +363,8 @@ namespace SybeVan {
             esyTouchAction =
                 lstBoxEsyTouchListAction.SelectedItem as EsyTouchAction;
             if (esyTouchAction == null) return;
-            var frmEsyTouchAction = new FrmEsyTouchAction(esyTouchAction);
+            // The dialog edits a copy, so Cancel leaves the listed action as it was.
+            var frmEsyTouchAction = new FrmEsyTouchAction(EsyTouchAction.makeNewFromModel(esyTouchAction));
             Commun.DisplayFormAs(frmEsyTouchAction, this);
             frmEsyTouchAction.ShowDialog();
             if (frmEsyTouchAction.DialogResult == DialogResult.Cancel)

@@ -55,6 +55,7 @@ namespace SybeVan
         {
             BaseOnLoad();
 
+            this.txtBoxSequence.AccessibleDescription = txtBoxSequenceAccessibleDescription;
             this.chkBoxLongPress.Checked = this.curranteSequence.IsLongPress;
             this.txtBoxSequence.Text = (string)this.curranteSequence;
             SetAccessibleNameToTexBox( this.txtBoxSequence, this.lblSequence);
@@ -64,7 +65,7 @@ namespace SybeVan
         private void InitializeProperties()
         {
             // This runs before the translated description is assigned in the constructor, so at
-            // this point the field is still null.
+            // this point the field is still null; Load sets it again.
             this.txtBoxSequence.AccessibleDescription = txtBoxSequenceAccessibleDescription;
             this.txtBoxSequence.AccessibleName = this.txtBoxSequence.AccessibleDescription;
 
@@ -84,6 +85,9 @@ namespace SybeVan
             else
             {
                 curranteSequence = args.EsyTouchKeyPress;
+                // A long press ticked before the key came stays, and a held key ticks the box.
+                curranteSequence.IsLongPress = curranteSequence.IsLongPress || this.chkBoxLongPress.Checked;
+                this.chkBoxLongPress.Checked = curranteSequence.IsLongPress;
                 this.txtBoxSequence.Text = (string)args.EsyTouchKeyPress;
             }
         }

@@ -321,6 +321,15 @@ namespace SybeVan
             Close();
         }
 
+        /// <summary>
+        /// Closing the window other than by OK is a Cancel.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult != DialogResult.OK) m_esyTouchProfile = null;
+            base.OnFormClosing(e);
+        }
+
         private void btnOk_Click(object sender, EventArgs e)
         {
             if (!checkEsyTouchProfile())
@@ -360,7 +369,7 @@ namespace SybeVan
             // passed.
             updateEsyµTouchProfileFromForm();
 
-            Close();
+            DialogResult = DialogResult.OK;
         }
 
         private void txtModelProfileNeme_TextChanged(object sender, EventArgs e)
@@ -382,13 +391,12 @@ namespace SybeVan
         private void btnFindApplication_Click(object sender, EventArgs e)
         {
             openFileDialogEXE.InitialDirectory = Environment.GetEnvironmentVariable("ProgramFiles");
-            openFileDialogEXE.ShowDialog();
-            if (openFileDialogEXE.FileName.Length > 0)
+            if (openFileDialogEXE.ShowDialog() != DialogResult.Cancel && openFileDialogEXE.FileName.Length > 0)
             {
                 string process = ProcessTool.GetProcessNameFromEXE.GetProcessName(openFileDialogEXE.FileName);
-                p_EXEFileEverOpen.Add(process);
+                if (!p_EXEFileEverOpen.Contains(process)) p_EXEFileEverOpen.Add(process);
 
-                comboBoxProcessName.Items.Add(process);
+                if (!comboBoxProcessName.Items.Contains(process)) comboBoxProcessName.Items.Add(process);
                 comboBoxProcessName.SelectedItem = process;
             }
         }

@@ -356,7 +356,8 @@ namespace SybeVan
                 // that cannot appear in a file name.
                 String fileOutName = GetValidFileName(profile.Name);
                 fileName = System.IO.Path.Combine(myFolder, fileOutName + ".aml2");
-                if (File.Exists(fileName))
+                // Each name that is taken is offered for replacement in turn.
+                while (File.Exists(fileName))
                 {
                     localeMessage = TranslateString("replaceExistingProfile");
                     message = String.Format(localeMessage, profile.Name);
@@ -372,12 +373,15 @@ namespace SybeVan
                         {
                             localeMessage = TranslateString("WontBeExported");
                             MessageBox.Show(String.Format(localeMessage, profile.Name), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            continue;
+                            fileName = null;
+                            break;
                         }
+                        fileOutName = GetValidFileName(fileOutName);
                         fileName = System.IO.Path.Combine(myFolder, fileOutName + ".aml2");
                     }
-
+                    else break;
                 }
+                if (fileName == null) continue;
                 // Despite the variable name, this builds the list of profiles that are written,
                 // with the file name shown in brackets when it differs from the profile name.
                 notExportedProfileMessage += String.Format("- {0}", profile.Name);

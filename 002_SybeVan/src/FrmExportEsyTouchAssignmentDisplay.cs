@@ -19,7 +19,8 @@ namespace SybeVan
         {
             get 
             {
-                if (instance == null)
+                // A closed window is disposed, so a new one takes its place.
+                if (instance == null || instance.IsDisposed)
                     instance = new FrmExportEsyTouchAssignmentDisplay();
                 return instance;
             }

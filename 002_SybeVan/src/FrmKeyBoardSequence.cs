@@ -242,7 +242,7 @@ namespace SybeVan
             winHook.HookKeyboardSequenceComplete -= new LocalWinKeyboardHook.HookKeyboardSequenceCompleteEventHandler(OnHookKeyboardSequenceComplete);
             // Stops the capture so the hook is not left running after the dialog closes.
             winHook.Uninstall();
-            base.OnClosing(e);
+            base.OnFormClosing(e);
         }
 
 

@@ -631,15 +631,18 @@ namespace SybeVan
                         // do not import
                         profilesFileNotAdded += String.Format("- {0}\n", file);
                         newProfile = null; // release variable
+                        xNewProfile.CloseXAccess(false);
+                        xNewProfile = null;
                         continue;
                     }
 
 
                     // A replaced profile must not stay current or default; current falls back to
-                    // default, and default is cleared so the import can set it.
+                    // default, and default is cleared so the import can set it: a replaced default
+                    // gives way to the imported profile.
                     if (oldProfile == frmMain.currentProfile)//if command current profile is the profile that we will delete
                     {
-                        frmMain.currentProfile = frmMain.defaultProfile;
+                        frmMain.currentProfile = oldProfile == frmMain.defaultProfile ? newProfile : frmMain.defaultProfile;
                     }
                     if (oldProfile == frmMain.defaultProfile)
                     {

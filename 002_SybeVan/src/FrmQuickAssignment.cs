@@ -15,10 +15,10 @@ namespace SybeVan
     {
         public static string ExitHookInformation = string.Empty;
         /// <summary>
-        /// Set from ExitHookInformation at type load, before any constructor assigns the translated
-        /// text, so it keeps the value the field had at that moment.
+        /// Read from ExitHookInformation, so it gives the text that the last constructor
+        /// translated.
         /// </summary>
-        public static string AccessiblityInformationExiteHook = ExitHookInformation;
+        public static string AccessiblityInformationExiteHook { get { return ExitHookInformation; } }
 
         private EsyTouchKeyBoardAction m_currentEsyTouchKeyBoardAction = null;
         private EsyTouchKeyBoardAction m_esyTouchKeyBoardAction = null;
@@ -105,9 +105,7 @@ namespace SybeVan
                 new WinHook.LocalWinKeyboardHook.HookKeyboardSequenceCompleteEventHandler(OnHookKeyboardSequenceComplete);
             winHook.Uninstall();
 
-            // Calls OnClosing rather than OnFormClosing, so handlers attached to FormClosing are
-            // not raised by this override.
-            base.OnClosing(e);
+            base.OnFormClosing(e);
         }
 
         private void txtSequence_Enter(object sender, EventArgs e)

@@ -50,8 +50,9 @@ namespace EsyTouchWin.Hook
         public void unInstall()
         {
                 // A new delegate over the same method and instance compares equal to the stored
-                // one, so it matches the registered single listener.
+                // ones, so it matches the registered listeners.
                 esyTouchAccess.unSetSingleConnectionToOnKeyChangeEvent(new EsyTouchKeyChangedEventHandler(OnkeyChange));
+                esyTouchAccess.unSetConnectionToOnDeviceRemoved(new EventHandler(OnDeviceRemoved));
         }
 
         #region catch Event

@@ -128,7 +128,7 @@ namespace SybeVan.ProcessTool
 
             // Prefers the internal name, then the original file name, then the file name on disk,
             // each without extension.
-            if (versionInfo.InternalName.Length > 0)
+            if (!string.IsNullOrEmpty(versionInfo.InternalName))
             {
                 string processName = versionInfo.InternalName;
                 string ext = System.IO.Path.GetExtension(processName);
@@ -139,7 +139,7 @@ namespace SybeVan.ProcessTool
                 return processName;
             }
 
-            if (versionInfo.OriginalFilename.Length > 0)
+            if (!string.IsNullOrEmpty(versionInfo.OriginalFilename))
             {
                 string processName = versionInfo.OriginalFilename;
                 string ext = System.IO.Path.GetExtension(processName);
@@ -357,9 +357,8 @@ namespace SybeVan.ProcessTool
 
         public override int GetHashCode()
         {
-            // Includes base.GetHashCode, which is reference-based, so equal instances generally
-            // get different hashes.
-            return base.GetHashCode() ^ this.ProcessName.Length ^ this.ClassName.Length;
+            // Made from the two names that equality compares, so equal instances hash alike.
+            return this.ProcessName.Length ^ this.ClassName.Length;
         }
 
         public override string ToString()

@@ -29,7 +29,7 @@ namespace SybeVan.ProcessTool
 
             // Version names holding invalid path characters or spaces are skipped, since they
             // cannot be used as a process name.
-            if (versionInfo != null && versionInfo.InternalName.Length > 0 && !(containsInvalidePathChars(versionInfo.InternalName)))
+            if (versionInfo != null && !string.IsNullOrEmpty(versionInfo.InternalName) && !(containsInvalidePathChars(versionInfo.InternalName)))
 
             {
                 string processName = versionInfo.InternalName;
@@ -40,7 +40,7 @@ namespace SybeVan.ProcessTool
                 return processName;
             }
 
-            if (versionInfo != null && versionInfo.OriginalFilename.Length > 0 && !(containsInvalidePathChars(versionInfo.OriginalFilename)))
+            if (versionInfo != null && !string.IsNullOrEmpty(versionInfo.OriginalFilename) && !(containsInvalidePathChars(versionInfo.OriginalFilename)))
             {
                 string processName = versionInfo.OriginalFilename;
                 string ext = System.IO.Path.GetExtension(processName);

@@ -67,8 +67,8 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchKeyBoardAction			helper		= new XEsyTouchKeyBoardAction(xAccess);
-					// Each helper is passed true, whatever SaeveAfterAction holds.
-					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, true);
+					// Each helper is passed SaeveAfterAction.
+					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
 					return srtatus;
 				}
 				// Si l'action est une mouse action
@@ -79,7 +79,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchMouseAction			helper		= new XEsyTouchMouseAction(xAccess);
-					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, true);
+					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
 					return srtatus;
 					
 				}
@@ -91,7 +91,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchLoadFileAction			helper		= new XEsyTouchLoadFileAction(xAccess);
-                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, true);
+                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
 					return srtatus;
 					
 				}
@@ -103,7 +103,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchPauseAction			helper		= new XEsyTouchPauseAction(xAccess);
-                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, true);
+                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
 					return srtatus;
 				}
 				// Type codes outside 1 to 4 write nothing and report false.
@@ -352,8 +352,7 @@ namespace SybeVan.XMLSaver
             if (esyTouchActionType == EsyTouchAction.esyTouchPauseAction)
             {
                 XEsyTouchPauseAction helper = new XEsyTouchPauseAction(m_XAccess);
-                helper.readAndConvertPauseAction(xActionNode, action);
-                return action;
+                return helper.readAndConvertPauseAction(xActionNode, action);
             }
             return new EsyTouchActionList(action);
         }

@@ -115,10 +115,10 @@ namespace SybeVan.XMLSaver
 
             // Name must be the very first child node. Any other first node, such as a comment,
             // makes the whole list unreadable.
-            if (xActionNodeList_Name.NodeType != XmlNodeType.Element)
+            if (xActionNodeList_Name == null || xActionNodeList_Name.NodeType != XmlNodeType.Element)
             {
                 Console.WriteLine("Error XEsyTouchActionList.readActionList : xActionNodeList_Name.NodeType => {0}",
-                                  xActionNodeList_Name.NodeType);
+                                  xActionNodeList_Name == null ? "null" : xActionNodeList_Name.NodeType.ToString());
                 returnActionList = null;
                 return returnActionList;
             }
@@ -157,7 +157,7 @@ namespace SybeVan.XMLSaver
             }
             // Attributes IsLongPress
             System.Xml.XmlNode xActionNodeAttrib_IsLongPress = xActionNodeListAttrib.GetNamedItem(XEsyTouchActionList.xmlActionList_IsLongPress);
-            string strIsLongPress = xActionNodeAttrib_IsLongPress.Value;
+            string strIsLongPress = xActionNodeAttrib_IsLongPress == null ? null : xActionNodeAttrib_IsLongPress.Value;
             try
             {
                 // This is set after esyTouchKey is assigned, because that assignment replaces the
@@ -248,6 +248,7 @@ namespace SybeVan.XMLSaver
             XmlElement xmlAction = null;
             foreach (EsyTouchAction esyTouchAction in esyTouchActionList)
             {
+                xmlAction = null;
                 if (esyTouchAction.getEsyTouchActionType() == EsyTouchAction.esyTouchKeyBoardAction)
                 {
                     EsyTouchKeyBoardAction action = esyTouchAction as EsyTouchKeyBoardAction;

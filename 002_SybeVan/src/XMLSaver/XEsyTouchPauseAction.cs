@@ -128,7 +128,8 @@ namespace SybeVan.XMLSaver
 
             // new action
             EsyTouchPauseAction newEsyTouchPauseAction = new EsyTouchPauseAction(newEsyTouchActionList.Name);
-            this.readPauseAction(xActionNode, newEsyTouchPauseAction);
+            // A pause that cannot be read gives up the whole list.
+            if (this.readPauseAction(xActionNode, newEsyTouchPauseAction) == null) return null;
             newEsyTouchActionList.Add(newEsyTouchPauseAction);
             return newEsyTouchActionList;
         }

@@ -39,8 +39,7 @@ namespace SybeVan.XMLSaver
         }
 
         /// <summary>
-        /// The result comes only from the last Add call, so an earlier failure is hidden if a later
-        /// profile succeeds. An empty dictionary returns true.
+        /// The result is false when any Add call fails. An empty dictionary returns true.
         /// </summary>
         public bool AddProfiles(Dictionary<string, EsyTouchProfile> profiles, bool SaeveAfterAction = true)
         {
@@ -51,7 +50,7 @@ namespace SybeVan.XMLSaver
             {
                 // Add skips a profile whose ProcessName is already stored and reports false for
                 // it.
-                returnValue = this.Add(profilefElement.Value);
+                returnValue = this.Add(profilefElement.Value) && returnValue;
             }
 
             if (SaeveAfterAction) this.m_XAccess.Save();
@@ -90,11 +89,12 @@ namespace SybeVan.XMLSaver
             XmlNode child = xProfiles.FirstChild;
 
             // Skips leading nodes such as DefaultProfile, which is placed as the first child. If
-            // no Profile element exists, child becomes null and the Name test throws.
-            while (child.Name != XEsyTouchProfile.xmlProfileBaliseName)
+            // no Profile element exists, there is nothing to read.
+            while (child != null && child.Name != XEsyTouchProfile.xmlProfileBaliseName)
             {
                 child = child.NextSibling;
             }
+            if (child == null) return false;
 
             EsyTouchProfile profile;
             // Every sibling after the first Profile is read, so a later non-Profile node gives a
@@ -137,10 +137,11 @@ namespace SybeVan.XMLSaver
             bool returnValue = true;
             XmlNode child = xProfiles.FirstChild;
 
-            while (child.Name != XEsyTouchProfile.xmlProfileBaliseName)
+            while (child != null && child.Name != XEsyTouchProfile.xmlProfileBaliseName)
             {
                 child = child.NextSibling;
             }
+            if (child == null) return false;
 
             Profile = this.readProfile(child);
             returnValue = (Profile != null);
@@ -179,9 +180,8 @@ namespace SybeVan.XMLSaver
             foreach (KeyValuePair<EsyTouchWin.EsyTouchKeyPress, EsyTouchActionList> profileElement in esyTouchProfile)
             {
                 XmlElement tmpActionList = rootAction.makeActionListElement( profileElement.Value );
-                // Only the last list decides the result, so an earlier failure is overwritten by a
-                // later success.
-                returnValue = (tmpActionList != null);
+                // One list that fails makes the result false.
+                returnValue = returnValue && (tmpActionList != null);
 
                 if (tmpActionList == null)
                 {
