@@ -293,6 +293,7 @@ namespace SybeVan
 			FrmKeyBoardSequence frm = new FrmKeyBoardSequence(this.lstBoxEsyTouchListAction.SelectedItem as KeysSequence);
 			frm.ShowDialog();
 			KeysSequence seq = frm.getSequence();
+			frm.Dispose();
 			if (index != -1) {
 				this.lstBoxEsyTouchListAction.Items.RemoveAt(index);
 				// Removes and reinserts at the same index so the list redraws the edited sequence
@@ -325,6 +326,7 @@ namespace SybeVan
 			FrmKeyBoardSequence frm = new FrmKeyBoardSequence();
 			frm.ShowDialog();
 			KeysSequence seq = frm.getSequence();
+			frm.Dispose();
 			// An empty sequence from the recorder is treated as nothing recorded, so no blank
 			// entry is added to the list.
 			if (seq.Count == 0) return;
@@ -385,6 +387,7 @@ namespace SybeVan
 			FrmEsyTouchKeySequence frm = new FrmEsyTouchKeySequence(esyTouchAction.esyTouchKey);
 			frm.ShowDialog();
 			esyTouchAction.esyTouchKey = frm.newSequence;
+			frm.Dispose();
 			// Mirrors the new key into the read-only text box, which the user cannot type into.
 			txtBoxAxtionEsyTouchKey.Text = (string)esyTouchAction.esyTouchKey;
 		}

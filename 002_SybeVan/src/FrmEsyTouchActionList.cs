@@ -151,6 +151,7 @@ namespace SybeVan {
             Commun.DisplayFormAs(frmKeyBoardSequence, this);
             frmKeyBoardSequence.ShowDialog();
             keySeqReturn = frmKeyBoardSequence.getSequence();
+            frmKeyBoardSequence.Dispose();
 
             // An empty sequence from the keyboard dialog counts as an abort, so callers only ever
             // receive null or a non-empty sequence.
@@ -209,6 +210,7 @@ namespace SybeVan {
             // The key dialog's result is taken as is and shown in the read-only key box, which is
             // the only way this box changes.
             esyTouchActionList.esyTouchKey = frmEsyTouchKeySequence.newSequence;
+            frmEsyTouchKeySequence.Dispose();
             txtBoxAxtionEsyTouchKey.Text = esyTouchActionList.esyTouchKey;
         }
 
@@ -286,6 +288,7 @@ namespace SybeVan {
             var frmEsyTouchAction = new FrmEsyTouchAction();
             Commun.DisplayFormAs(frmEsyTouchAction, this);
             frmEsyTouchAction.ShowDialog();
+            frmEsyTouchAction.Dispose();
 
             if (frmEsyTouchAction.DialogResult == DialogResult.Cancel)
                 return;
@@ -367,6 +370,7 @@ namespace SybeVan {
             var frmEsyTouchAction = new FrmEsyTouchAction(EsyTouchAction.makeNewFromModel(esyTouchAction));
             Commun.DisplayFormAs(frmEsyTouchAction, this);
             frmEsyTouchAction.ShowDialog();
+            frmEsyTouchAction.Dispose();
             if (frmEsyTouchAction.DialogResult == DialogResult.Cancel)
                 return;
             // The edit dialog may return a different object, so the entry is replaced at the same
@@ -421,6 +425,7 @@ namespace SybeVan {
                 new FrmEsyTouchAction(EsyTouchAction.makeNewFromModel(esyTouchAction));
             Commun.DisplayFormAs(frmEsyTouchAction, this);
             frmEsyTouchAction.ShowDialog();
+            frmEsyTouchAction.Dispose();
             if (frmEsyTouchAction.DialogResult == DialogResult.Cancel)
                 return;
             // The copy goes right after its source. Clamping to Count keeps Insert within range.

@@ -382,6 +382,7 @@ namespace SybeVan
                 if (DialogResult.No == MessageBox.Show(MessagFront, messageQuickAssignment
                                                         , Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                 {
+                    MessagFront.Dispose();
                     String messageCancelQuickAssignment = BaseForm.TranslateString(this, "cancelQuickAssignment");
                     MessageBox.Show(messageCancelQuickAssignment, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     // Every way out of quick assignment gives the press to m_haveCompleteSequence
@@ -391,6 +392,7 @@ namespace SybeVan
                     return;
                 }
 
+                MessagFront.Dispose();
                 MessagFront = null;
 
             }
@@ -403,6 +405,7 @@ namespace SybeVan
             quickAssignment.TopMost = true;
             if (quickAssignment.ShowDialog() == DialogResult.Cancel)
             {
+                quickAssignment.Dispose();
                 String messageCancelQuickAssignment = BaseForm.TranslateString(this, "cancelQuickAssignment");
                 MessageBox.Show(messageCancelQuickAssignment, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 m_haveCompleteSequence.keyToskip = allEsyTouchKeyPress;
@@ -410,6 +413,7 @@ namespace SybeVan
             }
 
             EsyTouchAction esyTouchAction = quickAssignment.esyTouchAction;
+            quickAssignment.Dispose();
             EsyTouchActionList esyTouchActionList = new EsyTouchActionList(esyTouchAction);
             esyTouchActionList.esyTouchKey = allEsyTouchKeyPress;
 
