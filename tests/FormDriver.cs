@@ -28,7 +28,7 @@ public sealed class FormDriver : IDisposable
     public FormDriver()
     {
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Config);
-        EsyGlobalization.WinFormGlobalizator.Path = RunningProgram.RepoFile("002_SybeVan/data/language");
+        EsyGlobalization.WinFormGlobalizator.Path = RunningProgram.RepoFile("SybeVan/data/language");
         timer.Interval = 50;
         timer.Tick += Answer;
         timer.Start();

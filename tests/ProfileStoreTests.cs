@@ -14,7 +14,7 @@ public class ProfileStoreTests
 {
     public ProfileStoreTests()
     {
-        EsyGlobalization.WinFormGlobalizator.Path = RunningProgram.RepoFile("002_SybeVan/data/language");
+        EsyGlobalization.WinFormGlobalizator.Path = RunningProgram.RepoFile("SybeVan/data/language");
     }
 
     private static string TempFile()
@@ -34,7 +34,7 @@ public class ProfileStoreTests
     [Fact]
     public void TemplateIsStoredAsTheDefaultProfileAndReadBack()
     {
-        Dictionary<string, EsyTouchProfile> templates = Read(RunningProgram.RepoFile("002_SybeVan/data/DefaultProfileList.aml2"));
+        Dictionary<string, EsyTouchProfile> templates = Read(RunningProgram.RepoFile("SybeVan/data/DefaultProfileList.aml2"));
         EsyTouchProfile chosen = new List<EsyTouchProfile>(templates.Values)[0];
 
         // As FrmMain.loadProfile stores the chosen template on a first start.

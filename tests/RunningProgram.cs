@@ -29,7 +29,7 @@ public sealed class RunningProgram : IDisposable
     public static string RepoFile(string relative)
     {
         string dir = AppDomain.CurrentDomain.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(dir, "002_SybeVan"))) dir = Path.GetDirectoryName(dir);
+        while (!Directory.Exists(Path.Combine(dir, "SybeVan"))) dir = Path.GetDirectoryName(dir);
         return Path.Combine(dir, relative);
     }
 
@@ -42,9 +42,9 @@ public sealed class RunningProgram : IDisposable
         this.script = script;
         string language = Path.Combine(Config, "Elmevia", "SybeVan", "data", "language");
         Directory.CreateDirectory(language);
-        File.Copy(RepoFile("002_SybeVan/data/language/SybeVan.lang"), Path.Combine(language, "SybeVan.lang"));
+        File.Copy(RepoFile("SybeVan/data/language/SybeVan.lang"), Path.Combine(language, "SybeVan.lang"));
         if (template)
-            File.Copy(RepoFile("002_SybeVan/data/DefaultProfileList.aml2"), Path.Combine(Config, "Elmevia", "SybeVan", "data", "DefaultProfileList.aml2"));
+            File.Copy(RepoFile("SybeVan/data/DefaultProfileList.aml2"), Path.Combine(Config, "Elmevia", "SybeVan", "data", "DefaultProfileList.aml2"));
         if (userProfiles != null)
             File.WriteAllText(UserProfiles, userProfiles);
         if (!plugged)
@@ -60,7 +60,7 @@ public sealed class RunningProgram : IDisposable
     public Process Start(string arguments)
     {
         ProcessStartInfo start = script
-            ? new ProcessStartInfo("bash", "\"" + RepoFile("002_SybeVan/start.sh") + "\" " + arguments)
+            ? new ProcessStartInfo("bash", "\"" + RepoFile("SybeVan/start.sh") + "\" " + arguments)
             : new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SybeVan.exe") + "\" " + arguments);
         start.UseShellExecute = false;
         start.RedirectStandardOutput = true;
