@@ -18,7 +18,7 @@ namespace EsyTouchWin
         /// getRandomValue keeps values below 0x10000000, so random keys never set it.
         /// </summary>
         public static uint LONG_PRESS = 0x20000000;
-        public static Random radom = new Random();
+        public static Random random = new Random();
 
         #region const
 
@@ -76,7 +76,7 @@ namespace EsyTouchWin
             {
                 // Each step converts through uint and back, which builds a fresh instance with
                 // count 0. The modulo keeps each value in 0..0x0FFFFFFF.
-                toReturn = (uint)toReturn | (uint)radom.Next() % 0x10000000u;
+                toReturn = (uint)toReturn | (uint)random.Next() % 0x10000000u;
             }
             return toReturn;
         }

@@ -10,7 +10,7 @@ namespace EsyTouchWin.Hook
 	public class WinEsyTouchHook
 	{
         #region var
-        HaveCompleteSequence compliteSequence;
+        HaveCompleteSequence completeSequence;
         EsyTouchHandsetDeviceManager esyTouchAccess;
         #endregion
 
@@ -21,12 +21,12 @@ namespace EsyTouchWin.Hook
 
 		public WinEsyTouchHook()
 		{
-            compliteSequence = new HaveCompleteSequence();
+            completeSequence = new HaveCompleteSequence();
             esyTouchAccess = EsyTouchHandsetDeviceManager.Instance;
             // Completed sequences from the tracker are relayed through
             // OnCompleteEsyTouchKeyChange. The subscription is made once, for the life of this
             // hook.
-            compliteSequence.OnCompleteEsyTouchKeySequence += new DelegateCompleteEsyTouchKeySequence(OnCompleteEsyTouchKeySequence);
+            completeSequence.OnCompleteEsyTouchKeySequence += new DelegateCompleteEsyTouchKeySequence(OnCompleteEsyTouchKeySequence);
 		}
         ~WinEsyTouchHook()
         {
@@ -41,7 +41,7 @@ namespace EsyTouchWin.Hook
             // no handset connected, or with another single listener already registered, nothing
             // gets attached.
             esyTouchAccess.setConnectionToOnDeviceRemoved(new EventHandler(OnDeviceRemoved));
-            esyTouchAccess.setSingleConnectionToOnKeyChangeEvent(new EsyTouchKeyChangedEventHandler(OnkeyChange));
+            esyTouchAccess.setSingleConnectionToOnKeyChangeEvent(new EsyTouchKeyChangedEventHandler(OnKeyChange));
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace EsyTouchWin.Hook
         {
                 // A new delegate over the same method and instance compares equal to the stored
                 // ones, so it matches the registered listeners.
-                esyTouchAccess.unSetSingleConnectionToOnKeyChangeEvent(new EsyTouchKeyChangedEventHandler(OnkeyChange));
+                esyTouchAccess.unSetSingleConnectionToOnKeyChangeEvent(new EsyTouchKeyChangedEventHandler(OnKeyChange));
                 esyTouchAccess.unSetConnectionToOnDeviceRemoved(new EventHandler(OnDeviceRemoved));
         }
 
@@ -61,20 +61,20 @@ namespace EsyTouchWin.Hook
         /// </summary>
         /// <param name="sender">EsyTouchHandsetDevice.cs</param>
         /// <param name="args"> données de l'evénement ("touche pressée")</param>
-        private void OnkeyChange(object sender, EsyTouchKeyChangedEventArgs args)
+        private void OnKeyChange(object sender, EsyTouchKeyChangedEventArgs args)
         {
             // The sequence tracker sees each key before the single-key listeners are notified.
-            compliteSequence.giveNewPressedKeys(args.esyTouchKeyPress);
-            this.emmitEsyTouchKeyChange(ref args);
+            completeSequence.giveNewPressedKeys(args.esyTouchKeyPress);
+            this.emitEsyTouchKeyChange(ref args);
         }
         #endregion
 
-        #region emmitEvent
+        #region emitEvent
         /// <summary>
         /// emet un evenement EsyTouchKeyChange
         /// </summary>
         /// <param name="args"></param>
-        private void emmitEsyTouchKeyChange(ref EsyTouchKeyChangedEventArgs args)
+        private void emitEsyTouchKeyChange(ref EsyTouchKeyChangedEventArgs args)
         {
             if (OnEsyTouchKeyChange == null) return;//nobody is listening
             // The key is rewrapped in CompleteEsyTouchKeySequenceEventArgs so that both public
@@ -105,17 +105,17 @@ namespace EsyTouchWin.Hook
         /// <param name="args"></param>
         private void OnCompleteEsyTouchKeySequence(object sender, CompleteEsyTouchKeySequenceEventArgs args)
         {
-            this.emmitCompleteEsyTouchKeyChange(ref args);
+            this.emitCompleteEsyTouchKeyChange(ref args);
         }
         #endregion
 
-        #region emmitEvent
+        #region emitEvent
 
         /// <summary>
         /// emet un evenement OnCompleteEsyTouchKeyChange
         /// </summary>
         /// <param name="args"></param>
-        private void emmitCompleteEsyTouchKeyChange(ref CompleteEsyTouchKeySequenceEventArgs args)
+        private void emitCompleteEsyTouchKeyChange(ref CompleteEsyTouchKeySequenceEventArgs args)
         {
             if (OnCompleteEsyTouchKeyChange == null) return;//nobody is listening
             OnCompleteEsyTouchKeyChange(this, new CompleteEsyTouchKeySequenceEventArgs(args));

@@ -111,7 +111,7 @@ namespace EsyTouchWin
 
         }
 
-        private EsyTouchDeviceInfo getEsyTouchDeviceIfo()
+        private EsyTouchDeviceInfo getEsyTouchDeviceInfo()
         {
             return new EsyTouchDeviceInfo();
         }
@@ -139,7 +139,7 @@ namespace EsyTouchWin
                 }
                 if (esyTouchHandsetDevice != null)// EsyTouch is find
                 {
-                    m_esyTouchDeviceInfo = getEsyTouchDeviceIfo();
+                    m_esyTouchDeviceInfo = getEsyTouchDeviceInfo();
                     EsyTouchFoundEventArgs args = new EsyTouchFoundEventArgs(m_esyTouchDeviceInfo);
                     // The removal handler is attached before OnEsyTouchFound is raised. That event
                     // runs on the search thread after the device is stored, so its handlers can
