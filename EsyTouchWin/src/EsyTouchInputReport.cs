@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using HID_Testing;
-using WChar = System.Char;
 namespace EsyTouchWin
 {
     /// <summary>
@@ -72,8 +71,8 @@ namespace EsyTouchWin
             {
                 Console.WriteLine("STX Find");
             }
-            trame.Key= (WChar) Buffer[4];
-            trame.SubKey = (WChar)Buffer[5];
+            trame.Key= (char) Buffer[4];
+            trame.SubKey = (char)Buffer[5];
             // The message runs from index 6 up to ETX; with ETX at 10 that is 4 bytes, indices 6
             // to 9.
             int messagelength = positionETX - 6;

@@ -158,9 +158,7 @@ namespace EsyTouchWin
         {
             // This stays consistent with ==, because equal instances share both the key and the
             // long-press flag.
-            uint longPressToInt = (uint)(IsLongPress?LONG_PRESS:0);
-            int hashcode = (int)(esyTouchkey |longPressToInt);
-            return hashcode;
+            return (int)(esyTouchkey | (IsLongPress?LONG_PRESS:0));
         }
         /// <summary>
         /// A null is equal only to another null.
@@ -190,27 +188,27 @@ namespace EsyTouchWin
                 return toReturned;
             }
             // The list follows the order of these checks, one entry per key bit set.
-            if ((esyTouchkey & EsyTouchKey.A1) != 0) toReturned.Add((uint)EsyTouchKey.A1);
-            if ((esyTouchkey & EsyTouchKey.A2) != 0) toReturned.Add((uint)EsyTouchKey.A2);
-            if ((esyTouchkey & EsyTouchKey.A3) != 0) toReturned.Add((uint)EsyTouchKey.A3);
-            if ((esyTouchkey & EsyTouchKey.B1) != 0) toReturned.Add((uint)EsyTouchKey.B1);
-            if ((esyTouchkey & EsyTouchKey.B2) != 0) toReturned.Add((uint)EsyTouchKey.B2);
-            if ((esyTouchkey & EsyTouchKey.B3) != 0) toReturned.Add((uint)EsyTouchKey.B3);
-            if ((esyTouchkey & EsyTouchKey.C1) != 0) toReturned.Add((uint)EsyTouchKey.C1);
-            if ((esyTouchkey & EsyTouchKey.C2) != 0) toReturned.Add((uint)EsyTouchKey.C2);
-            if ((esyTouchkey & EsyTouchKey.C3) != 0) toReturned.Add((uint)EsyTouchKey.C3);
-            if ((esyTouchkey & EsyTouchKey.R_CENTER1) != 0) toReturned.Add((uint)EsyTouchKey.R_CENTER1);
-            if ((esyTouchkey & EsyTouchKey.R_CENTER2) != 0) toReturned.Add((uint)EsyTouchKey.R_CENTER2);
-            if ((esyTouchkey & EsyTouchKey.R_RIGHT) != 0) toReturned.Add((uint)EsyTouchKey.R_RIGHT);
-            if ((esyTouchkey & EsyTouchKey.R_LEFT) != 0) toReturned.Add((uint)EsyTouchKey.R_LEFT);
-            if ((esyTouchkey & EsyTouchKey.R_UP) != 0) toReturned.Add((uint)EsyTouchKey.R_UP);
-            if ((esyTouchkey & EsyTouchKey.R_DOWN) != 0) toReturned.Add((uint)EsyTouchKey.R_DOWN);
-            if ((esyTouchkey & EsyTouchKey.L_RIGHT) != 0) toReturned.Add((uint)EsyTouchKey.L_RIGHT);
-            if ((esyTouchkey & EsyTouchKey.L_LEFT) != 0) toReturned.Add((uint)EsyTouchKey.L_LEFT);
-            if ((esyTouchkey & EsyTouchKey.M_RIGHT) != 0) toReturned.Add((uint)EsyTouchKey.M_RIGHT);
-            if ((esyTouchkey & EsyTouchKey.M_LEFT) != 0) toReturned.Add((uint)EsyTouchKey.M_LEFT);
-            if ((esyTouchkey & EsyTouchKey.R_CLOCK) != 0) toReturned.Add((uint)EsyTouchKey.R_CLOCK);
-            if ((esyTouchkey & EsyTouchKey.R_ACLOCK) != 0) toReturned.Add((uint)EsyTouchKey.R_ACLOCK);
+            if ((esyTouchkey & EsyTouchKey.A1) != 0) toReturned.Add(EsyTouchKey.A1);
+            if ((esyTouchkey & EsyTouchKey.A2) != 0) toReturned.Add(EsyTouchKey.A2);
+            if ((esyTouchkey & EsyTouchKey.A3) != 0) toReturned.Add(EsyTouchKey.A3);
+            if ((esyTouchkey & EsyTouchKey.B1) != 0) toReturned.Add(EsyTouchKey.B1);
+            if ((esyTouchkey & EsyTouchKey.B2) != 0) toReturned.Add(EsyTouchKey.B2);
+            if ((esyTouchkey & EsyTouchKey.B3) != 0) toReturned.Add(EsyTouchKey.B3);
+            if ((esyTouchkey & EsyTouchKey.C1) != 0) toReturned.Add(EsyTouchKey.C1);
+            if ((esyTouchkey & EsyTouchKey.C2) != 0) toReturned.Add(EsyTouchKey.C2);
+            if ((esyTouchkey & EsyTouchKey.C3) != 0) toReturned.Add(EsyTouchKey.C3);
+            if ((esyTouchkey & EsyTouchKey.R_CENTER1) != 0) toReturned.Add(EsyTouchKey.R_CENTER1);
+            if ((esyTouchkey & EsyTouchKey.R_CENTER2) != 0) toReturned.Add(EsyTouchKey.R_CENTER2);
+            if ((esyTouchkey & EsyTouchKey.R_RIGHT) != 0) toReturned.Add(EsyTouchKey.R_RIGHT);
+            if ((esyTouchkey & EsyTouchKey.R_LEFT) != 0) toReturned.Add(EsyTouchKey.R_LEFT);
+            if ((esyTouchkey & EsyTouchKey.R_UP) != 0) toReturned.Add(EsyTouchKey.R_UP);
+            if ((esyTouchkey & EsyTouchKey.R_DOWN) != 0) toReturned.Add(EsyTouchKey.R_DOWN);
+            if ((esyTouchkey & EsyTouchKey.L_RIGHT) != 0) toReturned.Add(EsyTouchKey.L_RIGHT);
+            if ((esyTouchkey & EsyTouchKey.L_LEFT) != 0) toReturned.Add(EsyTouchKey.L_LEFT);
+            if ((esyTouchkey & EsyTouchKey.M_RIGHT) != 0) toReturned.Add(EsyTouchKey.M_RIGHT);
+            if ((esyTouchkey & EsyTouchKey.M_LEFT) != 0) toReturned.Add(EsyTouchKey.M_LEFT);
+            if ((esyTouchkey & EsyTouchKey.R_CLOCK) != 0) toReturned.Add(EsyTouchKey.R_CLOCK);
+            if ((esyTouchkey & EsyTouchKey.R_ACLOCK) != 0) toReturned.Add(EsyTouchKey.R_ACLOCK);
             return toReturned;
         }
         #region SetValueFromEsyTouchTrame
