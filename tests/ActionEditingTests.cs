@@ -207,7 +207,7 @@ public class ActionEditingTests
             FormDriver.Get<TextBox>(dialog, "txtBoxAxtionDescription").Text = "Mine";
             list.Add(Keyboard("Close", EsyTouchKey.A2, Keys.Escape));
             FormDriver.Get<ListBox>(dialog, "lstBoxEsyTouchListAction").Items.Add(list[2]);
-            typeof(FrmEsyTouchActionList).GetField("IsActionListMofied", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dialog, true);
+            typeof(FrmEsyTouchActionList).GetField("IsActionListModified", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(dialog, true);
             driver.Answers(DialogResult.No);
             FormDriver.Click(dialog, "btnOk_Click");
             Assert.Equal("Mine", dialog.esyTouchActionList.Name);

@@ -90,7 +90,7 @@ public class ProfileManagementTests
             sensibility.Text = "4";
             FormDriver.Click(dialog, "btnOk_Click");
             Assert.Equal("xeyes", dialog.EsyTouchProfile.ProcessName);
-            Assert.Equal(4, dialog.EsyTouchProfile.RotorSensiblity);
+            Assert.Equal(4, dialog.EsyTouchProfile.RotorSensibility);
 
             FrmEsyTouchProfile fromModel = new FrmEsyTouchProfile(profiles["xclock"]);
             fromModel.Profiles = profiles;
@@ -141,7 +141,7 @@ public class ProfileManagementTests
             driver.OpenFile(FormDriver.Get<OpenFileDialog>(manager, "openFileDialog"), imported);
             driver.Answers(DialogResult.Yes);
             FormDriver.Click(manager, "btnImport_Click");
-            Assert.Equal(3, profiles["DEFAULT"].RotorSensiblity);
+            Assert.Equal(3, profiles["DEFAULT"].RotorSensibility);
             Assert.Same(profiles["DEFAULT"], main.defaultProfile);
             Assert.Same(profiles["DEFAULT"], main.currentProfile);
         }

@@ -43,11 +43,11 @@ public class ProfileStoreTests
         chosen.ProcessName = EsyTouchProfile.NoProcessName;
         chosen.Name = EsyTouchProfile.NoProcessName;
         user.Add(chosen, false);
-        user.SetDefalutProfile(chosen, true);
+        user.SetDefaultProfile(chosen, true);
         user.CloseXAccess(false);
 
         XEsyTouchProfile later = new XEsyTouchProfile(XAccessManager.GetXAccess(file));
-        Assert.Equal("DEFAULT", later.GetDefalutProfile());
+        Assert.Equal("DEFAULT", later.GetDefaultProfile());
         later.CloseXAccess(false);
         EsyTouchProfile stored = Read(file)["DEFAULT"];
         Assert.Equal(4, stored.Count);
@@ -58,7 +58,7 @@ public class ProfileStoreTests
     public void EveryActionTypeIsWrittenAndReadBackEqual()
     {
         EsyTouchProfile profile = new EsyTouchProfile("notepad", "notepad");
-        profile.RotorSensiblity = 3;
+        profile.RotorSensibility = 3;
         EsyTouchKeyPress longB3 = new EsyTouchKeyPress(EsyTouchKey.B3);
         longB3.IsLongPress = true;
         EsyTouchActionList list = new EsyTouchActionList("All", longB3);
@@ -74,7 +74,7 @@ public class ProfileStoreTests
         writer.CloseXAccess(false);
 
         EsyTouchProfile read = Read(file)["notepad"];
-        Assert.Equal(3, read.RotorSensiblity);
+        Assert.Equal(3, read.RotorSensibility);
         EsyTouchActionList readList = read[longB3];
         Assert.True(readList.esyTouchKey.IsLongPress);
         Assert.Equal(list.AssignementWithActionToString(), readList.AssignementWithActionToString());

@@ -83,11 +83,11 @@ namespace SybeVan
         /// <summary>
         /// Set accessibilities name to TextBx
         /// </summary>
-        /// <param name="texBox"></param>
+        /// <param name="textBox"></param>
         /// <param name="label"></param>
-        public static void SetAccessibleNameToTexBox(TextBox texBox, System.Windows.Forms.Label label)
+        public static void SetAccessibleNameToTextBox(TextBox textBox, System.Windows.Forms.Label label)
         {
-            texBox.AccessibleName = label.Text;
+            textBox.AccessibleName = label.Text;
         }
 
         /// <summary>

@@ -144,7 +144,7 @@ namespace SybeVan
         /// </summary>
         public void execut()
         {
-            DelegateExecut d = new DelegateExecut(this.startHreadExcut);
+            DelegateExecut d = new DelegateExecut(this.startThreadExecut);
             Thread thrExecut = new Thread(d.Invoke);
             thrExecut.Name = "thrExecut";
 
@@ -159,7 +159,7 @@ namespace SybeVan
             }
         }
 
-        private void startHreadExcut()
+        private void startThreadExecut()
         {
             foreach (IEsyTouchAction model in this)
             {

@@ -21,8 +21,8 @@ namespace SybeVan
             this.m_complitePathFile = m_complitePathFile;
         }
 
-        public EsyTouchLoadFileAction(string name, string m_complitePathFile, EsyTouchWin.EsyTouchKeyPress esyTuchKey)
-            : base(name, EsyTouchAction.esyTouchLoadFileAction, esyTuchKey)
+        public EsyTouchLoadFileAction(string name, string m_complitePathFile, EsyTouchWin.EsyTouchKeyPress esyTouchKey)
+            : base(name, EsyTouchAction.esyTouchLoadFileAction, esyTouchKey)
         {
             this.m_complitePathFile = m_complitePathFile;
         }
@@ -60,7 +60,7 @@ namespace SybeVan
         /// </summary>
         public override void execut()
         {
-            ProcessTool.LuanchProcess.luanch(this.m_complitePathFile);
+            ProcessTool.LaunchProcess.launch(this.m_complitePathFile);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace SybeVan
         /// <summary>
         /// Starts at 1 when no value is set.
         /// </summary>
-        private int m_rotorSensiblity = 1;
+        private int m_rotorSensibility = 1;
 
         #region "Accessor"
 
@@ -27,7 +27,7 @@ namespace SybeVan
 
         public string ProcessName { get { return m_processName; } set { m_processName = value; } }
 
-        public int RotorSensiblity { get { return m_rotorSensiblity; } set { m_rotorSensiblity = value; } }
+        public int RotorSensibility { get { return m_rotorSensibility; } set { m_rotorSensibility = value; } }
 
         #endregion
         #region "EsyTouchElement"
@@ -73,7 +73,7 @@ namespace SybeVan
         {
             m_name = model.Name;
             m_processName = model.ProcessName;
-            m_rotorSensiblity = model.RotorSensiblity;
+            m_rotorSensibility = model.RotorSensibility;
 
             foreach (KeyValuePair<EsyTouchKeyPress, EsyTouchActionList> kv in model)
             {

@@ -277,8 +277,8 @@ namespace SybeVan
 			// keyless.
 			if (esyTouchAction.esyTouchKey == EsyTouchWin.EsyTouchKey.NO_KEY) {
 				string question = TranslateString("NoCombinationAssigned");
-				DialogResult resul = MessageBox.Show(question,Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-				if (resul == DialogResult.Yes) {
+				DialogResult result = MessageBox.Show(question,Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+				if (result == DialogResult.Yes) {
 					btnDetailEsyTouchKeySequence_Click(sender, e);
 					return;
 				}
@@ -315,8 +315,8 @@ namespace SybeVan
 			KeysSequence seq = this.lstBoxEsyTouchListAction.SelectedItem as KeysSequence;
 			string question = string.Format(TranslateString("deleteKeyboardSequence"), seq.ToString());
 			
-			var aswr = MessageBox.Show(question, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-			if (aswr == DialogResult.No) return;
+			var answer = MessageBox.Show(question, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+			if (answer == DialogResult.No) return;
 			this.lstBoxEsyTouchListAction.Items.RemoveAt(index);
 			seq = null;
 		}
@@ -419,8 +419,8 @@ namespace SybeVan
 			BaseOnLoad();
 			// The accessible names come from the labels, which are already translated by the time
 			// Load runs.
-			SetAccessibleNameToTexBox(txtBoxAxtionDescription, lblActionDescription);
-			SetAccessibleNameToTexBox(txtBoxAxtionEsyTouchKey, lblEsyTouchKeySequence);
+			SetAccessibleNameToTextBox(txtBoxAxtionDescription, lblActionDescription);
+			SetAccessibleNameToTextBox(txtBoxAxtionEsyTouchKey, lblEsyTouchKeySequence);
 		}
 
 		/// <summary>

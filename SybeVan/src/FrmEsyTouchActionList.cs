@@ -39,7 +39,7 @@ namespace SybeVan {
 
         private readonly bool p_isNew;
 
-        private bool IsActionListMofied;
+        private bool IsActionListModified;
 
         private char lastKeyPressed;
 
@@ -172,7 +172,7 @@ namespace SybeVan {
                 if (userChoice == DialogResult.Yes)
                     btnDetailEsyTouchKeySequence_Click(sender, e);
             }
-            chechkAndSetActionDescription(this.txtBoxAxtionDescription, ref this.IsActionListMofied);
+            checkAndSetActionDescription(this.txtBoxAxtionDescription, ref this.IsActionListModified);
             // An aborted update keeps the dialog open.
             if (upDateEsyTouchActionListFromForm())
                 this.DialogResult = DialogResult.OK;
@@ -184,9 +184,9 @@ namespace SybeVan {
         /// is cleared first, so answering No keeps the text and the question is not asked again
         /// until the list changes.
         /// </summary>
-        private void chechkAndSetActionDescription(TextBox txtBoxAxtionDescription, ref bool IsActionListMofied) {
-            if (IsActionListMofied || txtBoxAxtionDescription.Text == string.Empty) {
-                IsActionListMofied = false;
+        private void checkAndSetActionDescription(TextBox txtBoxAxtionDescription, ref bool IsActionListModified) {
+            if (IsActionListModified || txtBoxAxtionDescription.Text == string.Empty) {
+                IsActionListModified = false;
                 if (txtBoxAxtionDescription.Text != string.Empty) {
                     var message = TranslateString("changeActionDescription");
                     DialogResult userChoice = MessageBox.Show(message, System.Windows.Forms.Application.ProductName,
@@ -236,7 +236,7 @@ namespace SybeVan {
             this.BaseOnLoad();
             // The description box takes its accessible name from its label once the base form has
             // loaded.
-            BaseForm.SetAccessibleNameToTexBox(txtBoxAxtionDescription, lblActionDescription);
+            BaseForm.SetAccessibleNameToTextBox(txtBoxAxtionDescription, lblActionDescription);
         }
 
         private void createActionWizard() {
@@ -294,7 +294,7 @@ namespace SybeVan {
                 return;
 
             esyTouchActionList.Add(frmEsyTouchAction.esyTouchAction);
-            IsActionListMofied = true;
+            IsActionListModified = true;
             // Rebuilding the list box clears its selection, so the previous index is saved and
             // restored. The new action is appended at the end.
             int ind = lstBoxEsyTouchListAction.SelectedIndex;
@@ -327,7 +327,7 @@ namespace SybeVan {
             // list, so both stay in the same order.
             esyTouchActionList[lstBoxEsyTouchListAction.SelectedIndex - 1] = esyTouchAction;
             esyTouchActionList[lstBoxEsyTouchListAction.SelectedIndex] = esyTouchActionMoved;
-            IsActionListMofied = true;
+            IsActionListModified = true;
             var ind = lstBoxEsyTouchListAction.SelectedIndex;
             // The selection is cleared before the rebuild and then set to the item's new position,
             // so the selection follows the moved item. For example, moving index 3 up selects
@@ -350,7 +350,7 @@ namespace SybeVan {
                 esyTouchActionList[lstBoxEsyTouchListAction.SelectedIndex + 1];
             esyTouchActionList[lstBoxEsyTouchListAction.SelectedIndex + 1] = esyTouchAction;
             esyTouchActionList[lstBoxEsyTouchListAction.SelectedIndex] = esyTouchActionMoved;
-            IsActionListMofied = true;
+            IsActionListModified = true;
             var ind = lstBoxEsyTouchListAction.SelectedIndex;
             // For example, moving index 1 down in a list of four selects index 2.
             lstBoxEsyTouchListAction.SelectedIndex = -1;
@@ -378,7 +378,7 @@ namespace SybeVan {
             esyTouchActionList.RemoveAt(lstBoxEsyTouchListAction.SelectedIndex);
             esyTouchActionList.Insert(lstBoxEsyTouchListAction.SelectedIndex,
                 frmEsyTouchAction.esyTouchAction);
-            IsActionListMofied = true;
+            IsActionListModified = true;
             int ind = lstBoxEsyTouchListAction.SelectedIndex;
             lstBoxEsyTouchListAction_updateFromEsyTouchActionList();
             lstBoxEsyTouchListAction.SelectedIndex = ind;
@@ -400,7 +400,7 @@ namespace SybeVan {
                 MessageBoxIcon.Exclamation))
                 return;
             esyTouchActionList.RemoveAt(lstBoxEsyTouchListAction.SelectedIndex);
-            IsActionListMofied = true;
+            IsActionListModified = true;
             var ind = lstBoxEsyTouchListAction.SelectedIndex;
             lstBoxEsyTouchListAction_updateFromEsyTouchActionList();
             // The selection is clamped after removal. For example, deleting index 2 of three items
@@ -434,7 +434,7 @@ namespace SybeVan {
             if (ind > lstBoxEsyTouchListAction.Items.Count)
                 ind = lstBoxEsyTouchListAction.Items.Count;
             esyTouchActionList.Insert(ind, frmEsyTouchAction.esyTouchAction);
-            IsActionListMofied = true;
+            IsActionListModified = true;
             int ind1 = lstBoxEsyTouchListAction.SelectedIndex;
             lstBoxEsyTouchListAction_updateFromEsyTouchActionList();
             lstBoxEsyTouchListAction.SelectedIndex = ind1;
@@ -479,11 +479,11 @@ namespace SybeVan {
 
         /// <summary>
         /// Any text change clears the modified flag, including the programmatic assignment in
-        /// chechkAndSetActionDescription, so a generated or typed description is treated as current
+        /// checkAndSetActionDescription, so a generated or typed description is treated as current
         /// until the list changes again.
         /// </summary>
         private void txtBoxAxtionDescription_TextChanged(object sender, EventArgs e) {
-            IsActionListMofied = false;
+            IsActionListModified = false;
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace SybeVan
         /// Working value changed by the hook and the checkbox. sequence only receives it when OK is
         /// pressed, so Cancel leaves newSequence as it was.
         /// </summary>
-        private EsyTouchWin.EsyTouchKeyPress curranteSequence;
+        private EsyTouchWin.EsyTouchKeyPress currentSequence;
         public EsyTouchWin.EsyTouchKeyPress newSequence { get { return this.sequence; } }
         private EsyTouchWin.EsyTouchKeyPress sequence; 
 
@@ -30,7 +30,7 @@ namespace SybeVan
             // The working value is a copy, so ticking long press and then Cancel leaves
             // newSequence as it was.
             this.sequence = new EsyTouchWin.EsyTouchKeyPress();
-            this.curranteSequence = new EsyTouchWin.EsyTouchKeyPress(this.sequence);
+            this.currentSequence = new EsyTouchWin.EsyTouchKeyPress(this.sequence);
 
             // Set after InitializeProperties, so it replaces the name that was set from the
             // description there.
@@ -46,7 +46,7 @@ namespace SybeVan
             AccessibilityComponent();
             this.txtBoxSequenceAccessibleDescription = this.TranslateString("txtBoxSequenceAccessibleDescription");
             this.sequence = esyTouchKeyPress;
-            this.curranteSequence = new EsyTouchWin.EsyTouchKeyPress(esyTouchKeyPress);
+            this.currentSequence = new EsyTouchWin.EsyTouchKeyPress(esyTouchKeyPress);
             
             this.txtBoxSequence.AccessibleName = this.lblSequence.Text;
         }
@@ -56,9 +56,9 @@ namespace SybeVan
             BaseOnLoad();
 
             this.txtBoxSequence.AccessibleDescription = txtBoxSequenceAccessibleDescription;
-            this.chkBoxLongPress.Checked = this.curranteSequence.IsLongPress;
-            this.txtBoxSequence.Text = (string)this.curranteSequence;
-            SetAccessibleNameToTexBox( this.txtBoxSequence, this.lblSequence);
+            this.chkBoxLongPress.Checked = this.currentSequence.IsLongPress;
+            this.txtBoxSequence.Text = (string)this.currentSequence;
+            SetAccessibleNameToTextBox( this.txtBoxSequence, this.lblSequence);
             this.txtBoxSequence.Focus();
         }
 
@@ -84,10 +84,10 @@ namespace SybeVan
             }
             else
             {
-                curranteSequence = args.EsyTouchKeyPress;
+                currentSequence = args.EsyTouchKeyPress;
                 // A long press ticked before the key came stays, and a held key ticks the box.
-                curranteSequence.IsLongPress = curranteSequence.IsLongPress || this.chkBoxLongPress.Checked;
-                this.chkBoxLongPress.Checked = curranteSequence.IsLongPress;
+                currentSequence.IsLongPress = currentSequence.IsLongPress || this.chkBoxLongPress.Checked;
+                this.chkBoxLongPress.Checked = currentSequence.IsLongPress;
                 this.txtBoxSequence.Text = (string)args.EsyTouchKeyPress;
             }
         }
@@ -118,7 +118,7 @@ namespace SybeVan
 
         private void btnOk_Click(object sender, EventArgs e)
         {
-            this.sequence = this.curranteSequence;
+            this.sequence = this.currentSequence;
             this.Close();
         }
 
@@ -129,7 +129,7 @@ namespace SybeVan
 
         private void chkBoxLongPress_CheckedChanged(object sender, EventArgs e)
         {
-            this.curranteSequence.IsLongPress = this.chkBoxLongPress.Checked;
+            this.currentSequence.IsLongPress = this.chkBoxLongPress.Checked;
         }
     }
 }

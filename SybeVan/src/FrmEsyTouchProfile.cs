@@ -43,7 +43,7 @@ namespace SybeVan
         // private Variable ---------------------------------------------- Start
 
         private readonly bool p_isNew;
-        private string oloPrecessName;
+        private string oldProcessName;
         /// <summary>
         /// Static, so it is shared by every instance of this dialog for the life of the program.
         /// Executables picked through the browse button are offered again in later dialogs. Nothing
@@ -137,7 +137,7 @@ namespace SybeVan
             m_esyTouchProfile = new EsyTouchProfile(esyTouchProfile);
             // Keeps the name from before editing. OK uses it to tell a rename onto another
             // profile's process from saving under the same name.
-            oloPrecessName = m_esyTouchProfile.ProcessName;
+            oldProcessName = m_esyTouchProfile.ProcessName;
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace SybeVan
         private void showEsyTouchProfileOnForm()
         {
             comboBoxProcessName.Text = m_esyTouchProfile.ProcessName;
-            txtRotorSensibility.Text = m_esyTouchProfile.RotorSensiblity.ToString();
+            txtRotorSensibility.Text = m_esyTouchProfile.RotorSensibility.ToString();
             if (m_modelName != null && m_modelName != string.Empty)
             {
                 txtModelProfileNeme.Text = m_modelName;
@@ -282,7 +282,7 @@ namespace SybeVan
             m_esyTouchProfile.ProcessName = comboBoxProcessName.Text;
             m_esyTouchProfile.Name = m_esyTouchProfile.ProcessName;
 
-            m_esyTouchProfile.RotorSensiblity = Int32.Parse(txtRotorSensibility.Text);
+            m_esyTouchProfile.RotorSensibility = Int32.Parse(txtRotorSensibility.Text);
         }
 
         /// <summary>
@@ -306,8 +306,8 @@ namespace SybeVan
         private void FrmEsyTouchProfile_Load(object sender, EventArgs e)
         {
             BaseOnLoad();
-            SetAccessibleNameToTexBox(txtModelProfileNeme, lblModelProfileNeme);
-            SetAccessibleNameToTexBox(txtRotorSensibility, lblRotorSensibility);
+            SetAccessibleNameToTextBox(txtModelProfileNeme, lblModelProfileNeme);
+            SetAccessibleNameToTextBox(txtRotorSensibility, lblRotorSensibility);
             SetAccessibleNameToControl(comboBoxProcessName, lblProcessName);
             SetAccessibleNameToControl(txtModelProfileNeme, lblModelProfileNeme);
         }
@@ -343,7 +343,7 @@ namespace SybeVan
             if (m_profiles.ContainsKey(comboBoxProcessName.Text))
             {
                 if ((!p_isNew
-                    && oloPrecessName != comboBoxProcessName.Text)
+                    && oldProcessName != comboBoxProcessName.Text)
                     || p_isNew
                     || m_modelName != string.Empty)
                 {
@@ -358,8 +358,8 @@ namespace SybeVan
                     else
                     {
                         EsyTouchProfile etp = m_profiles[comboBoxProcessName.Text];
-                        XMLSaver.XEsyTouchProfile xets = new XMLSaver.XEsyTouchProfile(XMLSaver.XAccessManager.GetUserProfilesXAccess());
-                        xets.Remove(etp, true);
+                        XMLSaver.XEsyTouchProfile xEsyTouchProfile = new XMLSaver.XEsyTouchProfile(XMLSaver.XAccessManager.GetUserProfilesXAccess());
+                        xEsyTouchProfile.Remove(etp, true);
                         m_profiles.Remove(etp.ProcessName);
                         etp = null;
                     }

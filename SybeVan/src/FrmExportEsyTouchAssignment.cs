@@ -316,7 +316,7 @@ namespace SybeVan
             string message = messageToComplete + System.Environment.NewLine + System.Environment.NewLine + saveFileDialog.FileName + System.Environment.NewLine + messageToComplete2;
             if (DialogResult.Yes == MessageBox.Show(message, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
             {
-                LuanchProcess.luanch(saveFileDialog.FileName);
+                LaunchProcess.launch(saveFileDialog.FileName);
             }
 
             this.Close();
@@ -404,7 +404,7 @@ namespace SybeVan
             message = String.Format(localeNotExportedProfile, folderBrowserDialog.SelectedPath, notExportedProfileMessage);
             if (DialogResult.Yes == MessageBox.Show(message, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
             {
-                LuanchProcess.luanch(folderBrowserDialog.SelectedPath);
+                LaunchProcess.launch(folderBrowserDialog.SelectedPath);
             }
             this.Close();
             return;

@@ -11,7 +11,7 @@ namespace SybeVan
 	/// </summary>
 	public class FrmKeyBoardSequence : BaseForm
 	{
-        public static string AccessiblityInformation = string.Empty;
+        public static string AccessibilityInformation = string.Empty;
         public static string ExitHookInformation = string.Empty;
 
         /// <summary>
@@ -163,13 +163,13 @@ namespace SybeVan
 			InitializeComponent();
 
             this.Translate();
-            AccessiblityInformation = this.TranslateString("AccessiblityInformation");
+            AccessibilityInformation = this.TranslateString("AccessiblityInformation");
             ExitHookInformation     = this.TranslateString("ExitHookInformation");
             txtExitHookInformation.Text = ExitHookInformation;
             this.AccessibilityComponent();
 
 			txtSequence.AccessibleName =  lblSequence.Text;
-			txtSequence.AccessibleName += AccessiblityInformation;
+			txtSequence.AccessibleName += AccessibilityInformation;
 			txtSequence.Text			= (string)(sequence);
 			txtSequenceTime.Text		= sequence.PressKeysDuring.ToString();
 
@@ -203,14 +203,14 @@ namespace SybeVan
 			InitializeComponent();
 
             this.Translate();
-            AccessiblityInformation     = this.TranslateString("AccessiblityInformation");
+            AccessibilityInformation     = this.TranslateString("AccessiblityInformation");
             ExitHookInformation         = this.TranslateString("ExitHookInformation");
             txtExitHookInformation.Text = ExitHookInformation;
 
             this.AccessibilityComponent();
 
 			txtSequence.AccessibleName	=  lblSequence.Text;
-			txtSequence.AccessibleName  += AccessiblityInformation;
+			txtSequence.AccessibleName  += AccessibilityInformation;
 			txtSequence.Text			= (string)(sequence);
 			txtSequenceTime.Text		= sequence.PressKeysDuring.ToString();
 
@@ -395,7 +395,7 @@ namespace SybeVan
 		private void FrmKeyBoardSequence_Load(object sender, System.EventArgs e)
 		{
             BaseOnLoad();
-            SetAccessibleNameToTexBox(txtSequenceTime, lblSequenceTime);
+            SetAccessibleNameToTextBox(txtSequenceTime, lblSequenceTime);
 		}
 
 		private void txtSequence_Leave(object sender, EventArgs e)

@@ -28,7 +28,7 @@ namespace SybeVan
 
         #region proccess info & socket work
         private LastProcessInfo lastProcessInfo;
-        private ProcessInfo curentUserProcessInfo;
+        private ProcessInfo currentUserProcessInfo;
         #endregion
         private static int ShowBalloonTip_timeout = 7000;
 
@@ -102,16 +102,16 @@ namespace SybeVan
             }
             else
             {
-                curentUserProcessInfo = args.ProcessInfo;
+                currentUserProcessInfo = args.ProcessInfo;
 
                 if (Program.Testing)
                 {
-                    this.notifyIconEsyTouch.BalloonTipText = "curentUserProcessInfo : " + (string)curentUserProcessInfo;
+                    this.notifyIconEsyTouch.BalloonTipText = "curentUserProcessInfo : " + (string)currentUserProcessInfo;
                     this.notifyIconEsyTouch.BalloonTipIcon = ToolTipIcon.Info;
                     this.notifyIconEsyTouch.ShowBalloonTip(250);
                 }
 
-                SeletctProfileFromContext(curentUserProcessInfo);
+                SelectProfileFromContext(currentUserProcessInfo);
                 lblProcess.Text = (string)args.ProcessInfo;
             }
         }
@@ -283,8 +283,8 @@ namespace SybeVan
         }
 
         /// <summary>
-        /// Slows the rotor down. Rotor clicks are swallowed until RotorSensiblity * 2 clicks have
-        /// come in one direction, and only then is one key press let through. With RotorSensiblity
+        /// Slows the rotor down. Rotor clicks are swallowed until RotorSensibility * 2 clicks have
+        /// come in one direction, and only then is one key press let through. With RotorSensibility
         /// 2, the first three clockwise clicks become NO_KEY and the fourth passes R_CLOCK on.
         /// </summary>
         private void applyRotorSensibility(EsyTouchProfile currentProfile, ref EsyTouchWin.EsyTouchKeyPress allEsyTouchKeyPress)
@@ -333,7 +333,7 @@ namespace SybeVan
 
             // Once the threshold is reached, the count and direction are reset and the caller gets
             // back the original press.
-            if (nbRotorEvent >= currentProfile.RotorSensiblity * 2)
+            if (nbRotorEvent >= currentProfile.RotorSensibility * 2)
             {
                 nbRotorEvent = 0;
                 rotorSence = EsyTouchWin.EsyTouchKey.NO_KEY;
@@ -359,30 +359,30 @@ namespace SybeVan
             allEsyTouchKeyPress.IsLongPress = false;
             string processName = CurrentProcess.GetCurrentProcessName;
 
-            EsyTouchProfile proile;
+            EsyTouchProfile profile;
             if (profiles.ContainsKey(processName))
             {
-                proile = profiles[processName];
+                profile = profiles[processName];
             }
             else
             {
                 // This profile is only in memory for now. It is added to profiles and storage
                 // further down, and only if the user confirms.
-                proile = new EsyTouchProfile(processName, processName);
+                profile = new EsyTouchProfile(processName, processName);
             }
 
-            if (proile.ContainsKey(allEsyTouchKeyPress))
+            if (profile.ContainsKey(allEsyTouchKeyPress))
             {
-                Form MessagFront = new Form();
-                MessagFront.TopMost = true;
+                Form messageFront = new Form();
+                messageFront.TopMost = true;
 
-                EsyTouchActionList alreadyHave = proile[allEsyTouchKeyPress];
+                EsyTouchActionList alreadyHave = profile[allEsyTouchKeyPress];
                 String messageQuickAssignment = String.Format(BaseForm.TranslateString(this, "replaceActionQuickAssignment"),
                                                                 allEsyTouchKeyPress.ToString(), alreadyHave.Name);
-                if (DialogResult.No == MessageBox.Show(MessagFront, messageQuickAssignment
+                if (DialogResult.No == MessageBox.Show(messageFront, messageQuickAssignment
                                                         , Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                 {
-                    MessagFront.Dispose();
+                    messageFront.Dispose();
                     String messageCancelQuickAssignment = BaseForm.TranslateString(this, "cancelQuickAssignment");
                     MessageBox.Show(messageCancelQuickAssignment, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     // Every way out of quick assignment gives the press to m_haveCompleteSequence
@@ -392,8 +392,8 @@ namespace SybeVan
                     return;
                 }
 
-                MessagFront.Dispose();
-                MessagFront = null;
+                messageFront.Dispose();
+                messageFront = null;
 
             }
 
@@ -422,21 +422,21 @@ namespace SybeVan
             DisplayActionList oldDisplayActionList;
 
             XEsyTouchActionList xEsyTouchActionList = new XEsyTouchActionList(XAccessManager.GetUserProfilesXAccess());
-            if (proile.ContainsKey(allEsyTouchKeyPress))
+            if (profile.ContainsKey(allEsyTouchKeyPress))
             {
-                oldEsyTouchActionList = proile[allEsyTouchKeyPress];
+                oldEsyTouchActionList = profile[allEsyTouchKeyPress];
                 oldDisplayActionList = oldEsyTouchActionList.ToDisplayActionList();
 
                 lstBoxAction.Items.Remove(oldDisplayActionList);
                 oldDisplayActionList = null;
 
-                proile.Remove(oldEsyTouchActionList.esyTouchKey);
+                profile.Remove(oldEsyTouchActionList.esyTouchKey);
 
                 // The old binding is removed from storage only when the profile is already stored.
                 // A profile created above has nothing on disk yet.
-                if (profiles.ContainsKey(proile.ProcessName))
+                if (profiles.ContainsKey(profile.ProcessName))
                 {
-                    xEsyTouchActionList.Remove(proile, oldEsyTouchActionList, true);
+                    xEsyTouchActionList.Remove(profile, oldEsyTouchActionList, true);
                 }
 
                 oldEsyTouchActionList = null;
@@ -446,13 +446,13 @@ namespace SybeVan
             XEsyTouchProfile xEsyTouchProfile = new XEsyTouchProfile(XAccessManager.GetUserProfilesXAccess());
             if (!profiles.ContainsKey(processName))
             {
-                profiles.Add(proile.ProcessName, proile);
-                xEsyTouchProfile.Add(proile, true);
-                comboProfile.Items.Add(proile);
+                profiles.Add(profile.ProcessName, profile);
+                xEsyTouchProfile.Add(profile, true);
+                comboProfile.Items.Add(profile);
             }
 
-            proile.Add(allEsyTouchKeyPress, esyTouchActionList);
-            xEsyTouchActionList.Add(proile, esyTouchActionList, true);
+            profile.Add(allEsyTouchKeyPress, esyTouchActionList);
+            xEsyTouchActionList.Add(profile, esyTouchActionList, true);
 
 
             // The reload clears both lists, so the indices are saved first and put back
@@ -467,14 +467,14 @@ namespace SybeVan
 
             // If the profile shown is the one just changed, its action list is rebuilt so the new
             // binding appears.
-            if ((comboProfile.SelectedItem as EsyTouchProfile) == proile)
+            if ((comboProfile.SelectedItem as EsyTouchProfile) == profile)
             {
                 new EventArgs();
                 comboProfile_SelectedIndexChanged(comboProfile, new EventArgs());
             }
 
             String messagevalideQuickAssignment = String.Format(BaseForm.TranslateString(this, "valideQuickAssignment"),
-                                                                esyTouchActionList.ToString(), proile.ToString());
+                                                                esyTouchActionList.ToString(), profile.ToString());
             MessageBox.Show(messagevalideQuickAssignment, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             m_haveCompleteSequence.keyToskip = allEsyTouchKeyPress;
         }
@@ -570,7 +570,7 @@ namespace SybeVan
 
             this.reloadLstBoxProfileAndLstBoxAction();
             //Do on start
-            SeletctProfileFromContext(new ProcessInfo(EsyTouchProfile.NoProcessName, EsyTouchProfile.NoProcessName));
+            SelectProfileFromContext(new ProcessInfo(EsyTouchProfile.NoProcessName, EsyTouchProfile.NoProcessName));
         }
 
         /// <summary>
@@ -583,7 +583,7 @@ namespace SybeVan
             XAccess XUserProfileAccess = XAccessManager.GetUserProfilesXAccess();
             XEsyTouchProfile xUserProfile = new XEsyTouchProfile(XUserProfileAccess);
 
-            string defaultProfileName = xUserProfile.GetDefalutProfile();
+            string defaultProfileName = xUserProfile.GetDefaultProfile();
             if (defaultProfileName == String.Empty)
             {
                 FrmChoiceDefaultProfile frmChoiceDef = new FrmChoiceDefaultProfile();
@@ -597,18 +597,18 @@ namespace SybeVan
                     xUserProfile.Remove(defaultP, true);
                 }
 
-                // The profile is added without the final flag set, and then SetDefalutProfile is
+                // The profile is added without the final flag set, and then SetDefaultProfile is
                 // called with true. The two changes go out as one step.
                 xUserProfile.Add(defaultP, false);
-                xUserProfile.SetDefalutProfile(defaultP, true);
+                xUserProfile.SetDefaultProfile(defaultP, true);
                 defaultProfileName = defaultP.ProcessName;
             }
 
             profiles.Clear();
             if (!xUserProfile.readProfiles(profiles))
             {
-                string infomationText = String.Format(BaseForm.TranslateString(this, "messageUserProfileFile"), xUserProfile.XAccess.ComplitePath);
-                MessageBox.Show(infomationText, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                string informationText = String.Format(BaseForm.TranslateString(this, "messageUserProfileFile"), xUserProfile.XAccess.ComplitePath);
+                MessageBox.Show(informationText, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
 
@@ -631,18 +631,18 @@ namespace SybeVan
             bool OkClick = false;
             int oldSelectedIndex = lstBoxAction.SelectedIndex;
 
-            EsyTouchProfile slectedPrfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
+            EsyTouchProfile selectedProfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
 
-            if (slectedPrfile == null)
+            if (selectedProfile == null)
                 return;
 
-            FrmEsyTouchActionList fctn = new FrmEsyTouchActionList();
+            FrmEsyTouchActionList frmActionList = new FrmEsyTouchActionList();
 
             while (!OkClick)
             {
-                fctn.ShowDialog();
+                frmActionList.ShowDialog();
 
-                if (fctn.DialogResult == DialogResult.Cancel)
+                if (frmActionList.DialogResult == DialogResult.Cancel)
                     return;
 
                 XEsyTouchActionList xEsyTouchActionList = new XEsyTouchActionList(XAccessManager.GetUserProfilesXAccess());
@@ -650,13 +650,13 @@ namespace SybeVan
                 // If the key is already bound, the old binding is removed from the list box, the
                 // profile and storage before the new one is added. A profile holds one action list
                 // per key.
-                if (slectedPrfile.ContainsKey(fctn.esyTouchActionList.esyTouchKey))
+                if (selectedProfile.ContainsKey(frmActionList.esyTouchActionList.esyTouchKey))
                 {
-                    EsyTouchActionList mustReplace = slectedPrfile[fctn.esyTouchActionList.esyTouchKey];
-                    String messageDeledAction = String.Format(BaseForm.TranslateString(this, "replaceAction"),
-                                                                fctn.esyTouchActionList.esyTouchKey.ToString(), mustReplace.Name,
-                                                                fctn.esyTouchActionList.Name);
-                    DialogResult rslt = MessageBox.Show(messageDeledAction, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                    EsyTouchActionList mustReplace = selectedProfile[frmActionList.esyTouchActionList.esyTouchKey];
+                    String messageReplaceAction = String.Format(BaseForm.TranslateString(this, "replaceAction"),
+                                                                frmActionList.esyTouchActionList.esyTouchKey.ToString(), mustReplace.Name,
+                                                                frmActionList.esyTouchActionList.Name);
+                    DialogResult rslt = MessageBox.Show(messageReplaceAction, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                     if (rslt == DialogResult.No)
                     {
                         continue;
@@ -667,8 +667,8 @@ namespace SybeVan
                     lstBoxAction.Items.Remove(disp);
                     disp = null;
 
-                    slectedPrfile.Remove(mustReplace.esyTouchKey);
-                    xEsyTouchActionList.Remove(slectedPrfile, mustReplace, true);
+                    selectedProfile.Remove(mustReplace.esyTouchKey);
+                    xEsyTouchActionList.Remove(selectedProfile, mustReplace, true);
 
                     mustReplace = null;
 
@@ -676,9 +676,9 @@ namespace SybeVan
 
                 // The profile gets a copy of the dialog's action list, so later edits in the
                 // dialog do not change the stored binding.
-                slectedPrfile.Add(fctn.esyTouchActionList.esyTouchKey, new EsyTouchActionList(fctn.esyTouchActionList));
+                selectedProfile.Add(frmActionList.esyTouchActionList.esyTouchKey, new EsyTouchActionList(frmActionList.esyTouchActionList));
 
-                xEsyTouchActionList.Add(slectedPrfile, fctn.esyTouchActionList, true);
+                xEsyTouchActionList.Add(selectedProfile, frmActionList.esyTouchActionList, true);
 
 
                 comboProfile_SelectedIndexChanged(sender, e);
@@ -704,13 +704,13 @@ namespace SybeVan
         {
             lstBoxAction.Items.Clear();
 
-            EsyTouchProfile slectedPrfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
+            EsyTouchProfile selectedProfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
 
-            if (slectedPrfile == null)
+            if (selectedProfile == null)
                 return;
 
             lstBoxAction.BeginUpdate();
-            foreach (KeyValuePair<EsyTouchWin.EsyTouchKeyPress, EsyTouchActionList> entry in slectedPrfile)
+            foreach (KeyValuePair<EsyTouchWin.EsyTouchKeyPress, EsyTouchActionList> entry in selectedProfile)
             {
                 lstBoxAction.Items.Add(entry.Value.ToDisplayActionList());
             }
@@ -758,18 +758,18 @@ namespace SybeVan
         /// to the NoProcessName profile. A fresh DisplayProfile is assigned, so the combo box can
         /// only match it if DisplayProfile compares equal by its profile.
         /// </summary>
-        private void SeletctProfileFromContext(ProcessInfo context)
+        private void SelectProfileFromContext(ProcessInfo context)
         {
-            EsyTouchProfile proile;
+            EsyTouchProfile profile;
             try
             {
-                proile = profiles[context.ProcessName];
+                profile = profiles[context.ProcessName];
             }
             catch (KeyNotFoundException)
             {
-                proile = profiles[EsyTouchProfile.NoProcessName];
+                profile = profiles[EsyTouchProfile.NoProcessName];
             }
-            DisplayProfile dp = new DisplayProfile(proile);
+            DisplayProfile dp = new DisplayProfile(profile);
             comboProfile.SelectedItem = dp;
             dp = null;
         }
@@ -809,15 +809,15 @@ namespace SybeVan
             int oldSelectedIndex = lstBoxAction.SelectedIndex;
             if (oldSelectedIndex < 0)
             {
-                string messageNoActoinSelected = BaseForm.TranslateString(this, "noActoinSelected");
-                MessageBox.Show(messageNoActoinSelected, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                string messageNoActionSelected = BaseForm.TranslateString(this, "noActoinSelected");
+                MessageBox.Show(messageNoActionSelected, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 lstBoxAction.Focus();
                 return;
             }
-            EsyTouchProfile slectedPrfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
-            EsyTouchActionList toEdit = getActionListFromBoxItem(lstBoxAction.SelectedItem, slectedPrfile);
-            FrmEsyTouchActionList fctn = new FrmEsyTouchActionList(
-                EsyTouchActionList.makeNewFromModel(toEdit), slectedPrfile);
+            EsyTouchProfile selectedProfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
+            EsyTouchActionList toEdit = getActionListFromBoxItem(lstBoxAction.SelectedItem, selectedProfile);
+            FrmEsyTouchActionList frmActionList = new FrmEsyTouchActionList(
+                EsyTouchActionList.makeNewFromModel(toEdit), selectedProfile);
             EsyTouchWin.EsyTouchKeyPress oldKey = new EsyTouchWin.EsyTouchKeyPress(toEdit.esyTouchKey);
 
             EsyTouchActionList esyTouchActionList;
@@ -826,22 +826,22 @@ namespace SybeVan
             XEsyTouchActionList xEsyTouchActionList = new XEsyTouchActionList(XAccessManager.GetUserProfilesXAccess());
             while (!OkClick)
             {
-                fctn.ShowDialog();
+                frmActionList.ShowDialog();
 
-                esyTouchActionList = fctn.esyTouchActionList;
+                esyTouchActionList = frmActionList.esyTouchActionList;
 
-                if (fctn.DialogResult == DialogResult.Cancel)
+                if (frmActionList.DialogResult == DialogResult.Cancel)
                     return;
 
                 // Key change is detected by comparing hash codes. If the new key is already taken
                 // and the user confirms, that binding is removed first.
                 if (oldKey.GetHashCode() != esyTouchActionList.esyTouchKey.GetHashCode())
                 {
-                    if (slectedPrfile.ContainsKey(esyTouchActionList.esyTouchKey))
+                    if (selectedProfile.ContainsKey(esyTouchActionList.esyTouchKey))
                     {
-                        EsyTouchActionList mustReplace = slectedPrfile[esyTouchActionList.esyTouchKey];
+                        EsyTouchActionList mustReplace = selectedProfile[esyTouchActionList.esyTouchKey];
                         String messageReplaceAction = String.Format(BaseForm.TranslateString(this, "replaceAction"),
-                                                                    fctn.esyTouchActionList.esyTouchKey.ToString(),
+                                                                    frmActionList.esyTouchActionList.esyTouchKey.ToString(),
                                                                     mustReplace,
                                                                     esyTouchActionList);
                         DialogResult rslt = MessageBox.Show(messageReplaceAction, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -850,28 +850,28 @@ namespace SybeVan
                             continue;
                         }
                     }
-                    if (slectedPrfile.ContainsKey(esyTouchActionList.esyTouchKey))
+                    if (selectedProfile.ContainsKey(esyTouchActionList.esyTouchKey))
                     {
-                        esyTouchActionListOld = slectedPrfile[esyTouchActionList.esyTouchKey];
+                        esyTouchActionListOld = selectedProfile[esyTouchActionList.esyTouchKey];
 
-                        slectedPrfile.Remove(esyTouchActionListOld.esyTouchKey);
+                        selectedProfile.Remove(esyTouchActionListOld.esyTouchKey);
                         // These writes pass false. The single Save after the loop writes them all
                         // at once.
-                        xEsyTouchActionList.Remove(slectedPrfile, esyTouchActionListOld, false);
+                        xEsyTouchActionList.Remove(selectedProfile, esyTouchActionListOld, false);
                         esyTouchActionListOld = null;
                     }
                 }
 
                 // The entry under the old key is always removed and the edited one is added. This
                 // covers both an unchanged key and a moved one.
-                esyTouchActionListOld = slectedPrfile[oldKey];
-                slectedPrfile.Remove(esyTouchActionListOld.esyTouchKey);
-                xEsyTouchActionList.Remove(slectedPrfile, esyTouchActionListOld, false);
+                esyTouchActionListOld = selectedProfile[oldKey];
+                selectedProfile.Remove(esyTouchActionListOld.esyTouchKey);
+                xEsyTouchActionList.Remove(selectedProfile, esyTouchActionListOld, false);
                 esyTouchActionListOld = null;
 
 
-                slectedPrfile.Add(esyTouchActionList.esyTouchKey, new EsyTouchActionList(esyTouchActionList));
-                xEsyTouchActionList.Add(slectedPrfile, esyTouchActionList, false);
+                selectedProfile.Add(esyTouchActionList.esyTouchKey, new EsyTouchActionList(esyTouchActionList));
+                xEsyTouchActionList.Add(selectedProfile, esyTouchActionList, false);
 
                 OkClick = true;
             }
@@ -913,26 +913,26 @@ namespace SybeVan
             int oldSelectedIndex = lstBoxAction.SelectedIndex;
             if (oldSelectedIndex < 0)
             {
-                string messageNoActoinSelected = BaseForm.TranslateString(this, "noActoinSelected");
-                MessageBox.Show(messageNoActoinSelected, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                string messageNoActionSelected = BaseForm.TranslateString(this, "noActoinSelected");
+                MessageBox.Show(messageNoActionSelected, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 lstBoxAction.Focus();
                 return;
             }
-            EsyTouchProfile slectedPrfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
-            EsyTouchActionList toDel = getActionListFromBoxItem(lstBoxAction.SelectedItem, slectedPrfile);
+            EsyTouchProfile selectedProfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
+            EsyTouchActionList toDel = getActionListFromBoxItem(lstBoxAction.SelectedItem, selectedProfile);
 
-            String messageDeledAction = String.Format(BaseForm.TranslateString(this, "deleteAction"),
+            String messageReplaceAction = String.Format(BaseForm.TranslateString(this, "deleteAction"),
                                                         toDel.Name);
-            DialogResult rslt = MessageBox.Show(messageDeledAction, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            DialogResult rslt = MessageBox.Show(messageReplaceAction, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
             if (rslt == DialogResult.No)
             {
                 return;
             }
 
-            slectedPrfile.Remove(toDel.esyTouchKey);
+            selectedProfile.Remove(toDel.esyTouchKey);
 
             XEsyTouchActionList xEsyTouchActionList = new XEsyTouchActionList(XAccessManager.GetUserProfilesXAccess());
-            xEsyTouchActionList.Remove(slectedPrfile, toDel, true);
+            xEsyTouchActionList.Remove(selectedProfile, toDel, true);
             toDel = null;
 
             comboProfile_SelectedIndexChanged(sender, e);
@@ -966,39 +966,39 @@ namespace SybeVan
         /// <summary>
         /// Like adding a new action, but the dialog starts from a copy of the selected action list.
         /// </summary>
-        private void btnCreatAcctionFromModel_Click(object sender, EventArgs e)
+        private void btnCreatActionFromModel_Click(object sender, EventArgs e)
         {
             bool OkClick = false;
             int oldSelectedIndex = lstBoxAction.SelectedIndex;
             if (oldSelectedIndex < 0)
             {
-                string messageNoActoinSelected = BaseForm.TranslateString(this, "noActoinSelected");
-                MessageBox.Show(messageNoActoinSelected, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                string messageNoActionSelected = BaseForm.TranslateString(this, "noActoinSelected");
+                MessageBox.Show(messageNoActionSelected, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 lstBoxAction.Focus();
                 return;
             }
-            EsyTouchProfile slectedPrfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
-            if (slectedPrfile == null)
+            EsyTouchProfile selectedProfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
+            if (selectedProfile == null)
                 return;
-            EsyTouchActionList toEdit = getActionListFromBoxItem(lstBoxAction.SelectedItem, slectedPrfile);
-            FrmEsyTouchActionList fctn = new FrmEsyTouchActionList(
-                EsyTouchActionList.makeNewFromModel(toEdit), slectedPrfile);
+            EsyTouchActionList toEdit = getActionListFromBoxItem(lstBoxAction.SelectedItem, selectedProfile);
+            FrmEsyTouchActionList frmActionList = new FrmEsyTouchActionList(
+                EsyTouchActionList.makeNewFromModel(toEdit), selectedProfile);
             while (!OkClick)
             {
-                fctn.ShowDialog();
+                frmActionList.ShowDialog();
 
-                if (fctn.DialogResult == DialogResult.Cancel)
+                if (frmActionList.DialogResult == DialogResult.Cancel)
                     return;
 
                 XEsyTouchActionList xEsyTouchActionList = new XEsyTouchActionList(XAccessManager.GetUserProfilesXAccess());
 
-                if (slectedPrfile.ContainsKey(fctn.esyTouchActionList.esyTouchKey))
+                if (selectedProfile.ContainsKey(frmActionList.esyTouchActionList.esyTouchKey))
                 {
-                    EsyTouchActionList mustReplace = slectedPrfile[fctn.esyTouchActionList.esyTouchKey];
+                    EsyTouchActionList mustReplace = selectedProfile[frmActionList.esyTouchActionList.esyTouchKey];
                     String messageReplaceAction = String.Format(BaseForm.TranslateString(this, "replaceAction"),
-                                                                fctn.esyTouchActionList.esyTouchKey.ToString(),
+                                                                frmActionList.esyTouchActionList.esyTouchKey.ToString(),
                                                                 mustReplace.ToString(),
-                                                                fctn.esyTouchActionList.ToString());
+                                                                frmActionList.esyTouchActionList.ToString());
                     DialogResult rslt = MessageBox.Show(messageReplaceAction, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                     if (rslt == DialogResult.No)
                     {
@@ -1011,15 +1011,15 @@ namespace SybeVan
                     lstBoxAction.Items.Remove(disp);
                     disp = null;
 
-                    slectedPrfile.Remove(replaced.esyTouchKey);
-                    xEsyTouchActionList.Remove(slectedPrfile, replaced, true);
+                    selectedProfile.Remove(replaced.esyTouchKey);
+                    xEsyTouchActionList.Remove(selectedProfile, replaced, true);
                     replaced = null;
                 }
 
 
-                slectedPrfile.Add(fctn.esyTouchActionList.esyTouchKey, new EsyTouchActionList(fctn.esyTouchActionList));
+                selectedProfile.Add(frmActionList.esyTouchActionList.esyTouchKey, new EsyTouchActionList(frmActionList.esyTouchActionList));
 
-                xEsyTouchActionList.Add(slectedPrfile, fctn.esyTouchActionList, true);
+                xEsyTouchActionList.Add(selectedProfile, frmActionList.esyTouchActionList, true);
 
                 comboProfile_SelectedIndexChanged(sender, e);
 
@@ -1128,31 +1128,31 @@ namespace SybeVan
         {
             bool OkClick = false;
             int oldSelectedIndex = lstBoxAction.SelectedIndex;
-            EsyTouchProfile slectedPrfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
-            if (slectedPrfile == null)
+            EsyTouchProfile selectedProfile = Commun.getProfileFromListBoxItem(comboProfile.SelectedItem, profiles);
+            if (selectedProfile == null)
                 return;
 
             EsyTouchActionList action = new EsyTouchActionList();
             action.Add(new EsyTouchKeyBoardAction(String.Empty));
 
-            FrmEsyTouchActionList fctn = new FrmEsyTouchActionList(action, slectedPrfile);
+            FrmEsyTouchActionList frmActionList = new FrmEsyTouchActionList(action, selectedProfile);
 
             while (!OkClick)
             {
-                fctn.ShowDialog();
+                frmActionList.ShowDialog();
 
-                if (fctn.DialogResult == DialogResult.Cancel)
+                if (frmActionList.DialogResult == DialogResult.Cancel)
                     return;
 
                 XEsyTouchActionList xEsyTouchActionList = new XEsyTouchActionList(XAccessManager.GetUserProfilesXAccess());
 
-                if (slectedPrfile.ContainsKey(fctn.esyTouchActionList.esyTouchKey))
+                if (selectedProfile.ContainsKey(frmActionList.esyTouchActionList.esyTouchKey))
                 {
-                    EsyTouchActionList mustReplace = slectedPrfile[fctn.esyTouchActionList.esyTouchKey];
+                    EsyTouchActionList mustReplace = selectedProfile[frmActionList.esyTouchActionList.esyTouchKey];
                     String messageReplaceAction = String.Format(BaseForm.TranslateString(this, "replaceAction"),
-                                                                fctn.esyTouchActionList.esyTouchKey.ToString(),
+                                                                frmActionList.esyTouchActionList.esyTouchKey.ToString(),
                                                                 mustReplace.Name,
-                                                                fctn.esyTouchActionList.Name);
+                                                                frmActionList.esyTouchActionList.Name);
                     DialogResult rslt = MessageBox.Show(messageReplaceAction, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
                     if (rslt == DialogResult.No)
                     {
@@ -1165,15 +1165,15 @@ namespace SybeVan
                     lstBoxAction.Items.Remove(disp);
                     disp = null;
 
-                    slectedPrfile.Remove(replaced.esyTouchKey);
-                    xEsyTouchActionList.Remove(slectedPrfile, replaced, true);
+                    selectedProfile.Remove(replaced.esyTouchKey);
+                    xEsyTouchActionList.Remove(selectedProfile, replaced, true);
                     replaced = null;
 
                 }
 
-                slectedPrfile.Add(fctn.esyTouchActionList.esyTouchKey, new EsyTouchActionList(fctn.esyTouchActionList));
+                selectedProfile.Add(frmActionList.esyTouchActionList.esyTouchKey, new EsyTouchActionList(frmActionList.esyTouchActionList));
 
-                xEsyTouchActionList.Add(slectedPrfile, fctn.esyTouchActionList, true);
+                xEsyTouchActionList.Add(selectedProfile, frmActionList.esyTouchActionList, true);
 
                 comboProfile_SelectedIndexChanged(sender, e);
 
@@ -1378,7 +1378,7 @@ namespace SybeVan
             resources.ApplyResources(this.btnCreatActionFromModel, "btnCreatActionFromModel");
             this.btnCreatActionFromModel.Name = "btnCreatActionFromModel";
             this.btnCreatActionFromModel.UseVisualStyleBackColor = true;
-            this.btnCreatActionFromModel.Click += new System.EventHandler(this.btnCreatAcctionFromModel_Click);
+            this.btnCreatActionFromModel.Click += new System.EventHandler(this.btnCreatActionFromModel_Click);
             // 
             // grpBoxOtherOption
             // 

@@ -543,7 +543,7 @@ namespace SybeVan
                         "SybeVan");
 
           // A failed launch shows a warning and does not throw.
-          if (!ProcessTool.LuanchProcess.luanch(appDataPath))
+          if (!ProcessTool.LaunchProcess.launch(appDataPath))
             {
                 string message = TranslateString("messageCannotOpenForlder");
                 MessageBox.Show(message + " ", System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);

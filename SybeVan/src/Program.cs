@@ -46,7 +46,7 @@ namespace SybeVan
 
             // The count includes this copy, so more than one means another copy is already running
             // and this one exits.
-            if (SybeVan.ProcessTool.CurrentProcess.GetNbInstence(Application.ProductName) > 1)
+            if (SybeVan.ProcessTool.CurrentProcess.GetNbInstance(Application.ProductName) > 1)
             {
                 string msg = EsyGlobalization.TextGlobalizator.GetMessageString(@"Program.evenRunning", Application.ProductName, Application.CurrentCulture);
                 string strToDisplay = String.Format(msg, Application.ProductName);

@@ -22,11 +22,11 @@ namespace SybeVan.ProcessTool
         /// <summary>
         /// Create a new instance of <see cref="CurrentProcessEventArgs"/>
         /// </summary>
-        /// <param name="p_esyTouchKeyPress">The <see cref="CurrentProcess"/> identified by the event</param>
+        /// <param name="p_currentProcess">The <see cref="CurrentProcess"/> identified by the event</param>
         public CurrentProcessEventArgs(
-            CurrentProcess p_esyTouchKeyPress)
+            CurrentProcess p_currentProcess)
         {
-            currentProcess = p_esyTouchKeyPress;
+            currentProcess = p_currentProcess;
 
         }
 
@@ -98,7 +98,7 @@ namespace SybeVan.ProcessTool
         /// Case-insensitive count of running processes with this name; the calling program counts
         /// itself.
         /// </summary>
-        public static int GetNbInstence(string ProcessToCheck)
+        public static int GetNbInstance(string ProcessToCheck)
         {
             // Under Mono a process that ends while they are listed is passed over here, where
             // reading ProcessName from GetProcesses() would throw.
@@ -134,7 +134,7 @@ namespace SybeVan.ProcessTool
                 string ext = System.IO.Path.GetExtension(processName);
 
                 if (ext.Length > 0)
-                    processName = removeExtention(processName);
+                    processName = removeExtension(processName);
 
                 return processName;
             }
@@ -145,19 +145,19 @@ namespace SybeVan.ProcessTool
                 string ext = System.IO.Path.GetExtension(processName);
 
                 if (ext.Length > 0)
-                    processName = removeExtention(processName);
+                    processName = removeExtension(processName);
 
                 return processName;
             }
             else
             {
                 string processName = Path.GetFileName(exePath);
-                processName = removeExtention(processName);
+                processName = removeExtension(processName);
                 return processName;
             }
         }
 
-        public static string removeExtention(string FileName)
+        public static string removeExtension(string FileName)
         {
             // For "notepad.exe" the extension is ".exe", 4 chars, leaving "notepad".
             int extSize = System.IO.Path.GetExtension(FileName).Length;

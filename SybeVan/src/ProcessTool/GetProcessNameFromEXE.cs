@@ -29,49 +29,49 @@ namespace SybeVan.ProcessTool
 
             // Version names holding invalid path characters or spaces are skipped, since they
             // cannot be used as a process name.
-            if (versionInfo != null && !string.IsNullOrEmpty(versionInfo.InternalName) && !(containsInvalidePathChars(versionInfo.InternalName)))
+            if (versionInfo != null && !string.IsNullOrEmpty(versionInfo.InternalName) && !(containsInvalidPathChars(versionInfo.InternalName)))
 
             {
                 string processName = versionInfo.InternalName;
                 string ext = System.IO.Path.GetExtension(processName);
 
-                if (ext.Length > 0) processName = removeExtention(processName);
+                if (ext.Length > 0) processName = removeExtension(processName);
 
                 return processName;
             }
 
-            if (versionInfo != null && !string.IsNullOrEmpty(versionInfo.OriginalFilename) && !(containsInvalidePathChars(versionInfo.OriginalFilename)))
+            if (versionInfo != null && !string.IsNullOrEmpty(versionInfo.OriginalFilename) && !(containsInvalidPathChars(versionInfo.OriginalFilename)))
             {
                 string processName = versionInfo.OriginalFilename;
                 string ext = System.IO.Path.GetExtension(processName);
 
-                if (ext.Length > 0) processName = removeExtention(processName);
+                if (ext.Length > 0) processName = removeExtension(processName);
 
                 return processName;
             }
             else
             {
                 string processName = Path.GetFileName(exePath);
-                processName = removeExtention(processName);
+                processName = removeExtension(processName);
                 return processName;
             }
         }
 
-        private static bool containsInvalidePathChars(string pathToCechk)
+        private static bool containsInvalidPathChars(string pathToCheck)
 
         {
-            char[] picp = Path.GetInvalidPathChars();
+            char[] invalidPathChars = Path.GetInvalidPathChars();
 
-            foreach (Char car in picp)
+            foreach (Char car in invalidPathChars)
             {
-                if (pathToCechk.Contains(car))
+                if (pathToCheck.Contains(car))
                 {
                     return true;
                 }
             }
 
             // Spaces also count as invalid here, though the file system allows them.
-            if (pathToCechk.Contains(' '))
+            if (pathToCheck.Contains(' '))
             {
                 return true;
             }
@@ -79,7 +79,7 @@ namespace SybeVan.ProcessTool
             return false;
         }
 
-        private static string removeExtention(string FileName)
+        private static string removeExtension(string FileName)
         {
             int extSize = System.IO.Path.GetExtension(FileName).Length;
             string processName = FileName.Substring(0, FileName.Length - extSize);

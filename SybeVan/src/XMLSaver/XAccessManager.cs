@@ -13,9 +13,9 @@ namespace SybeVan.XMLSaver
     {
         #region For Easy use 
 
-        public const string ProfileFileExtention = "aml2";
-        private const string UserProfiles = "UserProfiles."+ProfileFileExtention;
-        private const string FileDefaultProfileList = "DefaultProfileList." + ProfileFileExtention;
+        public const string ProfileFileExtension = "aml2";
+        private const string UserProfiles = "UserProfiles."+ProfileFileExtension;
+        private const string FileDefaultProfileList = "DefaultProfileList." + ProfileFileExtension;
 
         #endregion
 
@@ -28,8 +28,8 @@ namespace SybeVan.XMLSaver
 
         /// <summary>
         /// Must never be null, but I'm struggling with this, in the 
-        /// method Instence I had to make sure to never look te values of XAccessManager 
-        /// or acedential to call Instence in the constructor.
+        /// method Instance I had to make sure to never look te values of XAccessManager 
+        /// or acedential to call Instance in the constructor.
         /// </summary>
         private static XAccessManager m_XAccessManager;
 
@@ -38,7 +38,7 @@ namespace SybeVan.XMLSaver
             XAccessInstances = new Dictionary<string, XAccess>();
         }
 
-        public static XAccessManager Instence 
+        public static XAccessManager Instance 
         {
             get
             {
@@ -68,7 +68,7 @@ namespace SybeVan.XMLSaver
 
         public static XAccess GetXAccess(string fileName)
         {
-            XAccessManager mng = XAccessManager.Instence;
+            XAccessManager mng = XAccessManager.Instance;
             return mng.ManageXAccess(fileName);
         }
 

@@ -49,16 +49,16 @@ namespace SybeVan.XMLSaver
 		 * fonction d'ajout d'un esyTouchProfile dans l'objet xacess courant
 		 * et sauvegarde après ajout du noeud dans le fichier xml , 
 		 */
-		public bool Add(EsyTouchProfile esyTouchProfile , EsyTouchAction esyTouchAction, bool SaeveAfterAction=true)
+		public bool Add(EsyTouchProfile esyTouchProfile , EsyTouchAction esyTouchAction, bool SaveAfterAction=true)
 		{
-			return Add(esyTouchProfile,esyTouchAction, m_XAccess, SaeveAfterAction);
+			return Add(esyTouchProfile,esyTouchAction, m_XAccess, SaveAfterAction);
 		}
 	
 		/**
 		 * fonction d"'ajout d'un esyTouchProfile dans l'objet xacess courant
 		 * paramettre supplementaire xAccess pour ajouter un esyTouchProfile dans une autre objet xAccess
 		 */
-		public static bool Add(EsyTouchProfile esyTouchProfile, EsyTouchAction esyTouchAction, XAccess xAccess, bool SaeveAfterAction=true)
+		public static bool Add(EsyTouchProfile esyTouchProfile, EsyTouchAction esyTouchAction, XAccess xAccess, bool SaveAfterAction=true)
 		{
 				if(esyTouchAction.getEsyTouchActionType() == EsyTouchAction.esyTouchKeyBoardAction)
 				{
@@ -67,8 +67,8 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchKeyBoardAction			helper		= new XEsyTouchKeyBoardAction(xAccess);
-					// Each helper is passed SaeveAfterAction.
-					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
+					// Each helper is passed SaveAfterAction.
+					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 					return srtatus;
 				}
 				// Si l'action est une mouse action
@@ -79,7 +79,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchMouseAction			helper		= new XEsyTouchMouseAction(xAccess);
-					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
+					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 					return srtatus;
 					
 				}
@@ -91,7 +91,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchLoadFileAction			helper		= new XEsyTouchLoadFileAction(xAccess);
-                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
+                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 					return srtatus;
 					
 				}
@@ -103,7 +103,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchPauseAction			helper		= new XEsyTouchPauseAction(xAccess);
-                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaeveAfterAction);
+                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 					return srtatus;
 				}
 				// Type codes outside 1 to 4 write nothing and report false.
@@ -130,7 +130,7 @@ namespace SybeVan.XMLSaver
 			return "concat('" + value.Replace("'", "', \"'\", '") + "')";
 		}
 
-		public bool Remove(EsyTouchProfile esyTouchProfile, EsyTouchAction esyTouchAction, bool SaeveAfterAction=true)
+		public bool Remove(EsyTouchProfile esyTouchProfile, EsyTouchAction esyTouchAction, bool SaveAfterAction=true)
 		{
 			XmlElement esyTouchApp		=	m_XAccess.DocumentElement;
 			// The process name goes through XPathLiteral so quotes in it cannot break the query.
@@ -145,13 +145,13 @@ namespace SybeVan.XMLSaver
 			}
 			// EsyTouchKey is compared unquoted, as a number. IsLongPress is compared to
 			// bool.ToString ("True" or "False"), which is the form makeActionElement writes.
-			string queryActionToDelelte =	queryParentProfile + 
+			string queryActionToDelete =	queryParentProfile + 
 											"/EsyTouchAction"+
 											"[@EsyTouchKey=" + esyTouchAction.esyTouchKey.EsyTouchkey.ToString() +
 											 " and @IsLongPress='" + esyTouchAction.esyTouchKey.IsLongPress.ToString() +"']";
-			Console.WriteLine("Info XEsyTouchAction.Remove : queryActionToDelelte => {0}",queryActionToDelelte);
+			Console.WriteLine("Info XEsyTouchAction.Remove : queryActionToDelelte => {0}",queryActionToDelete);
 
-			XmlNode	action				=	esyTouchApp.SelectSingleNode(queryActionToDelelte);
+			XmlNode	action				=	esyTouchApp.SelectSingleNode(queryActionToDelete);
 			if(action == null)
 			{
 				Console.WriteLine("Error XEsyTouchAction.Remove : Action Not find => (Name : {0}, EsyTouchKeyPress : {1})", esyTouchAction.Name, esyTouchAction.esyTouchKey);
@@ -161,7 +161,7 @@ namespace SybeVan.XMLSaver
 			// Only the first match is removed, and the change stays in memory unless it is saved.
 			profile.RemoveChild(action);
 
-			if(SaeveAfterAction)
+			if(SaveAfterAction)
 			{
 				m_XAccess.Save();
 			}
@@ -175,14 +175,14 @@ namespace SybeVan.XMLSaver
             string queryParentProfile   = "/Profiles/Profile[@ProcessName = " + XPathLiteral(esyTouchProfile.ProcessName) + "]";
             // Uses the same key and IsLongPress match as Remove, so existence checks and removal
             // agree on which node is meant.
-            string queryActionToDelelte = queryParentProfile +
+            string queryActionToDelete = queryParentProfile +
                                             "/EsyTouchAction" +
                                             "[@EsyTouchKey=" + esyTouchAction.esyTouchKey.EsyTouchkey.ToString() +
                                              " and @IsLongPress='" + esyTouchAction.esyTouchKey.IsLongPress.ToString() + "']";
 
-            Console.WriteLine("Info XEsyTouchAction.GetXmlNode : queryActionToDelelte => {0}", queryActionToDelelte);
+            Console.WriteLine("Info XEsyTouchAction.GetXmlNode : queryActionToDelelte => {0}", queryActionToDelete);
 
-            XmlNode action = esyTouchApp.SelectSingleNode(queryActionToDelelte);
+            XmlNode action = esyTouchApp.SelectSingleNode(queryActionToDelete);
             return action;
         }
 

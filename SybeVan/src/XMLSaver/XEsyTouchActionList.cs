@@ -193,13 +193,13 @@ namespace SybeVan.XMLSaver
 
         /// <summary>
         /// Refuses a list whose key and long-press flag already exist in the profile. With
-        /// SaeveAfterAction false the change stays in memory only, so a caller can batch several
+        /// SaveAfterAction false the change stays in memory only, so a caller can batch several
         /// edits before one Save.
         /// </summary>
         public bool Add(
             EsyTouchProfile esyTouchProfile,
             EsyTouchActionList esyTouchActionList,
-            bool SaeveAfterAction = true)
+            bool SaveAfterAction = true)
         {
 
             if (IsActionListExist(esyTouchProfile, esyTouchActionList))
@@ -221,7 +221,7 @@ namespace SybeVan.XMLSaver
             XmlNode xmlParentProf = XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile);
             xmlParentProf.AppendChild(xmlAction);
             //if we save after this action
-            if (SaeveAfterAction)
+            if (SaveAfterAction)
             {
                 this.m_XAccess.Save();
             }
@@ -311,19 +311,19 @@ namespace SybeVan.XMLSaver
             // 'notepad.exe']/EsyTouchActionList[@EsyTouchKey=7 and @IsLongPress='False'].
             string queryParentProfile = "/Profiles/Profile[@ProcessName = " + ToXPathLiteral(esyTouchProfile.ProcessName) + "]";
 
-            string queryActionToDelelte = queryParentProfile + "/" + XEsyTouchActionList.xmlActionListBaliseName
+            string queryActionToDelete = queryParentProfile + "/" + XEsyTouchActionList.xmlActionListBaliseName
                 + "[@" + XEsyTouchActionList.xmlActionList_EsyTouchKey + "=" + esyTouchAction.esyTouchKey.EsyTouchkey.ToString() + " and " +
                 "@" + XEsyTouchActionList.xmlActionList_IsLongPress + "='" + esyTouchAction.esyTouchKey.IsLongPress.ToString() + "']";
-            Console.WriteLine("Info XEsyTouchActionList.GetXmlNode : queryActionToDelelte => {0}", queryActionToDelelte);
+            Console.WriteLine("Info XEsyTouchActionList.GetXmlNode : queryActionToDelelte => {0}", queryActionToDelete);
             // Only the first match in document order is returned.
-            XmlNode xmlActionList = xRoot.SelectSingleNode(queryActionToDelelte);
+            XmlNode xmlActionList = xRoot.SelectSingleNode(queryActionToDelete);
             return xmlActionList;
         }
 
         public bool Remove(
             EsyTouchProfile esyTouchProfile,
             EsyTouchActionList esyTouchActionList,
-            bool SaeveAfterAction = true)
+            bool SaveAfterAction = true)
         {
 
             // get the node of the parent profile
@@ -342,14 +342,14 @@ namespace SybeVan.XMLSaver
             }
 
             // get the node of the Action
-            string queryActionToDelelte = queryParentProfile + "/" + XEsyTouchActionList.xmlActionListBaliseName
+            string queryActionToDelete = queryParentProfile + "/" + XEsyTouchActionList.xmlActionListBaliseName
                 + "[@" + XEsyTouchActionList.xmlActionList_EsyTouchKey + "=" + esyTouchActionList.esyTouchKey.EsyTouchkey.ToString() + " and " +
                 "@" + XEsyTouchActionList.xmlActionList_IsLongPress + "='" + esyTouchActionList.esyTouchKey.IsLongPress.ToString() + "']";
-            Console.WriteLine("Info XEsyTouchAction.Remove : queryActionToDelelte => {0}", queryActionToDelelte);
+            Console.WriteLine("Info XEsyTouchAction.Remove : queryActionToDelelte => {0}", queryActionToDelete);
             // The list form is tried first. A profile may instead hold a bare EsyTouchAction
             // element with the same attributes, which readActionList also accepts as a one-action
             // list.
-            XmlNode xmlActionList = xRoot.SelectSingleNode(queryActionToDelelte);
+            XmlNode xmlActionList = xRoot.SelectSingleNode(queryActionToDelete);
             if (xmlActionList == null)
             {
                 Console.WriteLine("Error XEsyTouchActionList.Remove : Action Not find => (Name : {0}, EsyTouchKeyPress : {1})"
@@ -358,11 +358,11 @@ namespace SybeVan.XMLSaver
                        );
                 // retry with a single action node
 
-                queryActionToDelelte = queryParentProfile + "/EsyTouchAction"
+                queryActionToDelete = queryParentProfile + "/EsyTouchAction"
                 + "[@" + XEsyTouchActionList.xmlActionList_EsyTouchKey + "=" + esyTouchActionList.esyTouchKey.EsyTouchkey.ToString() + " and " +
                 "@" + XEsyTouchActionList.xmlActionList_IsLongPress + "='" + esyTouchActionList.esyTouchKey.IsLongPress.ToString() + "']";
-                Console.WriteLine("Info XEsyTouchAction.Remove : queryActionToDelelte => {0}", queryActionToDelelte);
-                xmlActionList = xRoot.SelectSingleNode(queryActionToDelelte);
+                Console.WriteLine("Info XEsyTouchAction.Remove : queryActionToDelelte => {0}", queryActionToDelete);
+                xmlActionList = xRoot.SelectSingleNode(queryActionToDelete);
                 if (xmlActionList == null)
                 {
                     Console.WriteLine("Error XEsyTouchActionList.Remove : Action Not find => (Name : {0}, EsyTouchKeyPress : {1})"
@@ -374,7 +374,7 @@ namespace SybeVan.XMLSaver
             }
             //delete Action
             xmlParentProf.RemoveChild(xmlActionList);
-            if (SaeveAfterAction)
+            if (SaveAfterAction)
             {
                 this.m_XAccess.Save();
             }

@@ -61,14 +61,14 @@ namespace SybeVan.XMLSaver
         /// <param name="esyTouchKeyBoardAction">
         ///  L'EsyTouchKeyBoardAction à ajouter
         /// </param>
-        /// <param name="SaeveAfterAction">
+        /// <param name="SaveAfterAction">
         ///  Indique si le nouveau EsyTouchKeyBoardAction doit être sauvegarder
         ///  immédiatement
         /// </param>
         /// <returns>Succès de l'opération</returns>
         public Boolean Add(EsyTouchProfile esyTouchProfile,
                            EsyTouchKeyBoardAction esyTouchKeyBoardAction,
-                           Boolean SaeveAfterAction = true)
+                           Boolean SaveAfterAction = true)
         {
             // Duplicates are refused before anything is built, so the document is left untouched
             // when false is returned.
@@ -92,7 +92,7 @@ namespace SybeVan.XMLSaver
 
             // Pass false when adding several actions in a row, then save once. Until Save is
             // called the change exists only in memory.
-            if (SaeveAfterAction)
+            if (SaveAfterAction)
             {
                 m_XAccess.Save();
             }
@@ -153,11 +153,11 @@ namespace SybeVan.XMLSaver
         /// <param name="xActionNode">
         ///  Implémentation à partir d'un noeud d'action de l'XAccess
         /// </param>
-        /// <param name="newEyTouchKeyBoardAction">
+        /// <param name="newEsyTouchKeyBoardAction">
         ///  récupération d'un EsyTouchKeyBoardAction dejà instancié
         /// </param>
         /// <returns>L'etata de l'EsyTouchKeyBoardAction après implémentation</returns>
-        internal EsyTouchKeyBoardAction readKeyBoardAction(XmlNode xActionNode,EsyTouchKeyBoardAction newEyTouchKeyBoardAction)
+        internal EsyTouchKeyBoardAction readKeyBoardAction(XmlNode xActionNode,EsyTouchKeyBoardAction newEsyTouchKeyBoardAction)
         {
             // The lstEvent element is looked for as the sibling right after the given node, so
             // that node must be the one that directly precedes lstEvent inside the action element.
@@ -170,16 +170,16 @@ namespace SybeVan.XMLSaver
                     xKeyBoardActionNode_lstEvent.NodeType);
                 // Returning null tells the caller the action node did not have the expected
                 // layout. Any sequences already held by the passed-in instance are not returned.
-                newEyTouchKeyBoardAction = null;
-                return newEyTouchKeyBoardAction;
+                newEsyTouchKeyBoardAction = null;
+                return newEsyTouchKeyBoardAction;
             }
             if (xKeyBoardActionNode_lstEvent.Name != xmlKeyBoardAction_lstEvent)
             {
                 Console.WriteLine(
                     "Error XEsyTouchKeyBoardAction.readKeyBoardAction : xKeyBoardActionNode_lstEvent.Name => {0}",
                     xKeyBoardActionNode_lstEvent.Name);
-                newEyTouchKeyBoardAction = null;  
-                return newEyTouchKeyBoardAction;
+                newEsyTouchKeyBoardAction = null;  
+                return newEsyTouchKeyBoardAction;
             }
             if (xKeyBoardActionNode_lstEvent.HasChildNodes)
             {
@@ -293,14 +293,14 @@ namespace SybeVan.XMLSaver
                             // Every KeysSequence that is an element with children adds one entry,
                             // even if none of its keys parsed, which gives an empty key list.
                             KeysSequence newKeySequence = new KeysSequence(keysKeysSequence, pressKeysDuring);
-                            newEyTouchKeyBoardAction.lstEvent.Add(newKeySequence);
+                            newEsyTouchKeyBoardAction.lstEvent.Add(newKeySequence);
                         }
                     }
                 }
             }
             // Sequences are appended to the instance passed in, so anything it already held in
             // lstEvent stays ahead of the loaded ones.
-            return newEyTouchKeyBoardAction;
+            return newEsyTouchKeyBoardAction;
         }
 
 
@@ -437,12 +437,12 @@ namespace SybeVan.XMLSaver
                             // that one sequence. Three sequences in the file give three actions
                             // added to the list.
                             KeysSequence newKeySequence = new KeysSequence(keysKeysSequence, pressKeysDuring);
-                            EsyTouchKeyBoardAction newEyTouchKeyBoardAction =
+                            EsyTouchKeyBoardAction newEsyTouchKeyBoardAction =
                                 new EsyTouchKeyBoardAction(String.Empty);
-                            newEyTouchKeyBoardAction.lstEvent.Add(newKeySequence);
-                            newEyTouchKeyBoardAction.Name =
-                                newEyTouchKeyBoardAction.AssignmentToString();
-                            newEsyTouchActionList.Add(newEyTouchKeyBoardAction);
+                            newEsyTouchKeyBoardAction.lstEvent.Add(newKeySequence);
+                            newEsyTouchKeyBoardAction.Name =
+                                newEsyTouchKeyBoardAction.AssignmentToString();
+                            newEsyTouchActionList.Add(newEsyTouchKeyBoardAction);
                         }
                     }
                 }

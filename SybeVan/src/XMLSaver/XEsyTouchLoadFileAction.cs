@@ -25,7 +25,7 @@ namespace SybeVan.XMLSaver
         public bool Add(
             EsyTouchProfile esyTouchProfile,
             EsyTouchLoadFileAction esyTouchLoadFileAction,
-            bool SaeveAfterAction = true)
+            bool SaveAfterAction = true)
         {
             if (IsActionExist(esyTouchProfile, esyTouchLoadFileAction))
             {
@@ -40,7 +40,7 @@ namespace SybeVan.XMLSaver
 
             XmlNode xmlParentProf = XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile);
             xmlParentProf.AppendChild(xmlAction);
-            if (SaeveAfterAction)
+            if (SaveAfterAction)
             {
                 this.m_XAccess.Save();
             }

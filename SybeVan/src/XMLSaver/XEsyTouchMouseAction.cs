@@ -27,7 +27,7 @@ namespace SybeVan.XMLSaver
         public bool Add(
             EsyTouchProfile esyTouchProfile,
             EsyTouchMouseAction esyTouchMouseAction,
-            bool SaeveAfterAction = true)
+            bool SaveAfterAction = true)
         {
             if (IsActionExist(esyTouchProfile, esyTouchMouseAction))
             {
@@ -42,7 +42,7 @@ namespace SybeVan.XMLSaver
 
             XmlNode xmlParentProf = XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile);
             xmlParentProf.AppendChild(xmlAction);
-            if (SaeveAfterAction)
+            if (SaveAfterAction)
             {
                 this.m_XAccess.Save();
             }

@@ -28,7 +28,7 @@ namespace SybeVan.XMLSaver
         public bool Add(
             EsyTouchProfile esyTouchProfile,
             EsyTouchPauseAction esyTouchPauseAction,
-            bool SaeveAfterAction = true)
+            bool SaveAfterAction = true)
         {
 
             // Refuses an action whose key and long-press flag already exist in the profile.
@@ -51,7 +51,7 @@ namespace SybeVan.XMLSaver
             XmlNode xmlParentProf = XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile);
             xmlParentProf.AppendChild(xmlAction);
             //if we save after this action
-            if (SaeveAfterAction)
+            if (SaveAfterAction)
             {
                 this.m_XAccess.Save();
             }
@@ -72,39 +72,39 @@ namespace SybeVan.XMLSaver
 
 
         }
-        internal EsyTouchPauseAction readPauseAction(XmlNode xActionNode, EsyTouchPauseAction newEyTouchPauseAction)
+        internal EsyTouchPauseAction readPauseAction(XmlNode xActionNode, EsyTouchPauseAction newEsyTouchPauseAction)
         {
             //Delay
-            XmlNode xPauseAcctionNode_Timeout = xActionNode.NextSibling;
+            XmlNode xPauseActionNode_Timeout = xActionNode.NextSibling;
             // Timeout must be the sibling immediately after the node passed in.
-            if (xPauseAcctionNode_Timeout.NodeType != XmlNodeType.Element)
+            if (xPauseActionNode_Timeout.NodeType != XmlNodeType.Element)
             {
                 Console.WriteLine("Error XEsyTouchLoadFileAction.readPauseAction : xPauseAcctionNode_Timeout.NodeType => {0}",
-                                  xPauseAcctionNode_Timeout.NodeType);
-                newEyTouchPauseAction = null;
-                return newEyTouchPauseAction;
+                                  xPauseActionNode_Timeout.NodeType);
+                newEsyTouchPauseAction = null;
+                return newEsyTouchPauseAction;
             }
-            if (xPauseAcctionNode_Timeout.Name != XEsyTouchPauseAction.xmlPauseAction_Timeout)
+            if (xPauseActionNode_Timeout.Name != XEsyTouchPauseAction.xmlPauseAction_Timeout)
             {
                 Console.WriteLine("Error XEsyTouchLoadFileAction.readPauseAction : xPauseAcctionNode_Timeout.Name => {0}",
-                                  xPauseAcctionNode_Timeout.Name);
-                newEyTouchPauseAction = null;
-                return newEyTouchPauseAction;
+                                  xPauseActionNode_Timeout.Name);
+                newEsyTouchPauseAction = null;
+                return newEsyTouchPauseAction;
             }
             // An empty value only warns here; long.Parse then rejects it below.
-            if (xPauseAcctionNode_Timeout.InnerText == string.Empty)
+            if (xPauseActionNode_Timeout.InnerText == string.Empty)
             {
                 Console.WriteLine("Warning XEsyTouchLoadFileAction.readPauseAction : xPauseAcctionNode_Timeout.InnerText => {0}",
-                                  xPauseAcctionNode_Timeout.InnerText);
+                                  xPauseActionNode_Timeout.InnerText);
 
             }
-            string strTimout = xPauseAcctionNode_Timeout.InnerText;
-            long doubleTimeout = 0;
+            string strTimeout = xPauseActionNode_Timeout.InnerText;
+            long timeoutTicks = 0;
             try
             {
-                doubleTimeout = long.Parse(strTimout);
+                timeoutTicks = long.Parse(strTimeout);
                 // A negative tick count is sent to the same error path as unparsable text.
-                if (doubleTimeout < 0)
+                if (timeoutTicks < 0)
                 {
                     throw new Exception();
                 }
@@ -113,15 +113,15 @@ namespace SybeVan.XMLSaver
             catch (Exception)
             {
                 Console.WriteLine("Error XEsyTouchPauseAction.readPauseAction : doubleTimeout => {0}",
-                                  doubleTimeout);
+                                  timeoutTicks);
                 // This only changes the returned value; the caller's object keeps its previous
                 // Timeout.
-                newEyTouchPauseAction = null;
-                return newEyTouchPauseAction;
+                newEsyTouchPauseAction = null;
+                return newEsyTouchPauseAction;
             }
 
-            newEyTouchPauseAction.Timeout = TimeSpan.FromTicks(doubleTimeout);
-            return newEyTouchPauseAction;
+            newEsyTouchPauseAction.Timeout = TimeSpan.FromTicks(timeoutTicks);
+            return newEsyTouchPauseAction;
         }
         internal EsyTouchActionList readAndConvertPauseAction(XmlNode xActionNode, EsyTouchActionList newEsyTouchActionList)
         {

@@ -10,7 +10,7 @@ namespace SybeVan.XMLSaver
 {
     /// <summary>
     /// Reads and writes profiles in the XML document held by XAccess. Every Save call writes the
-    /// whole document, so a false SaeveAfterAction lets several edits share one save.
+    /// whole document, so a false SaveAfterAction lets several edits share one save.
     /// </summary>
     class XEsyTouchProfile
     {
@@ -41,19 +41,19 @@ namespace SybeVan.XMLSaver
         /// <summary>
         /// The result is false when any Add call fails. An empty dictionary returns true.
         /// </summary>
-        public bool AddProfiles(Dictionary<string, EsyTouchProfile> profiles, bool SaeveAfterAction = true)
+        public bool AddProfiles(Dictionary<string, EsyTouchProfile> profiles, bool SaveAfterAction = true)
         {
             bool returnValue = true;
             this.GetProfilesXmlNode();
 
-            foreach (KeyValuePair<string, EsyTouchProfile> profilefElement in profiles)
+            foreach (KeyValuePair<string, EsyTouchProfile> profileElement in profiles)
             {
                 // Add skips a profile whose ProcessName is already stored and reports false for
                 // it.
-                returnValue = this.Add(profilefElement.Value) && returnValue;
+                returnValue = this.Add(profileElement.Value) && returnValue;
             }
 
-            if (SaeveAfterAction) this.m_XAccess.Save();
+            if (SaveAfterAction) this.m_XAccess.Save();
             return returnValue;
         }
 
@@ -61,12 +61,12 @@ namespace SybeVan.XMLSaver
         /// RemoveAll runs on the document root and takes away its attributes as well as its
         /// children, so afterwards there is no Profiles element left.
         /// </summary>
-        public bool removeProfiles(bool SaeveAfterAction = true)
+        public bool removeProfiles(bool SaveAfterAction = true)
         {
             this.GetProfilesXmlNode();
             XmlNode profilesNode = this.m_XAccess.DocumentElement;
             profilesNode.RemoveAll();
-            if (SaeveAfterAction) this.m_XAccess.Save();
+            if (SaveAfterAction) this.m_XAccess.Save();
             return true;
         }
 
@@ -163,7 +163,7 @@ namespace SybeVan.XMLSaver
             return returnXmlNode;
         }
 
-        public bool Add(EsyTouchProfile esyTouchProfile, bool SaeveAfterAction = true)
+        public bool Add(EsyTouchProfile esyTouchProfile, bool SaveAfterAction = true)
         {
             // The result of this call is not used; IsProfileExist below runs the same query again.
             this.GetXmlNode(esyTouchProfile);
@@ -195,39 +195,39 @@ namespace SybeVan.XMLSaver
             XmlNode ProfilesXmlNode = this.GetProfilesXmlNode() ;  //on récupere la balise Profiles
 
             ProfilesXmlNode.AppendChild( newProfile );
-            if (SaeveAfterAction) this.m_XAccess.Save();
+            if (SaveAfterAction) this.m_XAccess.Save();
             return returnValue;
         }
 
         /// <summary>
         /// Picks the serializer from the action's type tag. An unknown type gives null.
         /// </summary>
-        private XmlElement makeActionElement(EsyTouchAction esyTouchAciton)
+        private XmlElement makeActionElement(EsyTouchAction esyTouchAction)
         {
-            if (esyTouchAciton.getEsyTouchActionType() == EsyTouchAction.esyTouchKeyBoardAction)
+            if (esyTouchAction.getEsyTouchActionType() == EsyTouchAction.esyTouchKeyBoardAction)
             {
                 XEsyTouchKeyBoardAction rootKeyBoard = new XEsyTouchKeyBoardAction(this.m_XAccess);
 
-                return rootKeyBoard.makeKeyBoardAction(esyTouchAciton as EsyTouchKeyBoardAction);
+                return rootKeyBoard.makeKeyBoardAction(esyTouchAction as EsyTouchKeyBoardAction);
             }
-            else if (esyTouchAciton.getEsyTouchActionType() == EsyTouchAction.esyTouchMouseAction)
+            else if (esyTouchAction.getEsyTouchActionType() == EsyTouchAction.esyTouchMouseAction)
             {
                 XEsyTouchMouseAction rootMouse = new XEsyTouchMouseAction(this.m_XAccess);
 
-                return rootMouse.makeMouseAction(esyTouchAciton as EsyTouchMouseAction);
+                return rootMouse.makeMouseAction(esyTouchAction as EsyTouchMouseAction);
             }
-            else if (esyTouchAciton.getEsyTouchActionType() == EsyTouchAction.esyTouchLoadFileAction)
+            else if (esyTouchAction.getEsyTouchActionType() == EsyTouchAction.esyTouchLoadFileAction)
             {
                 XEsyTouchLoadFileAction rootLoadFile = new XEsyTouchLoadFileAction(this.m_XAccess);
 
-                return rootLoadFile.makeLoadFileAction(esyTouchAciton as EsyTouchLoadFileAction);
+                return rootLoadFile.makeLoadFileAction(esyTouchAction as EsyTouchLoadFileAction);
             }
             return null;
         }
 
         /// <param name="esyTouchProfile">EsyTouchProfile: esyTouchProfile who must be remove</param>
-        /// <param name="SaeveAfterAction">bool</param>
-        public bool Remove(EsyTouchProfile esyTouchProfile, bool SaeveAfterAction = true)
+        /// <param name="SaveAfterAction">bool</param>
+        public bool Remove(EsyTouchProfile esyTouchProfile, bool SaveAfterAction = true)
         {
             XmlNode ParentProfile = this.GetProfilesXmlNode();  //on récupere la balise Profiles
             XmlNode xProfileToDelete = this.GetXmlNode(esyTouchProfile);  //on récupere le profile
@@ -240,7 +240,7 @@ namespace SybeVan.XMLSaver
 
             // Only the first Profile with a matching ProcessName is removed.
             ParentProfile.RemoveChild(xProfileToDelete);
-            if (SaeveAfterAction) this.m_XAccess.Save();
+            if (SaveAfterAction) this.m_XAccess.Save();
             return true;
         }
 
@@ -297,23 +297,23 @@ namespace SybeVan.XMLSaver
                 return null;
             }
             
-            string contentRotorSensiblity = xRotorSensitivity.InnerText;
-            int intRotorSensiblity = 0;
+            string contentRotorSensibility = xRotorSensitivity.InnerText;
+            int intRotorSensibility = 0;
             try
             {
                 // Text that does not parse, overflows Int32 or is negative rejects the whole
                 // profile. Zero is accepted.
-                intRotorSensiblity = Int32.Parse(contentRotorSensiblity);
-                if (intRotorSensiblity < 0 ) throw new Exception();
+                intRotorSensibility = Int32.Parse(contentRotorSensibility);
+                if (intRotorSensibility < 0 ) throw new Exception();
             }
             catch (Exception)
             {
-                Console.WriteLine("Error XEsyTouchAction.readAction : intRotorSensiblity => {0}", intRotorSensiblity);
+                Console.WriteLine("Error XEsyTouchAction.readAction : intRotorSensiblity => {0}", intRotorSensibility);
                 returnValue = null;
                 return null;
                 
             }
-            returnValue.RotorSensiblity = intRotorSensiblity;
+            returnValue.RotorSensibility = intRotorSensibility;
 
             // ActionList
             XmlNode child = xRotorSensitivity.NextSibling;
@@ -412,11 +412,11 @@ namespace SybeVan.XMLSaver
             profileName.AppendChild(profileNameText);
             returnValue.AppendChild(profileName);
 
-            XmlElement rotorSensibilty = xAccess.CreateElement(XEsyTouchProfile.xmlProfile_RotorSensibility);
-            XmlText rotorSensibiltyText = xAccess.CreateTextNode(esyTouchProfile.RotorSensiblity.ToString());
+            XmlElement rotorSensibility = xAccess.CreateElement(XEsyTouchProfile.xmlProfile_RotorSensibility);
+            XmlText rotorSensibilityText = xAccess.CreateTextNode(esyTouchProfile.RotorSensibility.ToString());
 
-            rotorSensibilty.AppendChild(rotorSensibiltyText);
-            returnValue.AppendChild(rotorSensibilty);
+            rotorSensibility.AppendChild(rotorSensibilityText);
+            returnValue.AppendChild(rotorSensibility);
 
             return returnValue;
         }
@@ -427,13 +427,13 @@ namespace SybeVan.XMLSaver
         /// <summary>
         /// Creer et ajoute un noeud default dans l'element Profiles
         /// </summary>
-        internal bool AddDefalultProfile(EsyTouchProfile profile, bool SaeveAfterAction = true)
+        internal bool AddDefaultProfile(EsyTouchProfile profile, bool SaveAfterAction = true)
         {
-            // Refuses when a default is already present; changeDefaultProfile or SetDefalutProfile
+            // Refuses when a default is already present; changeDefaultProfile or SetDefaultProfile
             // replace an existing one.
-            if (this.GetDefalutProfile() != string.Empty)
+            if (this.GetDefaultProfile() != string.Empty)
             {
-                Console.WriteLine("Error XEsyTouchProfile.AddDefalultProfile : GetDefalutProfile() => {0}", this.GetDefalutProfile());
+                Console.WriteLine("Error XEsyTouchProfile.AddDefalultProfile : GetDefalutProfile() => {0}", this.GetDefaultProfile());
                 return false;
             }
 
@@ -448,14 +448,14 @@ namespace SybeVan.XMLSaver
             // over it to find the first Profile.
             xProfiles.PrependChild(newDefaultNode);
 
-            if (SaeveAfterAction) this.m_XAccess.Save();
+            if (SaveAfterAction) this.m_XAccess.Save();
             return true;
         }
 
         /// <summary>
         /// retourne le nom dui profile par defaut string.Empty si il n'existe pas
         /// </summary>
-        public string GetDefalutProfile()
+        public string GetDefaultProfile()
         {
             XmlNode defaultNode = this.GetDefaultProfileXmlNode();
             if (defaultNode == null)
@@ -483,7 +483,7 @@ namespace SybeVan.XMLSaver
         /// defini le nom du profile par défaut
         /// </summary>
         /// <param name="newDefaultProfile">le nouveau profile par défaut</param>
-        public bool changeDefaultProfile(EsyTouchProfile newDefaultProfile, bool SaeveAfterAction = true)
+        public bool changeDefaultProfile(EsyTouchProfile newDefaultProfile, bool SaveAfterAction = true)
         {
             // Only a profile already stored can become the default.
             if (!this.IsProfileExist(newDefaultProfile))
@@ -493,10 +493,10 @@ namespace SybeVan.XMLSaver
             }
 
             XmlNode defaultNode = this.GetDefaultProfileXmlNode();
-            // Throws when no DefaultProfile node exists yet; SetDefalutProfile creates the node in
+            // Throws when no DefaultProfile node exists yet; SetDefaultProfile creates the node in
             // that case.
             defaultNode.InnerText = newDefaultProfile.ProcessName;
-            if (SaeveAfterAction) this.m_XAccess.Save();
+            if (SaveAfterAction) this.m_XAccess.Save();
             return true;
         }
 
@@ -504,8 +504,8 @@ namespace SybeVan.XMLSaver
         /// defini le profile par defaut comme profile passé en paramêtre
         /// </summary>
         /// <param name="newDefaultProfile"></param>
-        /// <param name="SaeveAfterAction"></param>
-        public void SetDefalutProfile(EsyTouchProfile newDefaultProfile, bool SaeveAfterAction = true)
+        /// <param name="SaveAfterAction"></param>
+        public void SetDefaultProfile(EsyTouchProfile newDefaultProfile, bool SaveAfterAction = true)
         {
             XmlElement racine = this.m_XAccess.DocumentElement;
             XmlNode defaultNode = this.GetDefaultProfileXmlNode();
@@ -517,13 +517,13 @@ namespace SybeVan.XMLSaver
                 profilesNode.PrependChild(defaultNode);
             }
             defaultNode.InnerText = newDefaultProfile.ProcessName;
-            if (SaeveAfterAction) this.m_XAccess.Save();
+            if (SaveAfterAction) this.m_XAccess.Save();
         }
         #endregion // Default Profile
 
         public void CloseXAccess(bool saveBefore = true)
         {
-            XAccessManager am = XAccessManager.Instence;
+            XAccessManager am = XAccessManager.Instance;
             am.CloseXAccess(this.m_XAccess, saveBefore);
         }
     }

@@ -8,10 +8,10 @@ namespace SybeVan.ProcessTool
     /// <summary>
     /// Opens a file or folder through the shell with a maximized window.
     /// </summary>
-    class LuanchProcess
+    class LaunchProcess
 
     {
-      public static  bool luanch(string path)
+      public static  bool launch(string path)
         {
             string cpath = System.IO.Path.Combine(path);
             // Missing targets are refused quietly, but a failure inside Process.Start is also
