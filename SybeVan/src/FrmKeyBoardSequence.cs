@@ -33,7 +33,7 @@ namespace SybeVan
 		private KeysSequence sequence;
 
 		protected LocalWinKeyboardHook winHook;
-		protected KeysSequence currantSequence;
+		protected KeysSequence currentSequence;
 
 		/// <summary>
 		/// Nettoyage des ressources utilisées.
@@ -159,7 +159,7 @@ namespace SybeVan
 			// Separate objects, so that Cancel leaves the sequence returned by getSequence at its
 			// default value.
 			sequence		= new KeysSequence();
-			currantSequence	= new KeysSequence();
+			currentSequence	= new KeysSequence();
 			InitializeComponent();
 
             this.Translate();
@@ -198,7 +198,7 @@ namespace SybeVan
 			// Both fields refer to the caller's object. If no new keys are recorded, OK writes the
 			// duration straight into that object.
 			this.sequence = sequence;
-			currantSequence = sequence;
+			currentSequence = sequence;
 			
 			InitializeComponent();
 
@@ -268,9 +268,9 @@ namespace SybeVan
 				txtSequenceTime.Focus();
                 return;
             }
-            // currantSequence holds the last displayed recording, or the initial sequence if
+            // currentSequence holds the last displayed recording, or the initial sequence if
             // nothing was captured.
-            sequence = currantSequence;
+            sequence = currentSequence;
             sequence.PressKeysDuring = pressKeysDuring;
             Close();
 		}
@@ -384,8 +384,8 @@ namespace SybeVan
 			{
 				// Shown only when this call was not the first lone Space. The counter then
 				// restarts from 0.
-				currantSequence = new KeysSequence(keysList);
-				txtSequence.Text = (string)currantSequence;
+				currentSequence = new KeysSequence(keysList);
+				txtSequence.Text = (string)currentSequence;
 				// reset.
 				nbPressedSpace = 0;
 			}

@@ -18,7 +18,7 @@ namespace SybeVan
         /// Read from ExitHookInformation, so it gives the text that the last constructor
         /// translated.
         /// </summary>
-        public static string AccessiblityInformationExiteHook { get { return ExitHookInformation; } }
+        public static string AccessibilityInformationExitHook { get { return ExitHookInformation; } }
 
         private EsyTouchKeyBoardAction m_currentEsyTouchKeyBoardAction = null;
         private EsyTouchKeyBoardAction m_esyTouchKeyBoardAction = null;
@@ -87,7 +87,7 @@ namespace SybeVan
             lblExitHookInformation.Text = FrmQuickAssignment.ExitHookInformation;
 
             txtSequence.AccessibleDescription = Application.ProductName + ", "
-                + lblSequence.Text + AccessiblityInformationExiteHook;
+                + lblSequence.Text + AccessibilityInformationExitHook;
             txtSequence.AccessibleName = txtSequence.AccessibleDescription;
 
             // Cleared on every show so the box never displays a sequence left over from before.
