@@ -77,7 +77,7 @@ namespace SybeVan
         /// </summary>
         protected virtual void AccessibilityComponent()
         {
-            AccessibilityComponent((Control)this);
+            AccessibilityComponent(this);
         }
 
         /// <summary>

@@ -21,8 +21,6 @@ namespace SybeVan
         /// </summary>
         private MouseButtons m_mouseButton;
 
-        private MouseButtons mouseButtons;
-
         #endregion
 
         #region Properties

@@ -17,9 +17,7 @@ namespace SybeVan
             if (!profiles.ContainsKey(dp.ValueMember))
                 return null;
 
-            EsyTouchProfile etp = profiles[dp.ValueMember];
-
-            return etp;
+            return profiles[dp.ValueMember];
         }
 
         /// <summary>

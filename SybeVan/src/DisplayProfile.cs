@@ -51,8 +51,7 @@ namespace SybeVan
 
             DisplayProfile obj_as_profil = (DisplayProfile)obj;
 
-            bool r = this.m_DisplayMember == obj_as_profil.DisplayMember && this.m_ValueMember == obj_as_profil.ValueMember;
-            return r;
+            return this.m_DisplayMember == obj_as_profil.DisplayMember && this.m_ValueMember == obj_as_profil.ValueMember;
         }
     }
 

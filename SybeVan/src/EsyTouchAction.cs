@@ -24,7 +24,7 @@ namespace SybeVan
         protected int esyTouchActionType;
 
         private string m_name = string.Empty;
-        private EsyTouchWin.EsyTouchKeyPress p_esyTouchKey = (EsyTouchWin.EsyTouchKeyPress)EsyTouchWin.EsyTouchKey.NO_KEY;
+        private EsyTouchWin.EsyTouchKeyPress p_esyTouchKey = EsyTouchWin.EsyTouchKey.NO_KEY;
 
         public string Name 
         { 
@@ -207,14 +207,12 @@ namespace SybeVan
         public virtual string AssignmentToString()
         {
             // The key's string conversion alone, with no action name.
-            string strReturn = (string)esyTouchKey;
-            return strReturn;
+            return (string)esyTouchKey;
         }
 
         public virtual string AssignementWithActionToString()
         {
-            string strReturn = (string)esyTouchKey + " : " + this.m_name;
-            return strReturn;
+            return (string)esyTouchKey + " : " + this.m_name;
         }
 
         public override string ToString()

@@ -14,7 +14,7 @@ namespace SybeVan
         /// <summary>
         /// Unassigned lists start on NO_KEY until a key is set.
         /// </summary>
-        private EsyTouchKeyPress p_esyTouchKey = (EsyTouchKeyPress)EsyTouchKey.NO_KEY;
+        private EsyTouchKeyPress p_esyTouchKey = EsyTouchKey.NO_KEY;
 
         private DisplayActionList displayActionList;
 
@@ -115,16 +115,12 @@ namespace SybeVan
             }
 
             // Drops the last ", ": for actions "A" and "B" the text "A, B, " becomes "A, B".
-            toReturn = toReturn.Substring(0, toReturn.Length - 2);
-
-            return toReturn;
+            return toReturn.Substring(0, toReturn.Length - 2);
         }
 
         public string AssignementWithActionToString()
         {
-            string toReturn = string.Empty;
-
-            toReturn = ((string)esyTouchKey) + " - " + m_name + " : " + Environment.NewLine;
+            string toReturn = ((string)esyTouchKey) + " - " + m_name + " : " + Environment.NewLine;
 
             foreach (IEsyTouchAction model in this)
             {

@@ -62,14 +62,12 @@ namespace SybeVan
          */
         public override string AssignmentToString()
         {
-            string strReturn;
             string pattern  = EsyTouchActionGlobalisator.TranslateString(this, "AssignmentToString", "pattern");
             // The arguments wrap the literal separators in single quotes, because custom TimeSpan
             // formats only accept literal text inside quotes.
             string         strPattern = string.Format( pattern,"mm'","'ss'","'fff'" , "'" );
-          
-            strReturn = this.m_timeout.ToString(strPattern);
-            return strReturn;
+
+            return this.m_timeout.ToString(strPattern);
         }
         /*
          * Fonction de transtypage.
@@ -77,9 +75,7 @@ namespace SybeVan
          */
         public override string AssignementWithActionToString()
         {
-            string strReturn;
-            strReturn = this.AssignmentToString();
-            return strReturn;
+            return this.AssignmentToString();
         }
         /*
          * Fonction du process.

@@ -469,7 +469,6 @@ namespace SybeVan
             // binding appears.
             if ((comboProfile.SelectedItem as EsyTouchProfile) == profile)
             {
-                new EventArgs();
                 comboProfile_SelectedIndexChanged(comboProfile, new EventArgs());
             }
 
@@ -535,8 +534,7 @@ namespace SybeVan
             {
                 return null;
             }
-            EsyTouchActionList toEdit = parentProfile[disp.ValueMember];
-            return toEdit;
+            return parentProfile[disp.ValueMember];
         }
 
         /// <summary>

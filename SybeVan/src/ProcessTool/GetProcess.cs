@@ -123,7 +123,6 @@ namespace SybeVan.ProcessTool
 
         public static string GetProcessNameFromEXE(string exePath)
         {
-            string path = Path.Combine(Environment.SystemDirectory, exePath);
             System.Diagnostics.FileVersionInfo versionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(exePath);
 
             // Prefers the internal name, then the original file name, then the file name on disk,
@@ -161,8 +160,7 @@ namespace SybeVan.ProcessTool
         {
             // For "notepad.exe" the extension is ".exe", 4 chars, leaving "notepad".
             int extSize = System.IO.Path.GetExtension(FileName).Length;
-            string processName = FileName.Substring(0, FileName.Length - extSize);
-            return processName;
+            return FileName.Substring(0, FileName.Length - extSize);
         }
         #endregion
 

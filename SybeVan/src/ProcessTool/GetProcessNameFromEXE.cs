@@ -82,8 +82,7 @@ namespace SybeVan.ProcessTool
         private static string removeExtension(string FileName)
         {
             int extSize = System.IO.Path.GetExtension(FileName).Length;
-            string processName = FileName.Substring(0, FileName.Length - extSize);
-            return processName;
+            return FileName.Substring(0, FileName.Length - extSize);
         }
     }
 }

@@ -68,8 +68,7 @@ namespace SybeVan.XMLSaver
 
         public static XAccess GetXAccess(string fileName)
         {
-            XAccessManager mng = XAccessManager.Instance;
-            return mng.ManageXAccess(fileName);
+            return XAccessManager.Instance.ManageXAccess(fileName);
         }
 
         public static XAccess GetUserProfilesXAccess()

@@ -68,8 +68,7 @@ namespace SybeVan.XMLSaver
 					//helper
 					XEsyTouchKeyBoardAction			helper		= new XEsyTouchKeyBoardAction(xAccess);
 					// Each helper is passed SaveAfterAction.
-					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
-					return srtatus;
+					return helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 				}
 				// Si l'action est une mouse action
 				else if(esyTouchAction.getEsyTouchActionType() == EsyTouchAction.esyTouchMouseAction)
@@ -79,8 +78,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchMouseAction			helper		= new XEsyTouchMouseAction(xAccess);
-					bool							srtatus		= helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
-					return srtatus;
+					return helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 					
 				}
 				// Si l'action est une load file action
@@ -91,8 +89,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchLoadFileAction			helper		= new XEsyTouchLoadFileAction(xAccess);
-                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
-					return srtatus;
+                    return helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 					
 				}
 				// Si l'action est une pause action
@@ -103,8 +100,7 @@ namespace SybeVan.XMLSaver
 
 					//helper
 					XEsyTouchPauseAction			helper		= new XEsyTouchPauseAction(xAccess);
-                    bool                            srtatus     = helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
-					return srtatus;
+                    return helper.Add(esyTouchProfile, actionToAdd, SaveAfterAction);
 				}
 				// Type codes outside 1 to 4 write nothing and report false.
 				return false;
@@ -182,8 +178,7 @@ namespace SybeVan.XMLSaver
 
             Console.WriteLine("Info XEsyTouchAction.GetXmlNode : queryActionToDelelte => {0}", queryActionToDelete);
 
-            XmlNode action = esyTouchApp.SelectSingleNode(queryActionToDelete);
-            return action;
+            return esyTouchApp.SelectSingleNode(queryActionToDelete);
         }
 
         protected bool IsActionExist(EsyTouchProfile esyTouchProfile, EsyTouchAction esyTouchAction)
@@ -218,7 +213,6 @@ namespace SybeVan.XMLSaver
 			actionName.AppendChild(actionNameText);
 
 			//on ajoute a la racine action element tout les elements precedents
-			XmlElement actionKeyPress = m_XAccess.CreateElement("esyTouchKeyPress");
             //toutes les sous données sont maintenant stoker dans le noeud action
 
 			actionElement.AppendChild(actionType);
@@ -263,7 +257,7 @@ namespace SybeVan.XMLSaver
                 esyTouchActionType = int.Parse(strEsyTouchActionType);
                 // Out-of-range codes go through the same catch as unparsable text, so both return
                 // null.
-                if (esyTouchActionType < 1 || esyTouchActionType > 4)
+                if (esyTouchActionType < EsyTouchAction.esyTouchKeyBoardAction || esyTouchActionType > EsyTouchAction.esyTouchPauseAction)
                 {
                     // Exception touchée si le nombre est hors de l'espace définie par le programme
                     throw new Exception(); // on force l'exception
@@ -298,7 +292,7 @@ namespace SybeVan.XMLSaver
             {
                 // Parsed as an unsigned 32-bit number and then converted to a key press. Negative
                 // or non-numeric text returns null.
-                action.esyTouchKey = (EsyTouchWin.EsyTouchKeyPress)UInt32.Parse(strEsyTouchKey);
+                action.esyTouchKey = UInt32.Parse(strEsyTouchKey);
             }
             catch (Exception)
             {
@@ -392,7 +386,7 @@ namespace SybeVan.XMLSaver
 			try
 			{
 				esyTouchActionType =  int.Parse(strEsyTouchActionType);
-				if(esyTouchActionType < 1 || esyTouchActionType > 4)
+				if(esyTouchActionType < EsyTouchAction.esyTouchKeyBoardAction || esyTouchActionType > EsyTouchAction.esyTouchPauseAction)
 				{
 					// Exception touchée si le nombre est hors de l'espace définie par le programme
 					throw new Exception(); // on force l'exception
@@ -430,7 +424,7 @@ namespace SybeVan.XMLSaver
 			string strEsyTouchKey = xActionNodeAttrib_EsyTouchKey.Value;
 			try
 			{
-				action.esyTouchKey =  (EsyTouchWin.EsyTouchKeyPress)UInt32.Parse(strEsyTouchKey);
+				action.esyTouchKey =  UInt32.Parse(strEsyTouchKey);
 			}
 			catch(Exception)
 			{

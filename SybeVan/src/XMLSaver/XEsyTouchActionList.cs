@@ -146,7 +146,7 @@ namespace SybeVan.XMLSaver
             {
                 // The attribute must be a decimal unsigned integer. A sign, hex text or a value
                 // above uint.MaxValue makes the whole list unreadable.
-                returnActionList.esyTouchKey = (EsyTouchWin.EsyTouchKeyPress)uint.Parse(strEsyTouchKey);
+                returnActionList.esyTouchKey = uint.Parse(strEsyTouchKey);
             }
             catch (Exception )
             {
@@ -240,7 +240,6 @@ namespace SybeVan.XMLSaver
             XmlText xText = m_XAccess.CreateTextNode(esyTouchActionList.Name);
             xmlName.AppendChild(xText);
 
-            XmlElement xmlEsyTouchKey = m_XAccess.CreateElement("esyTouchKeyPress");
             // Name is appended before any action because readActionList requires it as the first
             // child.
             returnValue.AppendChild(xmlName);
@@ -316,8 +315,7 @@ namespace SybeVan.XMLSaver
                 "@" + XEsyTouchActionList.xmlActionList_IsLongPress + "='" + esyTouchAction.esyTouchKey.IsLongPress.ToString() + "']";
             Console.WriteLine("Info XEsyTouchActionList.GetXmlNode : queryActionToDelelte => {0}", queryActionToDelete);
             // Only the first match in document order is returned.
-            XmlNode xmlActionList = xRoot.SelectSingleNode(queryActionToDelete);
-            return xmlActionList;
+            return xRoot.SelectSingleNode(queryActionToDelete);
         }
 
         public bool Remove(

@@ -134,7 +134,6 @@ namespace SybeVan.XMLSaver
                 return false;
             }
 
-            bool returnValue = true;
             XmlNode child = xProfiles.FirstChild;
 
             while (child != null && child.Name != XEsyTouchProfile.xmlProfileBaliseName)
@@ -144,9 +143,7 @@ namespace SybeVan.XMLSaver
             if (child == null) return false;
 
             Profile = this.readProfile(child);
-            returnValue = (Profile != null);
-
-            return returnValue;
+            return Profile != null;
         }
 
         public XmlNode GetProfilesXmlNode()
@@ -159,8 +156,7 @@ namespace SybeVan.XMLSaver
             XmlElement racine = m_XAccess.DocumentElement;
             // The leading slash makes this an absolute path, so it matches only when Profiles is
             // the document root. Otherwise it returns null.
-            XmlNode returnXmlNode = racine.SelectSingleNode("/" + XEsyTouchProfile.xmlProfileBalisesName);
-            return returnXmlNode;
+            return racine.SelectSingleNode("/" + XEsyTouchProfile.xmlProfileBalisesName);
         }
 
         public bool Add(EsyTouchProfile esyTouchProfile, bool SaveAfterAction = true)
@@ -348,8 +344,7 @@ namespace SybeVan.XMLSaver
             // on recuper les attribut du node profiles
             string queryProfile = "//" + XEsyTouchProfile.xmlProfileBalisesName + "/Profile[@ProcessName = " + XEsyTouchProfile.ToXPathLiteral(esyTouchProfile.ProcessName) + "]";
             Console.WriteLine("Info XEsyTouchProfile.GetXmlNode : queryProfile => {0}", queryProfile);
-            XmlNode returnValue = ProfilesXmlNode.SelectSingleNode(queryProfile);
-            return returnValue;
+            return ProfilesXmlNode.SelectSingleNode(queryProfile);
         }
 
         static public XmlNode GetXmlNode(XAccess m_XAccess, EsyTouchProfile esyTouchProfile)
@@ -358,8 +353,7 @@ namespace SybeVan.XMLSaver
             // on recuper les attribut du node profiles
             string queryProfile = "//" + XEsyTouchProfile.xmlProfileBalisesName + "/Profile[@ProcessName = " + XEsyTouchProfile.ToXPathLiteral(esyTouchProfile.ProcessName) + "]";
             Console.WriteLine("Info XEsyTouchProfile.GetXmlNode : queryProfile => {0}", queryProfile);
-            XmlNode returnValue = ProfilesXmlNode.SelectSingleNode(queryProfile);
-            return returnValue;
+            return ProfilesXmlNode.SelectSingleNode(queryProfile);
         }
 
         /// <summary>
@@ -378,20 +372,12 @@ namespace SybeVan.XMLSaver
 
         public bool IsProfileExist(EsyTouchProfile esyTouchProfile)
         {
-            XmlNode xProfile = this.GetXmlNode(esyTouchProfile);
-            if (xProfile == null)
-                return false;
-            else
-                return true;
+            return this.GetXmlNode(esyTouchProfile) != null;
         }
 
         static public bool IsProfileExist(XAccess m_XAccess, EsyTouchProfile esyTouchProfile)
         {
-            XmlNode xProfile = XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile);
-            if (xProfile == null)
-                return false;
-            else
-                return true;
+            return XEsyTouchProfile.GetXmlNode(m_XAccess, esyTouchProfile) != null;
         }
 
 
@@ -523,8 +509,7 @@ namespace SybeVan.XMLSaver
 
         public void CloseXAccess(bool saveBefore = true)
         {
-            XAccessManager am = XAccessManager.Instance;
-            am.CloseXAccess(this.m_XAccess, saveBefore);
+            XAccessManager.Instance.CloseXAccess(this.m_XAccess, saveBefore);
         }
     }
 }
