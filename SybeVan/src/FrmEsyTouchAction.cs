@@ -462,7 +462,7 @@ namespace SybeVan
 		{
 		}
 		
-		void txtBoxFileToLuanch_TextChanged(object sender, EventArgs e)
+		void txtBoxFileToLaunch_TextChanged(object sender, EventArgs e)
 		{
 		}
 		

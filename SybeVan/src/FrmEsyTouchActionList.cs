@@ -393,9 +393,9 @@ namespace SybeVan {
             if (esyTouchAction == null) return;
             // The localized message is expected to hold a {0} placeholder, which receives the
             // action's display text.
-            var StrLassen = TranslateString("deleteAction");
+            var messageDeleteAction = TranslateString("deleteAction");
             if (DialogResult.No ==
-                MessageBox.Show(string.Format(StrLassen, esyTouchAction), System.Windows.Forms.Application.ProductName,
+                MessageBox.Show(string.Format(messageDeleteAction, esyTouchAction), System.Windows.Forms.Application.ProductName,
                 MessageBoxButtons.YesNo,
                 MessageBoxIcon.Exclamation))
                 return;

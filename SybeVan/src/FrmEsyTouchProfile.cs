@@ -276,7 +276,7 @@ namespace SybeVan
         /// Only call after checkEsyTouchProfile succeeds, otherwise Int32.Parse throws. Name always
         /// mirrors ProcessName.
         /// </summary>
-        private void updateEsyµTouchProfileFromForm()
+        private void updateEsyTouchProfileFromForm()
         {
 
             m_esyTouchProfile.ProcessName = comboBoxProcessName.Text;
@@ -367,7 +367,7 @@ namespace SybeVan
             }
             // The form is written into the profile only after validation and any replacement have
             // passed.
-            updateEsyµTouchProfileFromForm();
+            updateEsyTouchProfileFromForm();
 
             DialogResult = DialogResult.OK;
         }
