@@ -47,7 +47,7 @@ namespace SybeVan.XMLSaver
             }
         }
 
-        #region Xml Baliase name
+        #region Xml Balise name
 
         /// <summary>
         /// Main Balise name for asCodeEsyTouchActionList.

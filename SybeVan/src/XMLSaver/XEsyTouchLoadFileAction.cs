@@ -9,7 +9,7 @@ namespace SybeVan.XMLSaver
     /// </summary>
     class XEsyTouchLoadFileAction : XEsyTouchAction
     {
-        #region Xml Baliase name
+        #region Xml Balise name
 
         public static string xmlLoadFileAction_ComplitePathFile = "ComplitePathFile";
         #endregion

@@ -9,7 +9,7 @@ namespace SybeVan.XMLSaver
     /// </summary>
     class XEsyTouchMouseAction : XEsyTouchAction
     {
-        #region Xml Baliase name
+        #region Xml Balise name
 
         public static string xmlMouseAction_X = "X";
         public static string xmlMouseAction_Y = "Y";

@@ -9,7 +9,7 @@ namespace SybeVan.XMLSaver
     /// </summary>
     class XEsyTouchPauseAction : XEsyTouchAction
     {
-        #region Xml Baliase name
+        #region Xml Balise name
 
         /// <summary>
         ///Main Attrib for all the PauseAction.
