@@ -12,7 +12,7 @@ public class HaveCompleteSequenceTests
     public HaveCompleteSequenceTests()
     {
         tracker.OnCompleteEsyTouchKeySequence += (s, e) => completed.Add(e.EsyTouchKeyPress);
-        tracker.OnQuickAssignement += (s, e) => quick.Add(e.EsyTouchKeyPress);
+        tracker.OnQuickAssignment += (s, e) => quick.Add(e.EsyTouchKeyPress);
     }
 
     private void Hold(uint keys, int reports)

@@ -202,7 +202,7 @@ public class ProfileManagementTests
             imported.CloseXAccess(false);
 
             Assert.Equal("xclock", read.ProcessName);
-            Assert.Equal(profile.AssignementWithActionToString(), read.AssignementWithActionToString());
+            Assert.Equal(profile.AssignmentWithActionToString(), read.AssignmentWithActionToString());
         }
     }
 

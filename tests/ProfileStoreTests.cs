@@ -77,12 +77,12 @@ public class ProfileStoreTests
         Assert.Equal(3, read.RotorSensibility);
         EsyTouchActionList readList = read[longB3];
         Assert.True(readList.esyTouchKey.IsLongPress);
-        Assert.Equal(list.AssignementWithActionToString(), readList.AssignementWithActionToString());
+        Assert.Equal(list.AssignmentWithActionToString(), readList.AssignmentWithActionToString());
         Assert.Equal(250, ((EsyTouchKeyBoardAction)readList[0]).lstEvent[0].PressKeysDuring);
         EsyTouchMouseAction mouse = (EsyTouchMouseAction)readList[1];
         Assert.Equal(new System.Drawing.Point(12, 34), mouse.Point);
         Assert.Equal(SybeVan.MouseButtons.DoubleRight, mouse.MouseButton);
-        Assert.Equal("/tmp/file.txt", ((EsyTouchLoadFileAction)readList[2]).ComplitePathFile);
+        Assert.Equal("/tmp/file.txt", ((EsyTouchLoadFileAction)readList[2]).CompletePathFile);
         Assert.Equal(TimeSpan.FromMilliseconds(1500), ((EsyTouchPauseAction)readList[3]).Timeout);
         Assert.Equal(TimeSpan.FromMilliseconds(1500), ((EsyTouchPauseAction)EsyTouchAction.createFromModel(readList[3])).Timeout);
     }

@@ -234,7 +234,7 @@ namespace SybeVan
 		/// return "X = ..., Y = ..., value"
         /// </summary>
         /// <returns></returns>
-        public override string AssignementWithActionToString()
+        public override string AssignmentWithActionToString()
         {
             return this.AssignmentToString();
         }
@@ -520,7 +520,7 @@ namespace SybeVan
         /// Assignments to string with action to string.
         /// </summary>
         /// <returns></returns>
-        public override string AssignementWithActionToString()
+        public override string AssignmentWithActionToString()
         {
             return this.AssignmentToString();
         }

@@ -210,7 +210,7 @@ namespace SybeVan
             return (string)esyTouchKey;
         }
 
-        public virtual string AssignementWithActionToString()
+        public virtual string AssignmentWithActionToString()
         {
             return (string)esyTouchKey + " : " + this.m_name;
         }

@@ -118,13 +118,13 @@ namespace SybeVan
             return toReturn.Substring(0, toReturn.Length - 2);
         }
 
-        public string AssignementWithActionToString()
+        public string AssignmentWithActionToString()
         {
             string toReturn = ((string)esyTouchKey) + " - " + m_name + " : " + Environment.NewLine;
 
             foreach (IEsyTouchAction model in this)
             {
-                toReturn += " - " + model.AssignementWithActionToString() + Environment.NewLine;
+                toReturn += " - " + model.AssignmentWithActionToString() + Environment.NewLine;
             }
 
             return toReturn;

@@ -4,33 +4,33 @@ namespace SybeVan
 {
     public class EsyTouchLoadFileAction : EsyTouchAction
     {
-        public string ComplitePathFile
+        public string CompletePathFile
         {
-            set { this.m_complitePathFile = value; }
-            get { return this.m_complitePathFile; }
+            set { this.m_completePathFile = value; }
+            get { return this.m_completePathFile; }
         }
-        private string m_complitePathFile = string.Empty;
+        private string m_completePathFile = string.Empty;
 
         public EsyTouchLoadFileAction(string name)
             : base(name, EsyTouchAction.esyTouchLoadFileAction)
         { }
 
-        public EsyTouchLoadFileAction(string name, string m_complitePathFile)
+        public EsyTouchLoadFileAction(string name, string m_completePathFile)
             : base(name, EsyTouchAction.esyTouchLoadFileAction)
         {
-            this.m_complitePathFile = m_complitePathFile;
+            this.m_completePathFile = m_completePathFile;
         }
 
-        public EsyTouchLoadFileAction(string name, string m_complitePathFile, EsyTouchWin.EsyTouchKeyPress esyTouchKey)
+        public EsyTouchLoadFileAction(string name, string m_completePathFile, EsyTouchWin.EsyTouchKeyPress esyTouchKey)
             : base(name, EsyTouchAction.esyTouchLoadFileAction, esyTouchKey)
         {
-            this.m_complitePathFile = m_complitePathFile;
+            this.m_completePathFile = m_completePathFile;
         }
 
         public EsyTouchLoadFileAction(EsyTouchLoadFileAction model)
             : base(model)
         {
-            this.m_complitePathFile = model.m_complitePathFile;
+            this.m_completePathFile = model.m_completePathFile;
         }
 
         /// <summary>
@@ -47,10 +47,10 @@ namespace SybeVan
         /// </summary>
         public override string AssignmentToString()
         {
-            return this.m_complitePathFile;
+            return this.m_completePathFile;
         }
 
-        public override string AssignementWithActionToString()
+        public override string AssignmentWithActionToString()
         {
             return this.AssignmentToString();
         }
@@ -60,7 +60,7 @@ namespace SybeVan
         /// </summary>
         public override void execut()
         {
-            ProcessTool.LaunchProcess.launch(this.m_complitePathFile);
+            ProcessTool.LaunchProcess.launch(this.m_completePathFile);
         }
     }
 }

@@ -73,7 +73,7 @@ namespace SybeVan
          * Fonction de transtypage.
          * Genere le texte a afficher dans la liste des actions.
          */
-        public override string AssignementWithActionToString()
+        public override string AssignmentWithActionToString()
         {
             return this.AssignmentToString();
         }

@@ -115,7 +115,7 @@ namespace SybeVan
         }
 
         /* A function to get all action on all key with name */
-        public string AssignementWithActionToString()
+        public string AssignmentWithActionToString()
         {
             string toReturn = "";
 
@@ -123,7 +123,7 @@ namespace SybeVan
 
             foreach (KeyValuePair<EsyTouchKeyPress, EsyTouchActionList> kv in this)
             {
-                toReturn += kv.Value.AssignementWithActionToString() + Environment.NewLine;
+                toReturn += kv.Value.AssignmentWithActionToString() + Environment.NewLine;
             }
 
             return toReturn;

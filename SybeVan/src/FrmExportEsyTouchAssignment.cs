@@ -288,7 +288,7 @@ namespace SybeVan
                     if (chk.Checked && chk.Tag != null)
                     {
                         profile = (SybeVan.EsyTouchProfile) chk.Tag;
-                        content += profile.AssignementWithActionToString() + System.Environment.NewLine;
+                        content += profile.AssignmentWithActionToString() + System.Environment.NewLine;
                     }
                 }
             }

@@ -605,7 +605,7 @@ namespace SybeVan
             profiles.Clear();
             if (!xUserProfile.readProfiles(profiles))
             {
-                string informationText = String.Format(BaseForm.TranslateString(this, "messageUserProfileFile"), xUserProfile.XAccess.ComplitePath);
+                string informationText = String.Format(BaseForm.TranslateString(this, "messageUserProfileFile"), xUserProfile.XAccess.CompletePath);
                 MessageBox.Show(informationText, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
@@ -731,7 +731,7 @@ namespace SybeVan
             m_oEsyTouchDevice = EsyTouchWin.EsyTouchHandsetDeviceManager.Instance;
             m_oEsyTouchDevice.OnEsyTouchFound += new EsyTouchWin.EsyTouchFoundEventHandler(this.EsyTouchDevice_OnEsyTouchFound);
             this.m_haveCompleteSequence.OnCompleteEsyTouchKeySequence += new EsyTouchWin.DelegateCompleteEsyTouchKeySequence(this.OnCompleteEsyTouchKeySequence);
-            this.m_haveCompleteSequence.OnQuickAssignement += new EsyTouchWin.DelegateCompleteEsyTouchKeySequence(this.OnQuickAssignment);
+            this.m_haveCompleteSequence.OnQuickAssignment += new EsyTouchWin.DelegateCompleteEsyTouchKeySequence(this.OnQuickAssignment);
 
             btnQuitt.Visible = Program.Testing;
             grpBoxOtherOption.Visible = Program.Testing;

@@ -11,7 +11,7 @@ namespace SybeVan
 
         string AssignmentToString();
 
-        string AssignementWithActionToString();
+        string AssignmentWithActionToString();
 
         void execut();
     }

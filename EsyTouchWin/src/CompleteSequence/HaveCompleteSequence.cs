@@ -23,7 +23,7 @@ namespace EsyTouchWin.CompleteSequence
         /// Raised once a press, when its report count reaches BeginQuickAssignmentPressAt while
         /// the keys are still held.
         /// </summary>
-        public event DelegateCompleteEsyTouchKeySequence OnQuickAssignement;
+        public event DelegateCompleteEsyTouchKeySequence OnQuickAssignment;
 
         public void giveNewPressedKeys(EsyTouchKeyPress newPressedKeys)
         {
@@ -31,9 +31,9 @@ namespace EsyTouchWin.CompleteSequence
             {
                 pressedKeys |= newPressedKeys.EsyTouchkey;
                 nbReport++;
-                if (nbReport == EsyTouchKeyPress.BeginQuickAssignmentPressAt && OnQuickAssignement != null)
+                if (nbReport == EsyTouchKeyPress.BeginQuickAssignmentPressAt && OnQuickAssignment != null)
                 {
-                    OnQuickAssignement(this, new CompleteEsyTouchKeySequenceEventArgs(new EsyTouchKeyPress(pressedKeys, nbReport)));
+                    OnQuickAssignment(this, new CompleteEsyTouchKeySequenceEventArgs(new EsyTouchKeyPress(pressedKeys, nbReport)));
                 }
                 return;
             }

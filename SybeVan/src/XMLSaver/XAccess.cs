@@ -8,11 +8,11 @@ namespace SybeVan.XMLSaver
     /// </summary>
     public class XAccess : XmlDocument
     {
-        private readonly string m_compliteFileName;
+        private readonly string m_completeFileName;
 
         public XAccess(string file)
         {
-            m_compliteFileName = file;
+            m_completeFileName = file;
             if (File.Exists(file))
                 Load(file);
             else
@@ -22,14 +22,14 @@ namespace SybeVan.XMLSaver
         /// <summary>
         /// The file name the document was made with, the key XAccessManager keeps it under.
         /// </summary>
-        public string CompliteFileName
+        public string CompleteFileName
         {
-            get { return m_compliteFileName; }
+            get { return m_completeFileName; }
         }
 
-        public string ComplitePath
+        public string CompletePath
         {
-            get { return Path.GetFullPath(m_compliteFileName); }
+            get { return Path.GetFullPath(m_completeFileName); }
         }
 
         /// <summary>
@@ -37,8 +37,8 @@ namespace SybeVan.XMLSaver
         /// </summary>
         public void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(ComplitePath));
-            Save(ComplitePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(CompletePath));
+            Save(CompletePath);
         }
     }
 }

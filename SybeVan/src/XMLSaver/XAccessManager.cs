@@ -22,7 +22,7 @@ namespace SybeVan.XMLSaver
         #region Singleton
 
         /// <summary>
-        /// Keyed by XAccess.CompliteFileName.
+        /// Keyed by XAccess.CompleteFileName.
         /// </summary>
         private Dictionary<string, XAccess> XAccessInstances;
 
@@ -52,7 +52,7 @@ namespace SybeVan.XMLSaver
         #region Methods
 
         /// <summary>
-        /// The entry is stored under CompliteFileName but read back under fileName. The two must be
+        /// The entry is stored under CompleteFileName but read back under fileName. The two must be
         /// equal, or the final lookup cannot find the entry just added.
         /// </summary>
         private XAccess ManageXAccess(string fileName)
@@ -60,7 +60,7 @@ namespace SybeVan.XMLSaver
             if (!XAccessInstances.ContainsKey(fileName))
             {
                 XAccess newAccess = new XAccess(fileName);
-                XAccessInstances.Add(newAccess.CompliteFileName, newAccess);
+                XAccessInstances.Add(newAccess.CompleteFileName, newAccess);
             }
                 return XAccessInstances[fileName];
         }
@@ -92,16 +92,16 @@ namespace SybeVan.XMLSaver
         /// </summary>
         public bool CloseXAccess(XAccess toClose, bool saveBefore = true)
         {
-            if (!XAccessInstances.ContainsKey(toClose.CompliteFileName))
+            if (!XAccessInstances.ContainsKey(toClose.CompleteFileName))
             {
-                Console.WriteLine("Error XAccessManager.CloseXAccess : toClose.ComplitePath => {0}", toClose.ComplitePath);
+                Console.WriteLine("Error XAccessManager.CloseXAccess : toClose.ComplitePath => {0}", toClose.CompletePath);
                 return false;
             }
 
             if (saveBefore)
                 toClose.Save();
 
-            XAccessInstances.Remove(toClose.CompliteFileName);
+            XAccessInstances.Remove(toClose.CompleteFileName);
             toClose = null;
             return true;
         }

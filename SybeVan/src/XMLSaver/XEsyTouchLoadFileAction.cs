@@ -11,7 +11,7 @@ namespace SybeVan.XMLSaver
     {
         #region Xml Balise name
 
-        public static string xmlLoadFileAction_ComplitePathFile = "ComplitePathFile";
+        public static string xmlLoadFileAction_CompletePathFile = "ComplitePathFile";
         #endregion
         #region Constructor
 
@@ -51,24 +51,24 @@ namespace SybeVan.XMLSaver
         {
             XmlElement returnValue = this.makeActionElement(esyTouchLoadFileAction);
 
-            XmlElement xmlPath = m_XAccess.CreateElement(xmlLoadFileAction_ComplitePathFile);
-            xmlPath.AppendChild(m_XAccess.CreateTextNode(esyTouchLoadFileAction.ComplitePathFile));
+            XmlElement xmlPath = m_XAccess.CreateElement(xmlLoadFileAction_CompletePathFile);
+            xmlPath.AppendChild(m_XAccess.CreateTextNode(esyTouchLoadFileAction.CompletePathFile));
             returnValue.AppendChild(xmlPath);
             return returnValue;
         }
 
         /// <summary>
-        /// ComplitePathFile must be the sibling right after the node passed in; otherwise null.
+        /// CompletePathFile must be the sibling right after the node passed in; otherwise null.
         /// </summary>
         internal EsyTouchLoadFileAction readLoadFileAction(XmlNode xActionNode, EsyTouchLoadFileAction newEsyTouchLoadFileAction)
         {
             XmlNode xNode_Path = xActionNode.NextSibling;
-            if (xNode_Path == null || xNode_Path.Name != xmlLoadFileAction_ComplitePathFile)
+            if (xNode_Path == null || xNode_Path.Name != xmlLoadFileAction_CompletePathFile)
             {
                 Console.WriteLine("Error XEsyTouchLoadFileAction.readLoadFileAction : ComplitePathFile expected after {0}", xActionNode.Name);
                 return null;
             }
-            newEsyTouchLoadFileAction.ComplitePathFile = xNode_Path.InnerText;
+            newEsyTouchLoadFileAction.CompletePathFile = xNode_Path.InnerText;
             return newEsyTouchLoadFileAction;
         }
 
