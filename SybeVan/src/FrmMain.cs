@@ -39,7 +39,7 @@ namespace SybeVan
         /// Rotor state: the direction of the run in progress, the clicks counted in it, and the
         /// time until which non-rotor presses are dropped.
         /// </summary>
-        EsyTouchWin.EsyTouchKeyPress rotorSence = EsyTouchWin.EsyTouchKey.NO_KEY;
+        EsyTouchWin.EsyTouchKeyPress rotorDirection = EsyTouchWin.EsyTouchKey.NO_KEY;
         int nbRotorEvent = 0;
         TimeSpan rotorInterval = new TimeSpan(0, 0, 0, 0, 250);
         DateTime lastRotorUse;
@@ -190,7 +190,7 @@ namespace SybeVan
                 }
                 this.unSetconnectionToEsyTouchDeviceEvent();
                 nbRotorEvent = 0;
-                rotorSence = EsyTouchWin.EsyTouchKey.NO_KEY;
+                rotorDirection = EsyTouchWin.EsyTouchKey.NO_KEY;
                 this.CheckIfEsyTouchIsPresent();
             }
         }
@@ -241,7 +241,7 @@ namespace SybeVan
             {
                 Console.WriteLine("FrmMain.callAction : Reint Rotor sensibility system");
                 nbRotorEvent = 0;
-                rotorSence = EsyTouchWin.EsyTouchKey.NO_KEY;
+                rotorDirection = EsyTouchWin.EsyTouchKey.NO_KEY;
             }
 
             // This may replace the press with NO_KEY. The lookup below then runs with the replaced
@@ -307,22 +307,22 @@ namespace SybeVan
                 {
                     allEsyTouchKeyPress = EsyTouchWin.EsyTouchKey.NO_KEY;
                 }
-                rotorSence = EsyTouchWin.EsyTouchKey.NO_KEY;
+                rotorDirection = EsyTouchWin.EsyTouchKey.NO_KEY;
                 return;
             }
 
             // The first click of a run records its direction.
-            if (EsyTouchWin.EsyTouchKey.NO_KEY == rotorSence)
+            if (EsyTouchWin.EsyTouchKey.NO_KEY == rotorDirection)
             {
-                rotorSence.EsyTouchkey = rotorKeyPress.EsyTouchkey;
+                rotorDirection.EsyTouchkey = rotorKeyPress.EsyTouchkey;
             }
-            else if ((rotorSence.EsyTouchkey & allEsyTouchKeyPress.EsyTouchkey) == 0)
+            else if ((rotorDirection.EsyTouchkey & allEsyTouchKeyPress.EsyTouchkey) == 0)
             {
                 if (allEsyTouchKeyPress.Contains(EsyTouchWin.EsyTouchKey.R_CLOCK))
-                    rotorSence = EsyTouchWin.EsyTouchKey.R_CLOCK;
+                    rotorDirection = EsyTouchWin.EsyTouchKey.R_CLOCK;
 
                 if (allEsyTouchKeyPress.Contains(EsyTouchWin.EsyTouchKey.R_ACLOCK))
-                    rotorSence = EsyTouchWin.EsyTouchKey.R_ACLOCK;
+                    rotorDirection = EsyTouchWin.EsyTouchKey.R_ACLOCK;
 
                 nbRotorEvent = 0;
             }
@@ -336,7 +336,7 @@ namespace SybeVan
             if (nbRotorEvent >= currentProfile.RotorSensibility * 2)
             {
                 nbRotorEvent = 0;
-                rotorSence = EsyTouchWin.EsyTouchKey.NO_KEY;
+                rotorDirection = EsyTouchWin.EsyTouchKey.NO_KEY;
                 allEsyTouchKeyPress.EsyTouchkey = oldKeypress.EsyTouchkey;
             }
 
