@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -120,6 +121,26 @@ public class ProfileManagementTests
             Assert.Equal("mytool", FormDriver.Get<ComboBox>(dialog, "comboBoxProcessName").Text);
             dialog.Close();
             Assert.Null(dialog.EsyTouchProfile);
+        }
+    }
+
+    [Fact]
+    public void RunningProgramsAreListedWhileShortProcessesStartAndEnd()
+    {
+        // The profile dialog's list of running programs, read while short processes end beside it.
+        ProcessStartInfo loopInfo = new ProcessStartInfo("bash", "-c 'for i in $(seq 2000); do sleep 0.01; done'");
+        loopInfo.UseShellExecute = false;
+        using (Process loop = Process.Start(loopInfo))
+        {
+            try
+            {
+                for (int i = 0; i < 50; i++)
+                    Assert.Contains(Process.GetCurrentProcess().ProcessName, SybeVan.ProcessTool.CurrentProcess.GetAllWindowsProcessName);
+            }
+            finally
+            {
+                loop.Kill();
+            }
         }
     }
 

@@ -69,9 +69,16 @@ namespace SybeVan.ProcessTool
                 foreach (Process process in tabProc)
                 {
                     // Only processes with a non-empty main window title are listed, as a sign they
-                    // own a visible window.
-                    if (process.MainWindowTitle.Length > 0)
-                        lstProcName.Add(process.ProcessName);
+                    // own a visible window; one that ends while they are read throws and is passed
+                    // over.
+                    try
+                    {
+                        if (process.MainWindowTitle.Length > 0)
+                            lstProcName.Add(process.ProcessName);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                    }
                 }
 
                 return lstProcName.ToArray();
