@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds everything and runs all tests, under Xvfb when no display is set; ends with the line
-# "N passed, N failed".
+# "N passed, N failed". A test still running after 5 minutes stops the run, and is named.
 set -u
 cd "$(dirname "$0")"
 if [ -z "${DISPLAY:-}" ]; then
@@ -10,7 +10,7 @@ if [ -z "${DISPLAY:-}" ]; then
     sleep 1
 fi
 out=$(mktemp)
-dotnet test tests/Tests.csproj 2>&1 | tee "$out"
+dotnet test tests/Tests.csproj --blame-hang-timeout 5m --blame-hang-dump-type none 2>&1 | tee "$out"
 rc=${PIPESTATUS[0]}
 passed=$(grep -oP 'Passed:\s+\K[0-9]+' "$out" | tail -1)
 failed=$(grep -oP 'Failed:\s+\K[0-9]+' "$out" | tail -1)

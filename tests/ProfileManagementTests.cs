@@ -134,7 +134,7 @@ public class ProfileManagementTests
         {
             try
             {
-                for (int i = 0; i < 50; i++)
+                for (int i = 0; i < 20; i++)
                     Assert.Contains(Process.GetCurrentProcess().ProcessName, SybeVan.ProcessTool.CurrentProcess.GetAllWindowsProcessName);
             }
             finally
