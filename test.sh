@@ -4,7 +4,9 @@
 set -u
 cd "$(dirname "$0")"
 if [ -z "${DISPLAY:-}" ]; then
-    Xvfb :97 -screen 0 1280x1024x24 >/dev/null 2>&1 &
+    # -noreset: otherwise Xvfb resets when its last client leaves, and drops a client that connects
+    # meanwhile (a tray or a program started then fails with "cannot open display").
+    Xvfb :97 -screen 0 1280x1024x24 -noreset >/dev/null 2>&1 &
     xvfb=$!
     export DISPLAY=:97
     sleep 1

@@ -135,7 +135,7 @@ public class StartTests
             }
             finally
             {
-                trayer.Kill();
+                if (!trayer.HasExited) trayer.Kill();
             }
         }
     }
